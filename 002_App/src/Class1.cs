@@ -1,0 +1,23 @@
+/// <summary>
+/// Pairs a display text with an integer value, and ToString returns only the text, so a Windows
+/// Forms list showing the item displays Text.
+/// </summary>
+internal class Class1
+{
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public Class1(string text, int value)
+    {
+        this.Text = text;
+        this.Value = value;
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public override string ToString()
+    {
+        return this.Text.ToString();
+    }
+
+
+    public int Value;
+    public string Text;
+}

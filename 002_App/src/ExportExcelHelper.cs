@@ -1,0 +1,814 @@
+/*
+ * Builds one-sheet .xls workbooks with NPOI from lists of goods, shop orders, search terms, ad
+ * keywords and shipment records, and saves each one under a timestamped name in an export folder
+ * beside the program. Each public export method follows the same steps. It creates a workbook with
+ * a single sheet and pre-creates the header row plus one row per record. It then hands the sheet
+ * to a private fill method that writes the header cells and data cells, and finally writes the
+ * workbook to the path from GetExportExcelFileName. The export type given to the constructor picks
+ * the file name prefix. The two methods that take an extra string store it in fileNameTag before
+ * the path is built, so it can appear in the name.
+ */
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using NPOI.HSSF.UserModel;
+using NPOI.POIFS;
+
+/// <summary>
+/// One instance serves one export kind, because the type code given to the constructor decides
+/// every file name it produces.
+/// </summary>
+class ExportExcelHelper
+{
+	/// <summary>
+	/// Export type codes that GetExportExcelFileName compares against exportType to pick a prefix.
+	/// Code 2 maps to the prefix numbered 1 and code 1 to the prefix numbered 2; no code 8 is
+	/// defined.
+	/// </summary>
+	public static int int_0 = 1;
+
+	public static int int_1 = 2;
+
+	public static int int_2 = 3;
+
+	public static int int_3 = 4;
+
+	public static int int_4 = 5;
+
+	public static int int_5 = 6;
+
+	public static int int_6 = 7;
+
+	public static int int_9 = 9;
+
+	/// <summary>
+	/// Fixed at construction and read only by GetExportExcelFileName, so every file from one
+	/// instance gets the same prefix.
+	/// </summary>
+	private int exportType;
+
+	/// <summary>
+	/// Set by method_2 and ExportExcel before the path is built. It is read only for types int_3
+	/// and int_5, where it becomes part of the file name.
+	/// </summary>
+	private string fileNameTag;
+
+	/// <summary>
+	/// int_8 should be one of the static codes. Any other value leaves the prefix empty, so the
+	/// file name starts with the underscore before the timestamp.
+	/// </summary>
+	public ExportExcelHelper(int int_8)
+	{
+		exportType = int_8;
+	}
+
+	/// <summary>
+	/// Rows 0 to Count are pre-created because the fill methods fetch rows with GetRow, which
+	/// returns null for a row never created. CreateCell on that null would throw. FillEyeGoodsSheet
+	/// leaves the bid column without data.
+	/// </summary>
+	public void method_0(List<Eye_GoodsInfo> list_0)
+	{
+		HSSFWorkbook hSSFWorkbook = new HSSFWorkbook();
+		hSSFWorkbook.CreateSheet("Sheet1");
+		HSSFSheet hSSFSheet = (HSSFSheet)hSSFWorkbook.GetSheet("Sheet1");
+		for (int i = 0; i < list_0.Count + 1; i++)
+		{
+			hSSFSheet.CreateRow(i);
+		}
+		hSSFSheet = FillEyeGoodsSheet(hSSFSheet, list_0);
+		// FileMode.Create overwrites an existing file, so two exports of the same type within the
+		// same second replace one another.
+		FileStream fileStream = new FileStream(GetExportExcelFileName(), FileMode.Create);
+		hSSFWorkbook.Write(fileStream);
+		fileStream.Close();
+		hSSFWorkbook.Close();
+	}
+
+	/// <summary>
+	/// Same flow as method_0, but ExportEYEKeyword also fills the bid and quality columns.
+	/// </summary>
+	public void ExportExcelForEye(List<Eye_GoodsInfo> list_0)
+	{
+		HSSFWorkbook hSSFWorkbook = new HSSFWorkbook();
+		hSSFWorkbook.CreateSheet("Sheet1");
+		HSSFSheet hSSFSheet = (HSSFSheet)hSSFWorkbook.GetSheet("Sheet1");
+		for (int i = 0; i < list_0.Count + 1; i++)
+		{
+			hSSFSheet.CreateRow(i);
+		}
+		hSSFSheet = ExportEYEKeyword(hSSFSheet, list_0);
+		FileStream fileStream = new FileStream(GetExportExcelFileName(), FileMode.Create);
+		hSSFWorkbook.Write(fileStream);
+		fileStream.Close();
+		hSSFWorkbook.Close();
+	}
+
+	/// <summary>
+	/// Flattens every open group order of every goods item of every shop into one Class2 row, sorts
+	/// the rows, and writes them with FillGroupOrderSheet.
+	/// </summary>
+	public void method_1(List<Mall> list_0)
+	{
+		HSSFWorkbook hSSFWorkbook = new HSSFWorkbook();
+		hSSFWorkbook.CreateSheet("Sheet1");
+		HSSFSheet hSSFSheet = (HSSFSheet)hSSFWorkbook.GetSheet("Sheet1");
+		// Works on a copy, so removing duplicates, which uses the default equality comparer for
+		// Mall, leaves the caller's list untouched.
+		List<Mall> list = new List<Mall>(list_0.ToArray());
+		list = list.Distinct().ToList();
+		// num counts orders across all shops and goods and ends equal to list2.Count. For two
+		// shops with one goods item of three orders each, num is 6 and rows 0 to 6 are created.
+		int num = 0;
+		List<Class2> list2 = new List<Class2>();
+		for (int i = 0; i < list.Count; i++)
+		{
+			Mall mall = list[i];
+			for (int j = 0; j < mall.GoodsList.Count; j++)
+			{
+				MallGoodsInfo mallGoodsInfo = mall.GoodsList[j];
+				for (int k = 0; k < mallGoodsInfo.list_0.Count; k++)
+				{
+					num++;
+					WatchOthersMallGoodsInfo watchOthersMallGoodsInfo = mallGoodsInfo.list_0[k];
+					// The remaining time comes back empty once the order has expired. The expiry
+					// is also formatted on its own for the deadline column.
+					string animation = GetRemainingTime(watchOthersMallGoodsInfo.Expire_Time);
+					string dateTimeByInt = AppCommonUtils.GetDateTimeByInt(watchOthersMallGoodsInfo.Expire_Time);
+					// Orders without the cheat flag keep an empty string, so that column stays
+					// blank for them.
+					string isCheat = "";
+					if (watchOthersMallGoodsInfo.IsCheatOrder)
+					{
+						isCheat = "刷单订单";
+					}
+					string openGroupGoodsOrderUrl = SysUrl.GetOpenGroupGoodsOrderUrl(watchOthersMallGoodsInfo.Group_Order_ID);
+					Class2 item = new Class2(mall.Mall_Name, mall.Mall_ID, mallGoodsInfo.Goods_ID, watchOthersMallGoodsInfo.Nick_Name, watchOthersMallGoodsInfo.City_Name, animation, dateTimeByInt, isCheat, openGroupGoodsOrderUrl);
+					list2.Add(item);
+				}
+			}
+		}
+		// Sorts by string_5, which FillGroupOrderSheet writes under the remaining-time header. The
+		// comparison is on text, so rows with an empty remaining time come first.
+		list2 = list2.OrderBy((Class2 order) => order.string_5).ToList();
+		for (int l = 0; l < num + 1; l++)
+		{
+			hSSFSheet.CreateRow(l);
+		}
+		hSSFSheet = FillGroupOrderSheet(hSSFSheet, list2);
+		FileStream fileStream = new FileStream(GetExportExcelFileName(), FileMode.Create);
+		hSSFWorkbook.Write(fileStream);
+		fileStream.Close();
+		hSSFWorkbook.Close();
+	}
+
+	/// <summary>
+	/// Converts the expiry with AppCommonUtils.GetDateTimeByInt, parses that as a DateTime and
+	/// subtracts the current local time. The TimeSpan text is cut at the first dot to drop the
+	/// fraction, so 03:04:05.1234567 becomes 03:04:05. A negative span starts with a minus sign, so
+	/// an expired order yields an empty string.
+	/// </summary>
+	private string GetRemainingTime(string expireTime)
+	{
+		string text = (Convert.ToDateTime(AppCommonUtils.GetDateTimeByInt(expireTime)) - DateTime.Now).ToString().Split('.')[0].ToString();
+		if (text.Contains("-"))
+		{
+			return "";
+		}
+		return text;
+	}
+
+	/// <summary>
+	/// Writes 15 columns per ad keyword and repeats goodsId in column 0 of every row. The cell
+	/// array is refilled for each row, so it only ever holds the current row's cells.
+	/// </summary>
+	private HSSFSheet ExportAdKeywordInfoToExcel(HSSFSheet sheet, List<DirectTrainDataView> list, string goodsId)
+	{
+		HSSFRow hSSFRow = (HSSFRow)sheet.GetRow(0);
+		HSSFCell[] array = new HSSFCell[15];
+		for (int i = 0; i < array.Length; i++)
+		{
+			array[i] = (HSSFCell)hSSFRow.CreateCell(i);
+		}
+		array[0].SetCellValue("商品ID");
+		array[1].SetCellValue("关键字");
+		array[2].SetCellValue("相关性");
+		array[3].SetCellValue("曝光");
+		array[4].SetCellValue("点击数");
+		array[5].SetCellValue("点击率");
+		array[6].SetCellValue("消耗金额");
+		array[7].SetCellValue("订单数");
+		array[8].SetCellValue("交易金额");
+		array[9].SetCellValue("投入产出比");
+		array[10].SetCellValue("行业均价");
+		array[11].SetCellValue("商品总数");
+		array[12].SetCellValue("自然排名");
+		array[13].SetCellValue("直通车排名");
+		array[14].SetCellValue("出价");
+		int num = 0;
+		foreach (DirectTrainDataView item in list)
+		{
+			// The pre-increment puts the first record in row 1, just below the header.
+			hSSFRow = (HSSFRow)sheet.GetRow(++num);
+			for (int j = 0; j < array.Length; j++)
+			{
+				array[j] = (HSSFCell)hSSFRow.CreateCell(j);
+			}
+			array[0].SetCellValue(goodsId);
+			array[1].SetCellValue(item.Keyword);
+			array[2].SetCellValue(item.Relevance);
+			array[3].SetCellValue(item.ImprNum);
+			array[4].SetCellValue(item.ClickNum);
+			array[5].SetCellValue(item.ClkRate);
+			array[6].SetCellValue(item.TotalSpend);
+			array[7].SetCellValue(item.OrdersNum);
+			array[8].SetCellValue(item.PayGmv);
+			array[9].SetCellValue(item.Roi);
+			array[10].SetCellValue(item.AvgPrice);
+			array[11].SetCellValue(item.GoodsTotal);
+			array[12].SetCellValue(item.Ranking);
+			// A paid-search ranking of "0" is not written, leaving that cell blank.
+			if (!item.DirectTrainRanking.Equals("0"))
+			{
+				array[13].SetCellValue(item.DirectTrainRanking);
+			}
+			array[14].SetCellValue(item.Bid);
+		}
+		return sheet;
+	}
+
+	/// <summary>
+	/// Writes six text columns per shipment record, with record j in row j+1. Column 5 holds the
+	/// failure text that flagged the shipment.
+	/// </summary>
+	private HSSFSheet FillExpressSheet(HSSFSheet sheet, List<ExpressData> list)
+	{
+		HSSFRow hSSFRow = (HSSFRow)sheet.GetRow(0);
+		HSSFCell[] array = new HSSFCell[6];
+		for (int i = 0; i < array.Length; i++)
+		{
+			array[i] = (HSSFCell)hSSFRow.CreateCell(i);
+		}
+		array[0].SetCellValue("订单号");
+		array[1].SetCellValue("商品ID");
+		array[2].SetCellValue("快递公司");
+		array[3].SetCellValue("快递单号");
+		array[4].SetCellValue("收件地址");
+		array[5].SetCellValue("异常原因");
+		for (int j = 0; j < list.Count; j++)
+		{
+			ExpressData expressData = list[j];
+			hSSFRow = (HSSFRow)sheet.GetRow(j + 1);
+			for (int k = 0; k < array.Length; k++)
+			{
+				array[k] = (HSSFCell)hSSFRow.CreateCell(k);
+			}
+			array[0].SetCellValue(expressData.OrderID);
+			array[1].SetCellValue(expressData.GoodsID);
+			array[2].SetCellValue(expressData.Express_Company);
+			array[3].SetCellValue(expressData.ExpressID);
+			array[4].SetCellValue(expressData.Express_Address);
+			array[5].SetCellValue(expressData.QueryFailure);
+		}
+		return sheet;
+	}
+
+	/// <summary>
+	/// Numeric columns are parsed from strings so Excel stores them as numbers. A value that fails
+	/// int.Parse, including empty text, leaves its cell created but empty instead of stopping the
+	/// export. The bid column gets a header but no data here.
+	/// </summary>
+	private HSSFSheet FillEyeGoodsSheet(HSSFSheet sheet, List<Eye_GoodsInfo> list)
+	{
+		HSSFRow hSSFRow = (HSSFRow)sheet.GetRow(0);
+		HSSFCell[] array = new HSSFCell[10];
+		for (int i = 0; i < array.Length; i++)
+		{
+			array[i] = (HSSFCell)hSSFRow.CreateCell(i);
+		}
+		array[0].SetCellValue("商品ID");
+		array[1].SetCellValue("关键字");
+		array[2].SetCellValue("商品名称");
+		array[3].SetCellValue("单价");
+		array[4].SetCellValue("团购价");
+		array[5].SetCellValue("销量");
+		array[6].SetCellValue("商品总数");
+		array[7].SetCellValue("自然排名");
+		array[8].SetCellValue("直通车排名");
+		array[9].SetCellValue("出价");
+		for (int j = 0; j < list.Count; j++)
+		{
+			Eye_GoodsInfo eye_GoodsInfo = list[j];
+			hSSFRow = (HSSFRow)sheet.GetRow(j + 1);
+			for (int k = 0; k < array.Length; k++)
+			{
+				array[k] = (HSSFCell)hSSFRow.CreateCell(k);
+			}
+			array[0].SetCellValue(eye_GoodsInfo.GoodsID);
+			array[1].SetCellValue(eye_GoodsInfo.Keyword);
+			array[2].SetCellValue(eye_GoodsInfo.GoodsName);
+			array[3].SetCellValue(eye_GoodsInfo.NormalPrice);
+			array[4].SetCellValue(eye_GoodsInfo.Price);
+			try
+			{
+				int value = int.Parse(eye_GoodsInfo.Sales);
+				array[5].SetCellValue(value);
+			}
+			catch
+			{
+			}
+			try
+			{
+				int value2 = int.Parse(eye_GoodsInfo.ItemTotal);
+				array[6].SetCellValue(value2);
+			}
+			catch
+			{
+			}
+			try
+			{
+				int value3 = int.Parse(eye_GoodsInfo.DirectTrainTotal);
+				array[7].SetCellValue(value3);
+			}
+			catch
+			{
+			}
+			// A ranking of zero is skipped, so the cell stays blank.
+			if (eye_GoodsInfo.DirectTrankRanking != 0)
+			{
+				array[8].SetCellValue(eye_GoodsInfo.DirectTrankRanking);
+			}
+		}
+		return sheet;
+	}
+
+	/// <summary>
+	/// Same layout as FillEyeGoodsSheet plus a quality column. Bid and quality are written before
+	/// the numeric parses, so a failed parse never leaves them unset.
+	/// </summary>
+	private HSSFSheet ExportEYEKeyword(HSSFSheet sheet, List<Eye_GoodsInfo> list)
+	{
+		HSSFRow hSSFRow = (HSSFRow)sheet.GetRow(0);
+		HSSFCell[] array = new HSSFCell[11];
+		for (int i = 0; i < array.Length; i++)
+		{
+			array[i] = (HSSFCell)hSSFRow.CreateCell(i);
+		}
+		array[0].SetCellValue("商品ID");
+		array[1].SetCellValue("关键字");
+		array[2].SetCellValue("商品名称");
+		array[3].SetCellValue("单价");
+		array[4].SetCellValue("团购价");
+		array[5].SetCellValue("销量");
+		array[6].SetCellValue("商品总数");
+		array[7].SetCellValue("自然排名");
+		array[8].SetCellValue("直通车排名");
+		array[9].SetCellValue("出价");
+		array[10].SetCellValue("质量评分");
+		for (int j = 0; j < list.Count; j++)
+		{
+			Eye_GoodsInfo eye_GoodsInfo = list[j];
+			hSSFRow = (HSSFRow)sheet.GetRow(j + 1);
+			for (int k = 0; k < array.Length; k++)
+			{
+				array[k] = (HSSFCell)hSSFRow.CreateCell(k);
+			}
+			array[0].SetCellValue(eye_GoodsInfo.GoodsID);
+			array[1].SetCellValue(eye_GoodsInfo.Keyword);
+			array[2].SetCellValue(eye_GoodsInfo.GoodsName);
+			array[3].SetCellValue(eye_GoodsInfo.NormalPrice);
+			array[4].SetCellValue(eye_GoodsInfo.Price);
+			array[9].SetCellValue(eye_GoodsInfo.Bid);
+			array[10].SetCellValue(eye_GoodsInfo.Quanlity);
+			try
+			{
+				int value = int.Parse(eye_GoodsInfo.Sales);
+				array[5].SetCellValue(value);
+			}
+			catch
+			{
+			}
+			try
+			{
+				int value2 = int.Parse(eye_GoodsInfo.ItemTotal);
+				array[6].SetCellValue(value2);
+			}
+			catch
+			{
+			}
+			try
+			{
+				int value3 = int.Parse(eye_GoodsInfo.DirectTrainTotal);
+				array[7].SetCellValue(value3);
+			}
+			catch
+			{
+			}
+			if (eye_GoodsInfo.DirectTrankRanking != 0)
+			{
+				array[8].SetCellValue(eye_GoodsInfo.DirectTrankRanking);
+			}
+		}
+		return sheet;
+	}
+
+	/// <summary>
+	/// Each row places the rank at each of the three category levels next to that level's
+	/// paid-search rank. Sales and the first two level ranks are parsed from strings and stay blank
+	/// when parsing fails. A paid-search rank of zero also stays blank.
+	/// </summary>
+	private HSSFSheet FillCategoryRankingSheet(HSSFSheet sheet, List<GClass12> list)
+	{
+		HSSFRow hSSFRow = (HSSFRow)sheet.GetRow(0);
+		HSSFCell[] array = new HSSFCell[13];
+		for (int i = 0; i < array.Length; i++)
+		{
+			array[i] = (HSSFCell)hSSFRow.CreateCell(i);
+		}
+		array[0].SetCellValue("商品ID");
+		array[1].SetCellValue("商品名称");
+		array[2].SetCellValue("单价");
+		array[3].SetCellValue("团购价");
+		array[4].SetCellValue("销量");
+		array[5].SetCellValue("商品分类");
+		array[6].SetCellValue("一级分类排名");
+		array[7].SetCellValue("一级直通车");
+		array[8].SetCellValue("二级分类排名");
+		array[9].SetCellValue("二级直通车");
+		array[10].SetCellValue("三级分类排名");
+		array[11].SetCellValue("三级直通车");
+		array[12].SetCellValue("出价");
+		for (int j = 0; j < list.Count; j++)
+		{
+			GClass12 gClass = list[j];
+			hSSFRow = (HSSFRow)sheet.GetRow(j + 1);
+			for (int k = 0; k < array.Length; k++)
+			{
+				array[k] = (HSSFCell)hSSFRow.CreateCell(k);
+			}
+			array[0].SetCellValue(gClass.string_0);
+			array[1].SetCellValue(gClass.string_1);
+			array[2].SetCellValue(gClass.string_9);
+			array[3].SetCellValue(gClass.string_12);
+			// The category is written before any parse attempt, so it appears even when sales is
+			// not a number.
+			array[5].SetCellValue(gClass.string_13);
+			try
+			{
+				int value = int.Parse(gClass.string_8);
+				array[4].SetCellValue(value);
+			}
+			catch
+			{
+			}
+			try
+			{
+				int value2 = int.Parse(gClass.string_2);
+				array[6].SetCellValue(value2);
+			}
+			catch
+			{
+			}
+			if (gClass.int_0 != 0)
+			{
+				array[7].SetCellValue(gClass.int_0);
+			}
+			try
+			{
+				int value3 = int.Parse(gClass.string_3);
+				array[8].SetCellValue(value3);
+			}
+			catch
+			{
+			}
+			if (gClass.int_1 != 0)
+			{
+				array[9].SetCellValue(gClass.int_1);
+			}
+			try
+			{
+				int value4 = gClass.int_2;
+				array[10].SetCellValue(value4);
+			}
+			catch
+			{
+			}
+			if (gClass.int_2 != 0)
+			{
+				array[11].SetCellValue(gClass.int_2);
+			}
+		}
+		return sheet;
+	}
+
+	/// <summary>
+	/// Builds a path of the form startup folder, then Excel导出, then prefix_yyyyMMdd_HHmmss.xls, and
+	/// creates the folder on first use. Within one type, only the seconds-resolution timestamp
+	/// changes from one export to the next.
+	/// </summary>
+	private string GetExportExcelFileName()
+	{
+		string text = Application.StartupPath + "\\Excel导出";
+		if (!Directory.Exists(text))
+		{
+			Directory.CreateDirectory(text);
+		}
+		string text2 = DateTime.Now.ToString("yyyyMMdd_HHmmss");
+		string text3 = "";
+		if (exportType == int_1)
+		{
+			text3 = "1类目排名";
+		}
+		else if (exportType == int_0)
+		{
+			text3 = "2关键字排名";
+		}
+		else if (exportType == int_2)
+		{
+			text3 = "3开团信息";
+		}
+		else if (exportType == int_3)
+		{
+			// Strips / \ : * ? < > from the tag before it goes into the file name.
+			fileNameTag = fileNameTag.Replace("/", "").Replace("\\", "").Replace(":", "")
+				.Replace("*", "")
+				.Replace("?", "")
+				.Replace("<", "")
+				.Replace(">", "")
+				.ToString();
+			text3 = "4人气商品_" + fileNameTag;
+		}
+		else if (exportType == int_4)
+		{
+			text3 = "5淘词大师";
+		}
+		else if (exportType == int_5)
+		{
+			// The goods ID follows the prefix text directly, with no separator.
+			text3 = "6搜索推广_商品ID" + fileNameTag;
+		}
+		else if (exportType == int_6)
+		{
+			text3 = "7防虚假发货_异常物流";
+		}
+		else if (exportType == int_9)
+		{
+			text3 = "9千里眼_关键词出价";
+		}
+		return string.Format("{0}\\{1}_{2}.xls", text, text3, text2);
+	}
+
+	/// <summary>
+	/// Stores string_1 as the tag before the path is built, then exports popular search terms
+	/// through FillHotSearchSheet. The tag appears in the name only when the helper was constructed
+	/// with int_3.
+	/// </summary>
+	public void method_2(List<GClass24> list_0, string string_1)
+	{
+		fileNameTag = string_1;
+		HSSFWorkbook hSSFWorkbook = new HSSFWorkbook();
+		hSSFWorkbook.CreateSheet("Sheet1");
+		HSSFSheet hSSFSheet = (HSSFSheet)hSSFWorkbook.GetSheet("Sheet1");
+		for (int i = 0; i < list_0.Count + 1; i++)
+		{
+			hSSFSheet.CreateRow(i);
+		}
+		hSSFSheet = FillHotSearchSheet(hSSFSheet, list_0);
+		FileStream fileStream = new FileStream(GetExportExcelFileName(), FileMode.Create);
+		hSSFWorkbook.Write(fileStream);
+		fileStream.Close();
+		hSSFWorkbook.Close();
+	}
+
+	/// <summary>
+	/// Rank and popularity must parse as integers. If the rank fails, nothing in columns 0 to 2 is
+	/// written; if popularity fails, rank and term are kept. In either case a modal message box
+	/// shows term, rank and popularity and blocks until it is dismissed, and then the export
+	/// continues.
+	/// </summary>
+	private HSSFSheet FillHotSearchSheet(HSSFSheet sheet, List<GClass24> list)
+	{
+		HSSFRow hSSFRow = (HSSFRow)sheet.GetRow(0);
+		HSSFCell[] array = new HSSFCell[7];
+		for (int i = 0; i < array.Length; i++)
+		{
+			array[i] = (HSSFCell)hSSFRow.CreateCell(i);
+		}
+		array[0].SetCellValue("热搜排名");
+		array[1].SetCellValue("热搜商品");
+		array[2].SetCellValue("搜素人气");
+		array[3].SetCellValue("商品丰富度");
+		array[4].SetCellValue("潜力指数");
+		array[5].SetCellValue("商品实际总数");
+		array[6].SetCellValue("竞争度");
+		int num = 1;
+		for (int j = 0; j < list.Count; j++)
+		{
+			hSSFRow = (HSSFRow)sheet.GetRow(num++);
+			for (int k = 0; k < array.Length; k++)
+			{
+				array[k] = (HSSFCell)hSSFRow.CreateCell(k);
+			}
+			GClass24 gClass = list[j];
+			try
+			{
+				array[0].SetCellValue(int.Parse(gClass.string_0));
+				array[1].SetCellValue(gClass.string_1);
+				array[2].SetCellValue(int.Parse(gClass.string_2));
+			}
+			catch
+			{
+				MessageBox.Show(string.Format("{0},{1},{2}", gClass.string_1, gClass.string_0, gClass.string_2));
+			}
+			try
+			{
+				int value = int.Parse(gClass.string_3);
+				array[3].SetCellValue(value);
+			}
+			catch
+			{
+			}
+			try
+			{
+				// Potential index is parsed as a double, so fractional values are kept.
+				double value2 = double.Parse(gClass.string_4);
+				array[4].SetCellValue(value2);
+			}
+			catch
+			{
+			}
+			// Actual goods count and competition are filled only when the count text is non-empty.
+			// If the count parses but competition does not, the count is kept and competition
+			// stays blank.
+			if (!gClass.string_5.Equals(""))
+			{
+				try
+				{
+					int value3 = int.Parse(gClass.string_5);
+					array[5].SetCellValue(value3);
+					double value4 = double.Parse(gClass.string_6);
+					array[6].SetCellValue(value4);
+				}
+				catch
+				{
+				}
+			}
+		}
+		return sheet;
+	}
+
+	/// <summary>
+	/// Category ranking export: header row plus one row per record, filled by
+	/// FillCategoryRankingSheet.
+	/// </summary>
+	public void method_4(List<GClass12> list_0)
+	{
+		HSSFWorkbook hSSFWorkbook = new HSSFWorkbook();
+		hSSFWorkbook.CreateSheet("Sheet1");
+		HSSFSheet hSSFSheet = (HSSFSheet)hSSFWorkbook.GetSheet("Sheet1");
+		for (int i = 0; i < list_0.Count + 1; i++)
+		{
+			hSSFSheet.CreateRow(i);
+		}
+		hSSFSheet = FillCategoryRankingSheet(hSSFSheet, list_0);
+		FileStream fileStream = new FileStream(GetExportExcelFileName(), FileMode.Create);
+		hSSFWorkbook.Write(fileStream);
+		fileStream.Close();
+		hSSFWorkbook.Close();
+	}
+
+	/// <summary>
+	/// Exports flagged shipment records through FillExpressSheet.
+	/// </summary>
+	public void method_5(List<ExpressData> list_0)
+	{
+		HSSFWorkbook hSSFWorkbook = new HSSFWorkbook();
+		hSSFWorkbook.CreateSheet("Sheet1");
+		HSSFSheet hSSFSheet = (HSSFSheet)hSSFWorkbook.GetSheet("Sheet1");
+		for (int i = 0; i < list_0.Count + 1; i++)
+		{
+			hSSFSheet.CreateRow(i);
+		}
+		hSSFSheet = FillExpressSheet(hSSFSheet, list_0);
+		FileStream fileStream = new FileStream(GetExportExcelFileName(), FileMode.Create);
+		hSSFWorkbook.Write(fileStream);
+		fileStream.Close();
+		hSSFWorkbook.Close();
+	}
+
+	/// <summary>
+	/// Rows are sized from list_0 alone. list_1 and list_2 must hold at least as many items, or
+	/// FillLongTailWordsSheet throws ArgumentOutOfRangeException when it indexes them.
+	/// </summary>
+	public void method_6(List<string> list_0, List<string> list_1, List<string> list_2)
+	{
+		HSSFWorkbook hSSFWorkbook = new HSSFWorkbook();
+		hSSFWorkbook.CreateSheet("Sheet1");
+		HSSFSheet hSSFSheet = (HSSFSheet)hSSFWorkbook.GetSheet("Sheet1");
+		for (int i = 0; i < list_0.Count + 1; i++)
+		{
+			hSSFSheet.CreateRow(i);
+		}
+		hSSFSheet = FillLongTailWordsSheet(hSSFSheet, list_0, list_1, list_2);
+		FileStream fileStream = new FileStream(GetExportExcelFileName(), FileMode.Create);
+		hSSFWorkbook.Write(fileStream);
+		fileStream.Close();
+		hSSFWorkbook.Close();
+	}
+
+	/// <summary>
+	/// Stores goodsId as the tag, which GetExportExcelFileName appends when exportType is int_5.
+	/// goodsId is also written into column 0 of every row.
+	/// </summary>
+	public void ExportExcel(List<DirectTrainDataView> list_0, string goodsId)
+	{
+		fileNameTag = goodsId;
+		HSSFWorkbook hSSFWorkbook = new HSSFWorkbook();
+		hSSFWorkbook.CreateSheet("Sheet1");
+		HSSFSheet hSSFSheet = (HSSFSheet)hSSFWorkbook.GetSheet("Sheet1");
+		for (int i = 0; i < list_0.Count + 1; i++)
+		{
+			hSSFSheet.CreateRow(i);
+		}
+		hSSFSheet = ExportAdKeywordInfoToExcel(hSSFSheet, list_0, goodsId);
+		FileStream fileStream = new FileStream(GetExportExcelFileName(), FileMode.Create);
+		hSSFWorkbook.Write(fileStream);
+		fileStream.Close();
+		hSSFWorkbook.Close();
+	}
+
+	/// <summary>
+	/// Row j+1 pairs the j-th entries of the three lists. Extra entries in the second or third list
+	/// are ignored.
+	/// </summary>
+	private HSSFSheet FillLongTailWordsSheet(HSSFSheet sheet, List<string> firstLevel, List<string> secondLevel, List<string> thirdLevel)
+	{
+		HSSFRow hSSFRow = (HSSFRow)sheet.GetRow(0);
+		HSSFCell[] array = new HSSFCell[3];
+		for (int i = 0; i < array.Length; i++)
+		{
+			array[i] = (HSSFCell)hSSFRow.CreateCell(i);
+		}
+		array[0].SetCellValue("一级长尾词");
+		array[1].SetCellValue("二级长尾词");
+		array[2].SetCellValue("三级长尾词");
+		int num = 1;
+		for (int j = 0; j < firstLevel.Count; j++)
+		{
+			hSSFRow = (HSSFRow)sheet.GetRow(num++);
+			for (int k = 0; k < array.Length; k++)
+			{
+				array[k] = (HSSFCell)hSSFRow.CreateCell(k);
+			}
+			array[0].SetCellValue(firstLevel[j]);
+			array[1].SetCellValue(secondLevel[j]);
+			array[2].SetCellValue(thirdLevel[j]);
+		}
+		return sheet;
+	}
+
+	/// <summary>
+	/// Writes nine text columns per group order, in the order already sorted by method_1, starting
+	/// at row 1 below the headers.
+	/// </summary>
+	private HSSFSheet FillGroupOrderSheet(HSSFSheet sheet, List<Class2> list)
+	{
+		HSSFRow hSSFRow = (HSSFRow)sheet.GetRow(0);
+		HSSFCell[] array = new HSSFCell[9];
+		for (int i = 0; i < array.Length; i++)
+		{
+			array[i] = (HSSFCell)hSSFRow.CreateCell(i);
+		}
+		array[0].SetCellValue("店铺名称");
+		array[1].SetCellValue("店铺ID");
+		array[2].SetCellValue("商品ID");
+		array[3].SetCellValue("顾客昵称");
+		array[4].SetCellValue("城市");
+		array[5].SetCellValue("剩余时间");
+		array[6].SetCellValue("截止时间");
+		array[7].SetCellValue("是否刷单");
+		array[8].SetCellValue("一键参团链接");
+		int num = 1;
+		for (int j = 0; j < list.Count; j++)
+		{
+			hSSFRow = (HSSFRow)sheet.GetRow(num++);
+			for (int k = 0; k < array.Length; k++)
+			{
+				array[k] = (HSSFCell)hSSFRow.CreateCell(k);
+			}
+			Class2 class2 = list[j];
+			array[0].SetCellValue(class2.string_0);
+			array[1].SetCellValue(class2.string_1);
+			array[2].SetCellValue(class2.string_2);
+			array[3].SetCellValue(class2.string_3);
+			array[4].SetCellValue(class2.string_4);
+			array[5].SetCellValue(class2.string_5);
+			array[6].SetCellValue(class2.string_6);
+			array[7].SetCellValue(class2.string_7);
+			array[8].SetCellValue(class2.string_8);
+		}
+		return sheet;
+	}
+}

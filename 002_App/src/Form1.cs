@@ -1,0 +1,1012 @@
+/*
+ * Loads tracked products from the local SQLite store into two grids, one for category-listing
+ * ranks and one for keyword-search ranks, and refreshes those rows from marketplace listing pages
+ * fetched on worker threads. Category ranking runs as a chain: QueryGoodsTypeRanking seeds a
+ * placeholder record for each product ID, QueryLevel1Ranking and QueryLevel2Ranking page through
+ * the first- and second-level category listings to fill in positions and paid-placement positions,
+ * and method_40 receives the result. Both grids share dictionary_0, a thumbnail cache keyed by
+ * URL, with image_0 as the fallback picture. Rank cells keep their text so that the next refresh
+ * can parse the old number and add an up or down arrow. Worker threads reach the status labels
+ * only through the BeginInvoke wrappers, and bool_2 is polled between requests so a run can stop
+ * early.
+ */
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.IO;
+
+using System.Linq;
+using System.Net;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Security.Cryptography;
+using System.Security.Permissions;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Timers;
+using System.Windows.Forms;
+using CCWin;
+using System.Windows.Forms.DataVisualization.Charting;
+using System.Data.SQLite;
+using Newtonsoft.Json.Linq;
+using Plugin.Common;
+
+public partial class Form1 : Form
+{
+    /// <summary>
+    /// Fills skinDataGridView1 with one row per goods type from method_32, joined with its latest
+    /// stored ranking from method_36, which is looked up by the product ID in string_4. Action
+    /// columns get fixed link texts from PluginConst. Rows with no stored ranking show
+    /// gStrNoSearch, blank figures and the fallback image.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+		private void InitializeQueryKeywordRankingGrid()
+    {
+        SqliteHelper sqliteHelper = new SqliteHelper();
+        sqliteHelper.Initilize();
+        List<GoodsType> list = sqliteHelper.method_32();
+        int i = list.Count;
+        // When SoftLicenseCfg.CanUse is false, only the first gExpirenceVersionLimitCount entries
+        // get rows. With a limit of 5 and 8 stored items, only items 0 to 4 are shown; a licensed
+        // build shows all of them.
+        bool flag = !SoftLicenseCfg.CanUse && i > this.gExpirenceVersionLimitCount;
+        if (flag)
+        {
+            i = this.gExpirenceVersionLimitCount;
+        }
+        for (int j = 0; j < i; j++)
+        {
+            GoodsType item = list[j];
+            GClass12 rankInfo = sqliteHelper.method_36(item.string_4);
+            DataGridViewRow dataGridViewRow = new DataGridViewRow();
+            dataGridViewRow.CreateCells(this.skinDataGridView1);
+            this.skinDataGridView1.Rows.Add(dataGridViewRow);
+            // Re-reads the added row through the Rows indexer so that the cell writes below go to
+            // the row object the grid itself holds.
+            dataGridViewRow = this.skinDataGridView1.Rows[this.skinDataGridView1.Rows.Count - 1];
+            dataGridViewRow.Cells["ctl_opt_name"].Value = item.OptName;
+            dataGridViewRow.Cells["ctl_goods_id"].Value = item.string_4;
+            dataGridViewRow.Cells["ctl_del_goods"].Value = PluginConst.gDeleteMall;
+            dataGridViewRow.Cells["ctl_history"].Value = PluginConst.gTrendOfRank;
+            dataGridViewRow.Cells["ctl_goods_web"].Value = PluginConst.gBrowserView;
+            dataGridViewRow.Cells["ctl_goods_refresh"].Value = PluginConst.gRefreshRankingText;
+            bool flag2 = rankInfo != null;
+            if (flag2)
+            {
+                dataGridViewRow.Cells["ctl_goods_name"].Value = rankInfo.string_1;
+                // dictionary_0 holds one image per thumbnail URL for both grids and every refresh,
+                // so each URL is downloaded at most once per form instance.
+                bool flag3 = this.dictionary_0.ContainsKey(rankInfo.string_7);
+                if (flag3)
+                {
+                    dataGridViewRow.Cells["ctl_goods_thumb_url"].Value = this.dictionary_0[rankInfo.string_7];
+                }
+                else
+                {
+                    Image value = this.image_0;
+                    // An empty URL or a failed download falls back to image_0. That fallback is
+                    // cached under the URL as well, so a failing address is not tried again later.
+                    bool flag4 = rankInfo.string_7 != null && !rankInfo.string_7.Equals("");
+                    if (flag4)
+                    {
+                        value = this.GetImageFromUrl(rankInfo.string_7);
+                        bool flag5 = value == null;
+                        if (flag5)
+                        {
+                            value = this.image_0;
+                        }
+                    }
+                    this.dictionary_0.Add(rankInfo.string_7, value);
+                    dataGridViewRow.Cells["ctl_goods_thumb_url"].Value = value;
+                }
+                string dateTimeByInt = AppCommonUtils.GetDateTimeByInt(rankInfo.string_6);
+                dataGridViewRow.Cells["ctl_time"].Value = dateTimeByInt;
+                dataGridViewRow.Cells["ctl_normal_price"].Value = AppCommonUtils.FormatMoney(rankInfo.string_9);
+                dataGridViewRow.Cells["ctl_group_price"].Value = AppCommonUtils.FormatMoney(rankInfo.string_12);
+                dataGridViewRow.Cells["ctl_cnt"].Value = AppCommonUtils.FormatStrToInt(rankInfo.string_8);
+                // Initial rank cells hold the stored text as is, with no trend arrow or
+                // paid-placement suffix; UpdateGoodsTypeGrid later parses this text as the old
+                // rank.
+                dataGridViewRow.Cells["ctl_ranking1"].Value = rankInfo.string_2;
+                dataGridViewRow.Cells["ctl_ranking2"].Value = rankInfo.string_3;
+                dataGridViewRow.Cells["ctl_ranking3"].Value = rankInfo.string_4;
+            }
+            else
+            {
+                dataGridViewRow.Cells["ctl_goods_name"].Value = PluginConst.gStrNoSearch;
+                dataGridViewRow.Cells["ctl_time"].Value = "";
+                dataGridViewRow.Cells["ctl_normal_price"].Value = "";
+                dataGridViewRow.Cells["ctl_group_price"].Value = "";
+                dataGridViewRow.Cells["ctl_cnt"].Value = "";
+                dataGridViewRow.Cells["ctl_ranking1"].Value = "";
+                dataGridViewRow.Cells["ctl_ranking2"].Value = "";
+                dataGridViewRow.Cells["ctl_ranking3"].Value = "";
+                dataGridViewRow.Cells["ctl_goods_thumb_url"].Value = this.image_0;
+            }
+        }
+        sqliteHelper.Close();
+    }
+    /// <summary>
+    /// Fills dgvKeywordRankingGoodsList with one row per keyword/product pair from method_34,
+    /// joined with its latest stored result from method_37. It applies the same trial cap and
+    /// thumbnail cache as the category grid, and the checkbox column starts unchecked on every row.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+		private void InitGird2()
+    {
+        SqliteHelper sqliteHelper = new SqliteHelper();
+        sqliteHelper.Initilize();
+        List<GoodsKeywordData> list = sqliteHelper.method_34();
+        int i = list.Count;
+        bool flag = !SoftLicenseCfg.CanUse && i > this.gExpirenceVersionLimitCount;
+        if (flag)
+        {
+            i = this.gExpirenceVersionLimitCount;
+        }
+        for (int j = 0; j < i; j++)
+        {
+            GoodsKeywordData item = list[j];
+            Eye_GoodsInfo goodsInfo = sqliteHelper.method_37(item.keywordText, item.goods_id);
+            DataGridViewRow dataGridViewRow = new DataGridViewRow();
+            dataGridViewRow.CreateCells(this.dgvKeywordRankingGoodsList);
+            this.dgvKeywordRankingGoodsList.Rows.Add(dataGridViewRow);
+            dataGridViewRow = this.dgvKeywordRankingGoodsList.Rows[this.dgvKeywordRankingGoodsList.Rows.Count - 1];
+            dataGridViewRow.Cells["ctl_q_key"].Value = item.keywordText;
+            dataGridViewRow.Cells["ctl_q_goods_id"].Value = item.goods_id;
+            dataGridViewRow.Cells["ctl_q_del_goods"].Value = PluginConst.gDeleteMall;
+            dataGridViewRow.Cells["ctl_q_goods_web"].Value = PluginConst.gBrowserView;
+            dataGridViewRow.Cells["ctl_q_history"].Value = PluginConst.gTrendOfRank;
+            dataGridViewRow.Cells["ctl_q_refresh"].Value = PluginConst.gRefreshRankingText;
+            bool flag2 = goodsInfo != null;
+            if (flag2)
+            {
+                dataGridViewRow.Cells["ctl_q_goods_name"].Value = goodsInfo.GoodsName;
+                bool flag3 = this.dictionary_0.ContainsKey(goodsInfo.ThumbUrl);
+                if (flag3)
+                {
+                    dataGridViewRow.Cells["ctl_q_thumb_url"].Value = this.dictionary_0[goodsInfo.ThumbUrl];
+                }
+                else
+                {
+                    Image value = this.image_0;
+                    bool flag4 = goodsInfo.ThumbUrl != null && !goodsInfo.ThumbUrl.Equals("");
+                    if (flag4)
+                    {
+                        value = this.GetImageFromUrl(goodsInfo.ThumbUrl);
+                        bool flag5 = value == null;
+                        if (flag5)
+                        {
+                            value = this.image_0;
+                        }
+                    }
+                    this.dictionary_0.Add(goodsInfo.ThumbUrl, value);
+                    dataGridViewRow.Cells["ctl_q_thumb_url"].Value = value;
+                }
+                string dateTimeByInt = AppCommonUtils.GetDateTimeByInt(goodsInfo.string_4);
+                dataGridViewRow.Cells["ctl_q_time"].Value = dateTimeByInt;
+                dataGridViewRow.Cells["ctl_q_normal_price"].Value = AppCommonUtils.FormatMoney(goodsInfo.NormalPrice);
+                dataGridViewRow.Cells["ctl_q_group_price"].Value = AppCommonUtils.FormatMoney(goodsInfo.Price);
+                dataGridViewRow.Cells["ctl_q_cnt"].Value = AppCommonUtils.FormatStrToInt(goodsInfo.Sales);
+                // DirectTrainTotal becomes the rank cell text; UpdateQueryKeywordGrid later reads
+                // the first number in it as the previous rank.
+                dataGridViewRow.Cells["ctl_q_ranking"].Value = goodsInfo.DirectTrainTotal;
+                dataGridViewRow.Cells["ctl_q_checked"].Value = false;
+            }
+            else
+            {
+                dataGridViewRow.Cells["ctl_q_thumb_url"].Value = this.image_0;
+                dataGridViewRow.Cells["ctl_q_goods_name"].Value = PluginConst.gStrNoSearch;
+                dataGridViewRow.Cells["ctl_q_time"].Value = "";
+                dataGridViewRow.Cells["ctl_q_normal_price"].Value = "";
+                dataGridViewRow.Cells["ctl_q_group_price"].Value = "";
+                dataGridViewRow.Cells["ctl_q_cnt"].Value = "";
+                dataGridViewRow.Cells["ctl_q_ranking"].Value = "";
+                dataGridViewRow.Cells["ctl_q_checked"].Value = false;
+            }
+        }
+        sqliteHelper.Close();
+    }
+    /// <summary>
+    /// Builds the suffix for a rank cell. Zero means the item was not a paid placement and yields
+    /// an empty string. Any other value gives two line breaks followed by a bracketed label holding
+    /// the number, so 3 produces two CRLFs and a label containing 3. Because the label comes after
+    /// the listing rank, a later parse of the cell still finds the listing rank first.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+		private string FormatDirectTrainRankingBlock(int ranking)
+    {
+        bool flag = ranking == 0;
+        string result;
+        if (flag)
+        {
+            result = "";
+        }
+        else
+        {
+            result = "\r\n\r\n(直通车第" + ranking.ToString() + "位)";
+        }
+        return result;
+    }
+    /// <summary>
+    /// Same as the block variant, but with a single line break before the label.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+		private string FormatDirectTrainRanking(int ranking)
+    {
+        bool flag = ranking == 0;
+        string result;
+        if (flag)
+        {
+            result = "";
+        }
+        else
+        {
+            result = "\r\n(直通车第" + ranking.ToString() + "位)";
+        }
+        return result;
+    }
+    /// <summary>
+    /// Table-style form: 0 becomes "-" and any other value becomes its plain digits, so 7 gives
+    /// "7".
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+		private string FormatDirectTrainRankingEx(int ranking)
+    {
+        bool flag = ranking == 0;
+        string result;
+        if (flag)
+        {
+            result = "-";
+        }
+        else
+        {
+            result = ranking.ToString();
+        }
+        return result;
+    }
+    /// <summary>
+    /// Downloads an image synchronously on the calling thread and returns null on any exception,
+    /// including an unreadable image format; callers replace null with image_0. The using block
+    /// disposes the response stream before the response is closed.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+		private Image GetImageFromUrl(string imageUrl)
+    {
+        Image result = null;
+        try
+        {
+            WebResponse webResponse = WebRequest.Create(string.Format(imageUrl)).GetResponse();
+            using (Stream responseStream = webResponse.GetResponseStream())
+            {
+                result = Image.FromStream(responseStream);
+            }
+            webResponse.Close();
+        }
+        catch
+        {
+        }
+        return result;
+    }
+    /// <summary>
+    /// Each call starts a new foreground thread running method_44, so the caller returns at once
+    /// and overlapping calls are not serialized against each other.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+		private void QueryGoodsRankingByType()
+    {
+        new Thread(new ThreadStart(method_44)).Start();
+    }
+    /// <summary>
+    /// Same pattern for keyword ranking: each call starts a new foreground thread running
+    /// QueryKeywordRank_Start.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+		private void QueryKeywordRank_CreateStartThread()
+    {
+        new Thread(new ThreadStart(this.QueryKeywordRank_Start)).Start();
+    }
+    /// <summary>
+    /// Fills four bytes from the cryptographic generator and reinterprets them as an Int32. The
+    /// result spans the full signed range, negatives included, so any caller that needs a bounded
+    /// value has to reduce it itself.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+		private int GetRandomNumber()
+    {
+        byte[] array = new byte[4];
+        new RNGCryptoServiceProvider().GetBytes(array);
+        return BitConverter.ToInt32(array, 0);
+    }
+    /// <summary>
+    /// Fetches a page with a fixed mobile-browser user agent and a 10-second timeout, and decodes
+    /// the body as GBK whatever charset the response declares. Any failure, including a timeout or
+    /// an error status (which GetResponse raises as a WebException), returns the empty string, the
+    /// same value an empty page would give.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+		private string GetHtmlByGbk(string url)
+    {
+        string text = "";
+        try
+        {
+            HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(url);
+            httpWebRequest.UserAgent = "Mozilla/5.0 (Linux; U; Android 0.5; en-us) AppleWebKit/522+ (KHTML, like Gecko) Safari/419.3";
+            httpWebRequest.Timeout = 10000;
+            HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
+            StreamReader streamReader = new StreamReader(httpWebResponse.GetResponseStream(), Encoding.GetEncoding("GBK"));
+            text = streamReader.ReadToEnd();
+            streamReader.Close();
+            streamReader.Dispose();
+            httpWebResponse.Close();
+        }
+        catch (Exception)
+        {
+        }
+        return text;
+    }
+    /// <summary>
+    /// Sends PluginConst.CurrentVer to HttpRequestHelper.CheckUpdate and acts on the "msg" field of
+    /// the JSON reply. "1" builds an update manager from the "log" text and the "files" array; "0"
+    /// shows the server's "error" text with the agent contact and calls TerminateApp; any other
+    /// value returns an empty AppUpdateManager. Nothing here catches errors, so an invalid reply or
+    /// a missing "msg" propagates to the caller.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+		private AppUpdateManager GetUpdateInfo()
+    {
+        AppUpdateManager result = new AppUpdateManager();
+        HttpRequestHelper httpRequestHelper = new HttpRequestHelper();
+        string s = httpRequestHelper.CheckUpdate(PluginConst.CurrentVer);
+        JToken jToken = JToken.Parse(s);
+        string text = jToken.Value<string>("msg");
+        bool flag = text.Equals("1");
+        if (flag)
+        {
+            string text2 = jToken.Value<string>("log");
+            jToken = jToken["files"];
+            List<AppFileInfo> list = new List<AppFileInfo>();
+            foreach (JToken current in jToken)
+            {
+                string fileurl = current.Value<string>("fileurl").Replace("\\", "").Replace("\"", "").Replace("'", "");
+                string dir = current.Value<string>("dir");
+                string filename = current.Value<string>("filename");
+                AppFileInfo item = new AppFileInfo(fileurl, dir, filename);
+                list.Add(item);
+            }
+            result = new AppUpdateManager(list, text2);
+        }
+        else
+        {
+            bool flag2 = text.Equals("0");
+            if (flag2)
+            {
+                AppCommonUtils.ShowErrorMessage(jToken["error"].ToString() + "\r\n\r\n如果还不行，请联系QQ: " + SoftLicenseCfg.AppAgent + " 解决");
+                this.TerminateApp();
+            }
+        }
+        return result;
+    }
+    /// <summary>
+    /// Applies one fresh category result to the first row whose product ID cell equals string_0,
+    /// then returns; if no row matches, nothing changes. Each of the three rank cells is rebuilt
+    /// from the new rank text, a trend arrow and the paid-placement suffix.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+		private void UpdateGoodsTypeGrid(GClass12 rankInfo)
+    {
+        for (int i = 0; i < this.skinDataGridView1.Rows.Count; i++)
+        {
+            DataGridViewRow dataGridViewRow = this.skinDataGridView1.Rows[i];
+            // The match uses object Equals on the cell value, so the ID cell has to hold a string
+            // equal to string_0.
+            bool flag = dataGridViewRow.Cells["ctl_goods_id"].Value.Equals(rankInfo.string_0);
+            if (flag)
+            {
+                dataGridViewRow.Cells["ctl_goods_name"].Value = rankInfo.string_1;
+                string dateTimeByInt = AppCommonUtils.GetDateTimeByInt(rankInfo.string_6);
+                dataGridViewRow.Cells["ctl_time"].Value = dateTimeByInt;
+                bool flag2 = this.dictionary_0.ContainsKey(rankInfo.string_7);
+                if (flag2)
+                {
+                    dataGridViewRow.Cells["ctl_goods_thumb_url"].Value = this.dictionary_0[rankInfo.string_7];
+                }
+                else
+                {
+                    Image value = this.image_0;
+                    bool flag3 = rankInfo.string_7 != null && !rankInfo.string_7.Equals("");
+                    if (flag3)
+                    {
+                        value = this.GetImageFromUrl(rankInfo.string_7);
+                        bool flag4 = value == null;
+                        if (flag4)
+                        {
+                            value = this.image_0;
+                        }
+                    }
+                    this.dictionary_0.Add(rankInfo.string_7, value);
+                    dataGridViewRow.Cells["ctl_goods_thumb_url"].Value = value;
+                }
+                dataGridViewRow.Cells["ctl_normal_price"].Value = AppCommonUtils.FormatMoney(rankInfo.string_9);
+                dataGridViewRow.Cells["ctl_group_price"].Value = AppCommonUtils.FormatMoney(rankInfo.string_12);
+                dataGridViewRow.Cells["ctl_cnt"].Value = AppCommonUtils.FormatStrToInt(rankInfo.string_8);
+                // An empty cell, as on the first refresh, gets the new rank plus suffix with no
+                // arrow.
+                object value2 = dataGridViewRow.Cells["ctl_ranking1"].Value;
+                bool flag5 = value2 == null;
+                if (flag5)
+                {
+                    dataGridViewRow.Cells["ctl_ranking1"].Value = rankInfo.string_2 + this.FormatDirectTrainRankingBlock(rankInfo.int_0);
+                }
+                else
+                {
+                    int oldRanking1 = 0;
+                    // The previous rank is the first number in the old cell text. For "12 ↗"
+                    // followed by a suffix, the match is "12" and oldRanking1 becomes 12. A
+                    // decimal match such as "12.5" fails int.TryParse and leaves 0, which skips
+                    // the arrow.
+                    int.TryParse(Regex.Match(value2.ToString(), "\\d+(\\.\\d+){0,1}").Groups[0].ToString(), out oldRanking1);
+                    bool flag6 = oldRanking1 > 0;
+                    if (flag6)
+                    {
+                        string str = "";
+                        int newRanking1 = AppCommonUtils.ToInt(Regex.Match(rankInfo.string_2, "\\d+(\\.\\d+){0,1}").Groups[0].ToString());
+                        // A larger number is a lower position, so the arrow points down. With an
+                        // old rank of 12, a new rank of 15 gives "15 ↘" and 9 gives "9 ↗"; equal
+                        // ranks keep the trailing space but get no arrow.
+                        bool flag7 = newRanking1 > oldRanking1;
+                        if (flag7)
+                        {
+                            str = "↘";
+                        }
+                        bool flag8 = newRanking1 < oldRanking1;
+                        if (flag8)
+                        {
+                            str = "↗";
+                        }
+                        dataGridViewRow.Cells["ctl_ranking1"].Value = rankInfo.string_2 + " " + str + this.FormatDirectTrainRankingBlock(rankInfo.int_0);
+                    }
+                    else
+                    {
+                        dataGridViewRow.Cells["ctl_ranking1"].Value = rankInfo.string_2 + this.FormatDirectTrainRankingBlock(rankInfo.int_0);
+                    }
+                }
+                // The second rank column repeats the same steps with string_3 and int_1.
+                value2 = dataGridViewRow.Cells["ctl_ranking2"].Value;
+                bool flag9 = value2 == null;
+                if (flag9)
+                {
+                    dataGridViewRow.Cells["ctl_ranking2"].Value = rankInfo.string_3 + this.FormatDirectTrainRankingBlock(rankInfo.int_1);
+                }
+                else
+                {
+                    int oldRanking2 = 0;
+                    int.TryParse(Regex.Match(value2.ToString(), "\\d+(\\.\\d+){0,1}").Groups[0].ToString(), out oldRanking2);
+                    bool flag10 = oldRanking2 > 0;
+                    if (flag10)
+                    {
+                        string str2 = "";
+                        int newRanking2 = AppCommonUtils.ToInt(Regex.Match(rankInfo.string_3, "\\d+(\\.\\d+){0,1}").Groups[0].ToString());
+                        bool flag11 = newRanking2 > oldRanking2;
+                        if (flag11)
+                        {
+                            str2 = "↘";
+                        }
+                        bool flag12 = newRanking2 < oldRanking2;
+                        if (flag12)
+                        {
+                            str2 = "↗";
+                        }
+                        dataGridViewRow.Cells["ctl_ranking2"].Value = rankInfo.string_3 + " " + str2 + this.FormatDirectTrainRankingBlock(rankInfo.int_1);
+                    }
+                    else
+                    {
+                        dataGridViewRow.Cells["ctl_ranking2"].Value = rankInfo.string_3 + this.FormatDirectTrainRankingBlock(rankInfo.int_1);
+                    }
+                }
+                // The third rank column repeats them with string_4 and int_2.
+                value2 = dataGridViewRow.Cells["ctl_ranking3"].Value;
+                bool flag13 = value2 == null;
+                if (flag13)
+                {
+                    dataGridViewRow.Cells["ctl_ranking3"].Value = rankInfo.string_4 + this.FormatDirectTrainRankingBlock(rankInfo.int_2);
+                }
+                else
+                {
+                    int oldRanking3 = 0;
+                    int.TryParse(Regex.Match(value2.ToString(), "\\d+(\\.\\d+){0,1}").Groups[0].ToString(), out oldRanking3);
+                    bool flag14 = oldRanking3 > 0;
+                    if (flag14)
+                    {
+                        string str3 = "";
+                        int newRanking3 = AppCommonUtils.ToInt(Regex.Match(rankInfo.string_4, "\\d+(\\.\\d+){0,1}").Groups[0].ToString());
+                        bool flag15 = newRanking3 > oldRanking3;
+                        if (flag15)
+                        {
+                            str3 = "↘";
+                        }
+                        bool flag16 = newRanking3 < oldRanking3;
+                        if (flag16)
+                        {
+                            str3 = "↗";
+                        }
+                        dataGridViewRow.Cells["ctl_ranking3"].Value = rankInfo.string_4 + " " + str3 + this.FormatDirectTrainRankingBlock(rankInfo.int_2);
+                    }
+                    else
+                    {
+                        dataGridViewRow.Cells["ctl_ranking3"].Value = rankInfo.string_4 + this.FormatDirectTrainRankingBlock(rankInfo.int_2);
+                    }
+                }
+                return;
+            }
+        }
+    }
+    /// <summary>
+    /// Matches a row on both product ID and keyword, because grid rows are keyword/product pairs.
+    /// It then updates that row the same way as the category grid, using a single rank cell built
+    /// from DirectTrainTotal and DirectTrankRanking. Unlike the category update, it also fills
+    /// ctl_q_total from ItemTotal and resets the refresh link text.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+		private void UpdateQueryKeywordGrid(Eye_GoodsInfo goodsInfo)
+    {
+        for (int i = 0; i < this.dgvKeywordRankingGoodsList.Rows.Count; i++)
+        {
+            DataGridViewRow dataGridViewRow = this.dgvKeywordRankingGoodsList.Rows[i];
+            bool flag = dataGridViewRow.Cells["ctl_q_goods_id"].Value.Equals(goodsInfo.GoodsID) && dataGridViewRow.Cells["ctl_q_key"].Value.Equals(goodsInfo.Keyword);
+            if (flag)
+            {
+                dataGridViewRow.Cells["ctl_q_goods_name"].Value = goodsInfo.GoodsName;
+                string dateTimeByInt = AppCommonUtils.GetDateTimeByInt(goodsInfo.string_4);
+                dataGridViewRow.Cells["ctl_q_time"].Value = dateTimeByInt;
+                bool flag2 = this.dictionary_0.ContainsKey(goodsInfo.ThumbUrl);
+                if (flag2)
+                {
+                    dataGridViewRow.Cells["ctl_q_thumb_url"].Value = this.dictionary_0[goodsInfo.ThumbUrl];
+                }
+                else
+                {
+                    Image value = this.image_0;
+                    bool flag3 = goodsInfo.ThumbUrl != null && !goodsInfo.ThumbUrl.Equals("");
+                    if (flag3)
+                    {
+                        value = this.GetImageFromUrl(goodsInfo.ThumbUrl);
+                        bool flag4 = value == null;
+                        if (flag4)
+                        {
+                            value = this.image_0;
+                        }
+                    }
+                    this.dictionary_0.Add(goodsInfo.ThumbUrl, value);
+                    dataGridViewRow.Cells["ctl_q_thumb_url"].Value = value;
+                }
+                dataGridViewRow.Cells["ctl_q_normal_price"].Value = AppCommonUtils.FormatMoney(goodsInfo.NormalPrice);
+                dataGridViewRow.Cells["ctl_q_group_price"].Value = AppCommonUtils.FormatMoney(goodsInfo.Price);
+                dataGridViewRow.Cells["ctl_q_total"].Value = AppCommonUtils.FormatStrToInt(goodsInfo.ItemTotal);
+                dataGridViewRow.Cells["ctl_q_cnt"].Value = AppCommonUtils.FormatStrToInt(goodsInfo.Sales);
+                object value2 = dataGridViewRow.Cells["ctl_q_ranking"].Value;
+                bool flag5 = value2 == null;
+                if (flag5)
+                {
+                    dataGridViewRow.Cells["ctl_q_ranking"].Value = goodsInfo.DirectTrainTotal + this.FormatDirectTrainRankingBlock(goodsInfo.DirectTrankRanking);
+                }
+                else
+                {
+                    int oldRanking = 0;
+                    int.TryParse(Regex.Match(value2.ToString(), "\\d+(\\.\\d+){0,1}").Groups[0].ToString(), out oldRanking);
+                    bool flag6 = oldRanking > 0;
+                    if (flag6)
+                    {
+                        string str = "";
+                        // Same arrow rule as the category grid: the first number in
+                        // DirectTrainTotal is compared with the first number in the old cell.
+                        int newRanking = AppCommonUtils.ToInt(Regex.Match(goodsInfo.DirectTrainTotal, "\\d+(\\.\\d+){0,1}").Groups[0].ToString());
+                        bool flag7 = newRanking > oldRanking;
+                        if (flag7)
+                        {
+                            str = "↘";
+                        }
+                        bool flag8 = newRanking < oldRanking;
+                        if (flag8)
+                        {
+                            str = "↗";
+                        }
+                        dataGridViewRow.Cells["ctl_q_ranking"].Value = goodsInfo.DirectTrainTotal + " " + str + this.FormatDirectTrainRankingBlock(goodsInfo.DirectTrankRanking);
+                    }
+                    else
+                    {
+                        dataGridViewRow.Cells["ctl_q_ranking"].Value = goodsInfo.DirectTrainTotal + this.FormatDirectTrainRankingBlock(goodsInfo.DirectTrankRanking);
+                    }
+                }
+                // Puts the refresh column back to gRefreshRankingText once the row holds new data.
+                dataGridViewRow.Cells["ctl_q_refresh"].Value = PluginConst.gRefreshRankingText;
+                return;
+            }
+        }
+    }
+    /// <summary>
+    /// Runs on the UI thread; worker threads reach it through UpdateStatusControlText.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+		private void SetStatusText(string text)
+    {
+        this.skinLabel1.Text = text;
+    }
+    [MethodImpl(MethodImplOptions.NoInlining)]
+		private void UpdateQueryKeywordStatusText(string text)
+    {
+        this.lblQueryKeywordRank_StatusMessage.Text = text;
+    }
+    /// <summary>
+    /// When called from another thread, posts SetStatusText to the UI thread with BeginInvoke and
+    /// returns without waiting for the label to change.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+		private void UpdateStatusControlText(string text)
+    {
+        bool invokeRequired = this.skinLabel1.InvokeRequired;
+        if (invokeRequired)
+        {
+            this.BeginInvoke(new Form1.Delegate2(this.SetStatusText), new object[]
+            {
+                text
+            });
+        }
+    }
+    /// <summary>
+    /// Same BeginInvoke wrapper, for the keyword status label.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+		private void UpdateQueryKeywordStatusControlText(string text)
+    {
+        bool invokeRequired = this.lblQueryKeywordRank_StatusMessage.InvokeRequired;
+        if (invokeRequired)
+        {
+            this.BeginInvoke(new Form1.Delegate2(this.UpdateQueryKeywordStatusText), new object[]
+            {
+                text
+            });
+        }
+    }
+    /// <summary>
+    /// Seeds one GClass12 per product ID with strMaxSort in all three rank fields and
+    /// gRankingChooseError as the name, so any product that is never found keeps those values. It
+    /// fills first-level ranks, then second-level ranks if bool_2 is still set, and passes the list
+    /// to method_40 only if bool_2 was never cleared. string_4 keeps strMaxSort in this path.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+		private void QueryGoodsTypeRanking(GoodsType goodsType, List<string> goodsIds)
+    {
+        string obj = "状态：正在更新分类为【" + goodsType.OptName + "】的所有商品ID排名...";
+        // Called from the worker thread, so the status text goes through the BeginInvoke wrapper.
+        this.UpdateStatusControlText(obj);
+        List<GClass12> list = new List<GClass12>();
+        for (int i = 0; i < goodsIds.Count; i++)
+        {
+            GClass12 item = new GClass12
+            {
+                string_2 = PluginConst.strMaxSort,
+                string_3 = PluginConst.strMaxSort,
+                string_4 = PluginConst.strMaxSort,
+                string_1 = PluginConst.gRankingChooseError,
+                string_0 = goodsIds[i].ToString()
+            };
+            list.Add(item);
+        }
+        // QueryLevel1Ranking changes the records in place and returns the same list.
+        list = this.QueryLevel1Ranking(goodsType, list);
+        bool flag = this.bool_2;
+        if (flag)
+        {
+            list = this.QueryLevel2Ranking(goodsType, list);
+            bool flag2 = this.bool_2;
+            if (flag2)
+            {
+                this.method_40(goodsType, list);
+            }
+        }
+    }
+    /// <summary>
+    /// Pages through the first-level category listing for goodsType.OptID at 500 items per request,
+    /// for at most two requests, so only the first 1000 positions can be found. n counts every
+    /// listed item and m counts paid placements seen so far. A tracked product gets n as its rank
+    /// and, if it is itself a paid placement, m as int_0. The method returns early when bool_2 is
+    /// cleared, when a page is empty, or when every product has a rank.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+		private List<GClass12> QueryLevel1Ranking(GoodsType goodsType, List<GClass12> rankings)
+    {
+        string obj = "状态：正在更新分类为【" + goodsType.OptName + "】的所有商品ID的【一级排名】。。。";
+        this.UpdateStatusControlText(obj);
+        List<GClass12> result;
+        int i = 0;
+        int j = 500;
+        int k = 0;
+        int l = 2;
+        int m = 0;
+        int n = 0;
+        // text holds the "flip" token from the previous page and is sent with the next request; it
+        // is empty for the first page.
+        string text = "";
+        k = 0;
+        while (k < l)
+        {
+            try
+            {
+                // gSearchDelayTime is waited before every request, the first one included, to
+                // space out calls.
+                this.Delay(this.gSearchDelayTime);
+                bool flag = !this.bool_2;
+                if (flag)
+                {
+                    result = rankings;
+                    return result;
+                }
+                string queryGoodsTypeRankByOptID_Url = SysUrl.GetQueryGoodsTypeRankByOptID_Url(goodsType.OptID, i, j, text);
+                string text2 = AppCommonUtils.PostTo(queryGoodsTypeRankByOptID_Url);
+                JToken jToken = JToken.Parse(text2);
+                text = jToken["flip"].ToString();
+                jToken = jToken["goods_list"];
+                int count = jToken.Count<JToken>();
+                // An empty page ends the pass with whatever ranks have been found; products not
+                // reached keep strMaxSort.
+                bool flag2 = count <= 0;
+                if (flag2)
+                {
+                    result = rankings;
+                    return result;
+                }
+                bool flag3 = true;
+                for (int i2 = 0; i2 < rankings.Count; i2++)
+                {
+                    string str = rankings[i2].string_0.ToString();
+                    // A quick check on the raw JSON: if no tracked ID appears as a "goods_id"
+                    // value, the whole page is skipped in one step. This is a text prefix match,
+                    // so ID 123 also matches a listed 1234; the item walk below then finds no
+                    // exact match for it.
+                    bool flag4 = text2.Contains("\"goods_id\":" + str);
+                    if (flag4)
+                    {
+                        flag3 = false;
+                        break;
+                    }
+                }
+                bool flag5 = flag3;
+                if (flag5)
+                {
+                    // A skipped page still advances the offset and adds its item and
+                    // paid-placement counts, so numbering continues correctly. For example, a
+                    // skipped first page of 500 items with 20 ads leaves n=500 and m=20, and the
+                    // first item on page two gets position 501.
+                    i += j;
+                    n += count;
+                    m += this.GetCurrentPageDirectTrainGoodsTotal(text2);
+                }
+                else
+                {
+                    for (int i3 = 0; i3 < count; i3++)
+                    {
+                        bool flag6 = !this.bool_2;
+                        if (flag6)
+                        {
+                            result = rankings;
+                            return result;
+                        }
+                        JToken jToken2 = jToken[i3];
+                        string b = jToken2.Value<string>("goods_id");
+                        bool flag7 = this.IsDirectTrain(jToken2.ToString());
+                        if (flag7)
+                        {
+                            m++;
+                        }
+                        // Counters are incremented before matching, so positions are 1-based: the
+                        // first item on the first page gets rank 1.
+                        n++;
+                        for (int j2 = 0; j2 < rankings.Count; j2++)
+                        {
+                            bool flag8 = rankings[j2].string_0.Equals(b);
+                            if (flag8)
+                            {
+                                int num = n;
+                                rankings[j2].string_2 = num.ToString();
+                                bool flag9 = this.IsDirectTrain(jToken2.ToString());
+                                if (flag9)
+                                {
+                                    rankings[j2].int_0 = m;
+                                }
+                                // The break means only the first record with this ID is updated,
+                                // so duplicate IDs in goodsIds leave the later copies at
+                                // strMaxSort.
+                                break;
+                            }
+                        }
+                    }
+                    // num2 ends as the index of the first record still at strMaxSort, or as
+                    // rankings.Count if every product has been ranked, in which case no further
+                    // page is requested.
+                    int num2 = rankings.Count;
+                    for (int i4 = 0; i4 < rankings.Count; i4++)
+                    {
+                        bool flag10 = rankings[i4].string_2.Equals(PluginConst.strMaxSort);
+                        if (flag10)
+                        {
+                            num2 = i4;
+                            break;
+                        }
+                    }
+                    bool flag11 = num2 >= rankings.Count;
+                    if (flag11)
+                    {
+                        result = rankings;
+                        return result;
+                    }
+                    i += j;
+                }
+            }
+            catch (Exception ex)
+            {
+                // Exceptions, including a reply with no "flip" or "goods_list", are discarded but
+                // still use up one of the two attempts. Because i was not advanced, the next
+                // attempt asks for the same offset.
+                ex.ToString();
+            }
+            k++;
+        }
+        result = rankings;
+        return result;
+    }
+    /// <summary>
+    /// Treats a listing item as a paid placement whenever its JSON text contains an "ad" key,
+    /// whatever that key's value.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+		private bool IsDirectTrain(string text)
+    {
+        return text.Contains("\"ad\":");
+    }
+    /// <summary>
+    /// Same paging and counting as the first-level pass, but over goodsType.Lv2_OptID and filling
+    /// string_3 and int_1. Here bool_2 is checked before the delay instead of after it.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+		private List<GClass12> QueryLevel2Ranking(GoodsType goodsType, List<GClass12> rankings)
+    {
+        string obj = "状态：正在更新分类为【" + goodsType.OptName + "】的所有商品ID的【二级排名】。。。。";
+        this.UpdateStatusControlText(obj);
+        List<GClass12> result;
+        string text = "";
+        int i = 0;
+        int j = 500;
+        int k = 0;
+        int l = 2;
+        int m = 0;
+        int n = 0;
+        k = 0;
+        while (k < l)
+        {
+            try
+            {
+                bool flag = !this.bool_2;
+                if (flag)
+                {
+                    result = rankings;
+                    return result;
+                }
+                this.Delay(this.gSearchDelayTime);
+                string queryGoodsTypeRankByOptID_Url = SysUrl.GetQueryGoodsTypeRankByOptID_Url(goodsType.Lv2_OptID, i, j, text);
+                string text2 = AppCommonUtils.PostTo(queryGoodsTypeRankByOptID_Url);
+                JToken jToken = JToken.Parse(text2);
+                text = jToken["flip"].ToString();
+                jToken = jToken["goods_list"];
+                int count = jToken.Count<JToken>();
+                bool flag2 = count <= 0;
+                if (flag2)
+                {
+                    result = rankings;
+                    return result;
+                }
+                bool flag3 = true;
+                for (int i2 = 0; i2 < rankings.Count; i2++)
+                {
+                    string str = rankings[i2].string_0.ToString();
+                    bool flag4 = text2.Contains("\"goods_id\":" + str);
+                    if (flag4)
+                    {
+                        flag3 = false;
+                        break;
+                    }
+                }
+                bool flag5 = flag3;
+                if (flag5)
+                {
+                    i += j;
+                    n += count;
+                    m += this.GetCurrentPageDirectTrainGoodsTotal(text2);
+                }
+                else
+                {
+                    for (int i3 = 0; i3 < count; i3++)
+                    {
+                        bool flag6 = !this.bool_2;
+                        if (flag6)
+                        {
+                            result = rankings;
+                            return result;
+                        }
+                        JToken jToken2 = jToken[i3];
+                        string b = jToken2.Value<string>("goods_id");
+                        bool flag7 = this.IsDirectTrain(jToken2.ToString());
+                        if (flag7)
+                        {
+                            m++;
+                        }
+                        n++;
+                        for (int j2 = 0; j2 < rankings.Count; j2++)
+                        {
+                            bool flag8 = rankings[j2].string_0.Equals(b);
+                            if (flag8)
+                            {
+                                int num = n;
+                                rankings[j2].string_3 = num.ToString();
+                                bool flag9 = this.IsDirectTrain(jToken2.ToString());
+                                if (flag9)
+                                {
+                                    rankings[j2].int_1 = m;
+                                }
+                                break;
+                            }
+                        }
+                    }
+                    int num2 = rankings.Count;
+                    for (int i4 = 0; i4 < rankings.Count; i4++)
+                    {
+                        // The completion test looks at string_3, the second-level rank.
+                        bool flag10 = rankings[i4].string_3.Equals(PluginConst.strMaxSort);
+                        if (flag10)
+                        {
+                            num2 = i4;
+                            break;
+                        }
+                    }
+                    bool flag11 = num2 >= rankings.Count;
+                    if (flag11)
+                    {
+                        result = rankings;
+                        return result;
+                    }
+                    i += j;
+                }
+            }
+            catch
+            {
+            }
+            // Failures in this pass are swallowed silently and count as one of the two attempts.
+            k++;
+        }
+        result = rankings;
+        return result;
+    }
+    /// <summary>
+    /// Fetches the notice list for SoftLicenseCfg.AppAgent and rewrites txtNoticeContent as a
+    /// header line followed by each element numbered from 1. Two notices "a" and "b" produce the
+    /// lines "1：a" and "2：b". It writes the text box directly, so it has to run on the UI thread,
+    /// and a reply that is not JSON throws from JToken.Parse.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+		private void InitNoticeMessage()
+    {
+        HttpRequestHelper httpRequestHelper = new HttpRequestHelper();
+        string s = httpRequestHelper.GetNoticeMessage(SoftLicenseCfg.AppAgent);
+        JToken jToken = JToken.Parse(s);
+        this.txtNoticeContent.Text = "重要公告 ：\r\n";
+        int num = 0;
+        foreach (JToken current in jToken)
+        {
+            string text = current.ToString();
+            // The pre-increment makes the numbering start at 1.
+            this.txtNoticeContent.Text = this.txtNoticeContent.Text + (++num).ToString() + "：" + text + "\r\n";
+        }
+    }
+}
