@@ -15,8 +15,6 @@ using System.Threading;
 using System.Data.SQLite;
 using System.Management;
 
-using Gma.QrCodeNet.Encoding;
-using Gma.QrCodeNet.Encoding.Windows.Forms;
 using System.Runtime.CompilerServices;
 
 public class AppCommonUtils {

@@ -11,7 +11,6 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using App.PddShortcutKit;
 using CCWin.SkinControl;
-using Gma.QrCodeNet.Encoding.Windows.Forms;
 using Newtonsoft.Json.Linq;
 [assembly: global::System.Reflection.AssemblyTitle("拼多多商家辅助工具")]
 [assembly: global::System.Reflection.AssemblyDescription("")]

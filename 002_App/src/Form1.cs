@@ -1,13 +1,13 @@
 /*
  * Loads tracked products from the local SQLite store into two grids, one for category-listing
  * ranks and one for keyword-search ranks, and refreshes those rows from marketplace listing pages
- * fetched on worker threads. Category ranking runs as a chain: QueryGoodsTypeRanking seeds a
+ * fetched on worker threads. Category ranking runs as a chain: Search_FreshSaleAndRankingData seeds a
  * placeholder record for each product ID, QueryLevel1Ranking and QueryLevel2Ranking page through
  * the first- and second-level category listings to fill in positions and paid-placement positions,
- * and method_40 receives the result. Both grids share dictionary_0, a thumbnail cache keyed by
+ * and Search_QueryGroupGoodsRankingList_ProThread receives the result. Both grids share dictionary_0, a thumbnail cache keyed by
  * URL, with image_0 as the fallback picture. Rank cells keep their text so that the next refresh
  * can parse the old number and add an up or down arrow. Worker threads reach the status labels
- * only through the BeginInvoke wrappers, and bool_2 is polled between requests so a run can stop
+ * only through the BeginInvoke wrappers, and gIsContinueSearchRanking is polled between requests so a run can stop
  * early.
  */
 using System;
@@ -33,12 +33,13 @@ using System.Windows.Forms.DataVisualization.Charting;
 using System.Data.SQLite;
 using Newtonsoft.Json.Linq;
 using Plugin.Common;
+using Plugin.PDD;
 
 public partial class Form1 : Form
 {
     /// <summary>
-    /// Fills skinDataGridView1 with one row per goods type from method_32, joined with its latest
-    /// stored ranking from method_36, which is looked up by the product ID in string_4. Action
+    /// Fills skinDataGridView1 with one row per goods type from GetGoodsProperties, joined with its latest
+    /// stored ranking from GetTheLastSingleRankingRecord, which is looked up by the product ID in GoodsID. Action
     /// columns get fixed link texts from PluginConst. Rows with no stored ranking show
     /// gStrNoSearch, blank figures and the fallback image.
     /// </summary>
@@ -47,7 +48,7 @@ public partial class Form1 : Form
     {
         SqliteHelper sqliteHelper = new SqliteHelper();
         sqliteHelper.Initilize();
-        List<GoodsType> list = sqliteHelper.method_32();
+        List<GoodsType> list = sqliteHelper.GetGoodsProperties();
         int i = list.Count;
         // When SoftLicenseCfg.CanUse is false, only the first gExpirenceVersionLimitCount entries
         // get rows. With a limit of 5 and 8 stored items, only items 0 to 4 are shown; a licensed
@@ -60,7 +61,7 @@ public partial class Form1 : Form
         for (int j = 0; j < i; j++)
         {
             GoodsType item = list[j];
-            GClass12 rankInfo = sqliteHelper.method_36(item.string_4);
+            GClass12 rankInfo = sqliteHelper.GetTheLastSingleRankingRecord(item.GoodsID);
             DataGridViewRow dataGridViewRow = new DataGridViewRow();
             dataGridViewRow.CreateCells(this.skinDataGridView1);
             this.skinDataGridView1.Rows.Add(dataGridViewRow);
@@ -68,7 +69,7 @@ public partial class Form1 : Form
             // the row object the grid itself holds.
             dataGridViewRow = this.skinDataGridView1.Rows[this.skinDataGridView1.Rows.Count - 1];
             dataGridViewRow.Cells["ctl_opt_name"].Value = item.OptName;
-            dataGridViewRow.Cells["ctl_goods_id"].Value = item.string_4;
+            dataGridViewRow.Cells["ctl_goods_id"].Value = item.GoodsID;
             dataGridViewRow.Cells["ctl_del_goods"].Value = PluginConst.gDeleteMall;
             dataGridViewRow.Cells["ctl_history"].Value = PluginConst.gTrendOfRank;
             dataGridViewRow.Cells["ctl_goods_web"].Value = PluginConst.gBrowserView;
@@ -130,8 +131,8 @@ public partial class Form1 : Form
         sqliteHelper.Close();
     }
     /// <summary>
-    /// Fills dgvKeywordRankingGoodsList with one row per keyword/product pair from method_34,
-    /// joined with its latest stored result from method_37. It applies the same trial cap and
+    /// Fills dgvKeywordRankingGoodsList with one row per keyword/product pair from GetQ_GoodsData,
+    /// joined with its latest stored result from GetTheLastSingleHistoryInformationAsRankingInfo. It applies the same trial cap and
     /// thumbnail cache as the category grid, and the checkbox column starts unchecked on every row.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -139,7 +140,7 @@ public partial class Form1 : Form
     {
         SqliteHelper sqliteHelper = new SqliteHelper();
         sqliteHelper.Initilize();
-        List<GoodsKeywordData> list = sqliteHelper.method_34();
+        List<GoodsKeywordData> list = sqliteHelper.GetQ_GoodsData();
         int i = list.Count;
         bool flag = !SoftLicenseCfg.CanUse && i > this.gExpirenceVersionLimitCount;
         if (flag)
@@ -149,7 +150,7 @@ public partial class Form1 : Form
         for (int j = 0; j < i; j++)
         {
             GoodsKeywordData item = list[j];
-            Eye_GoodsInfo goodsInfo = sqliteHelper.method_37(item.keywordText, item.goods_id);
+            Eye_GoodsInfo goodsInfo = sqliteHelper.GetTheLastSingleHistoryInformationAsRankingInfo(item.keywordText, item.goods_id);
             DataGridViewRow dataGridViewRow = new DataGridViewRow();
             dataGridViewRow.CreateCells(this.dgvKeywordRankingGoodsList);
             this.dgvKeywordRankingGoodsList.Rows.Add(dataGridViewRow);
@@ -185,7 +186,7 @@ public partial class Form1 : Form
                     this.dictionary_0.Add(goodsInfo.ThumbUrl, value);
                     dataGridViewRow.Cells["ctl_q_thumb_url"].Value = value;
                 }
-                string dateTimeByInt = AppCommonUtils.GetDateTimeByInt(goodsInfo.string_4);
+                string dateTimeByInt = AppCommonUtils.GetDateTimeByInt(goodsInfo.TrainRankingTomorrow);
                 dataGridViewRow.Cells["ctl_q_time"].Value = dateTimeByInt;
                 dataGridViewRow.Cells["ctl_q_normal_price"].Value = AppCommonUtils.FormatMoney(goodsInfo.NormalPrice);
                 dataGridViewRow.Cells["ctl_q_group_price"].Value = AppCommonUtils.FormatMoney(goodsInfo.Price);
@@ -291,13 +292,13 @@ public partial class Form1 : Form
         return result;
     }
     /// <summary>
-    /// Each call starts a new foreground thread running method_44, so the caller returns at once
+    /// Each call starts a new foreground thread running Search_Goods_StatisticsDataOfPlatform, so the caller returns at once
     /// and overlapping calls are not serialized against each other.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
 		private void QueryGoodsRankingByType()
     {
-        new Thread(new ThreadStart(method_44)).Start();
+        new Thread(new ThreadStart(Search_Goods_StatisticsDataOfPlatform)).Start();
     }
     /// <summary>
     /// Same pattern for keyword ranking: each call starts a new foreground thread running
@@ -559,7 +560,7 @@ public partial class Form1 : Form
             if (flag)
             {
                 dataGridViewRow.Cells["ctl_q_goods_name"].Value = goodsInfo.GoodsName;
-                string dateTimeByInt = AppCommonUtils.GetDateTimeByInt(goodsInfo.string_4);
+                string dateTimeByInt = AppCommonUtils.GetDateTimeByInt(goodsInfo.TrainRankingTomorrow);
                 dataGridViewRow.Cells["ctl_q_time"].Value = dateTimeByInt;
                 bool flag2 = this.dictionary_0.ContainsKey(goodsInfo.ThumbUrl);
                 if (flag2)
@@ -649,7 +650,7 @@ public partial class Form1 : Form
         bool invokeRequired = this.skinLabel1.InvokeRequired;
         if (invokeRequired)
         {
-            this.BeginInvoke(new Form1.Delegate2(this.SetStatusText), new object[]
+            this.BeginInvoke(new Form1.DelegateShowText(this.SetStatusText), new object[]
             {
                 text
             });
@@ -664,7 +665,7 @@ public partial class Form1 : Form
         bool invokeRequired = this.lblQueryKeywordRank_StatusMessage.InvokeRequired;
         if (invokeRequired)
         {
-            this.BeginInvoke(new Form1.Delegate2(this.UpdateQueryKeywordStatusText), new object[]
+            this.BeginInvoke(new Form1.DelegateShowText(this.UpdateQueryKeywordStatusText), new object[]
             {
                 text
             });
@@ -673,11 +674,11 @@ public partial class Form1 : Form
     /// <summary>
     /// Seeds one GClass12 per product ID with strMaxSort in all three rank fields and
     /// gRankingChooseError as the name, so any product that is never found keeps those values. It
-    /// fills first-level ranks, then second-level ranks if bool_2 is still set, and passes the list
-    /// to method_40 only if bool_2 was never cleared. string_4 keeps strMaxSort in this path.
+    /// fills first-level ranks, then second-level ranks if gIsContinueSearchRanking is still set, and passes the list
+    /// to Search_QueryGroupGoodsRankingList_ProThread only if gIsContinueSearchRanking was never cleared. string_4 keeps strMaxSort in this path.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
-		private void QueryGoodsTypeRanking(GoodsType goodsType, List<string> goodsIds)
+		private void Search_FreshSaleAndRankingData(GoodsType goodsType, List<string> goodsIds)
     {
         string obj = "状态：正在更新分类为【" + goodsType.OptName + "】的所有商品ID排名...";
         // Called from the worker thread, so the status text goes through the BeginInvoke wrapper.
@@ -697,14 +698,14 @@ public partial class Form1 : Form
         }
         // QueryLevel1Ranking changes the records in place and returns the same list.
         list = this.QueryLevel1Ranking(goodsType, list);
-        bool flag = this.bool_2;
+        bool flag = this.gIsContinueSearchRanking;
         if (flag)
         {
             list = this.QueryLevel2Ranking(goodsType, list);
-            bool flag2 = this.bool_2;
+            bool flag2 = this.gIsContinueSearchRanking;
             if (flag2)
             {
-                this.method_40(goodsType, list);
+                this.Search_QueryGroupGoodsRankingList_ProThread(goodsType, list);
             }
         }
     }
@@ -712,7 +713,7 @@ public partial class Form1 : Form
     /// Pages through the first-level category listing for goodsType.OptID at 500 items per request,
     /// for at most two requests, so only the first 1000 positions can be found. n counts every
     /// listed item and m counts paid placements seen so far. A tracked product gets n as its rank
-    /// and, if it is itself a paid placement, m as int_0. The method returns early when bool_2 is
+    /// and, if it is itself a paid placement, m as int_0. The method returns early when gIsContinueSearchRanking is
     /// cleared, when a page is empty, or when every product has a rank.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -738,7 +739,7 @@ public partial class Form1 : Form
                 // gSearchDelayTime is waited before every request, the first one included, to
                 // space out calls.
                 this.Delay(this.gSearchDelayTime);
-                bool flag = !this.bool_2;
+                bool flag = !this.gIsContinueSearchRanking;
                 if (flag)
                 {
                     result = rankings;
@@ -788,7 +789,7 @@ public partial class Form1 : Form
                 {
                     for (int i3 = 0; i3 < count; i3++)
                     {
-                        bool flag6 = !this.bool_2;
+                        bool flag6 = !this.gIsContinueSearchRanking;
                         if (flag6)
                         {
                             result = rankings;
@@ -868,7 +869,7 @@ public partial class Form1 : Form
     }
     /// <summary>
     /// Same paging and counting as the first-level pass, but over goodsType.Lv2_OptID and filling
-    /// string_3 and int_1. Here bool_2 is checked before the delay instead of after it.
+    /// string_3 and int_1. Here gIsContinueSearchRanking is checked before the delay instead of after it.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
 		private List<GClass12> QueryLevel2Ranking(GoodsType goodsType, List<GClass12> rankings)
@@ -888,7 +889,7 @@ public partial class Form1 : Form
         {
             try
             {
-                bool flag = !this.bool_2;
+                bool flag = !this.gIsContinueSearchRanking;
                 if (flag)
                 {
                     result = rankings;
@@ -929,7 +930,7 @@ public partial class Form1 : Form
                 {
                     for (int i3 = 0; i3 < count; i3++)
                     {
-                        bool flag6 = !this.bool_2;
+                        bool flag6 = !this.gIsContinueSearchRanking;
                         if (flag6)
                         {
                             result = rankings;

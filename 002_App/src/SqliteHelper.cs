@@ -77,7 +77,7 @@ public class SqliteHelper
         AddParameter(command, "@opt_id_2", goods.Lv2_OptID);
         AddParameter(command, "@opt_id_3", goods.Lv3_OptID);
         AddParameter(command, "@opt_name", goods.OptName);
-        AddParameter(command, "@goods_id", goods.GoodsId);
+        AddParameter(command, "@goods_id", goods.GoodsID);
         // The leading null lets SQLite pick the id; the five parameters follow the pdd_goods
         // column order.
         string insertIntoSql = "insert into pdd_goods values(null, @opt_id_1, @opt_id_2, @opt_id_3, @opt_name, @goods_id);";

@@ -8,26 +8,23 @@ using System.Windows.Forms;
 using System.Collections.Concurrent;
 using System.Drawing.Drawing2D;
 using Newtonsoft.Json.Linq;
-using Gma.QrCodeNet.Encoding;
-using Gma.QrCodeNet.Encoding.Windows.Render;
 using System.Runtime.CompilerServices;
 using Plugin.Common;
+using Plugin.PDD;
 using System.ComponentModel.Design;
 using System.Deployment.Internal;
 using System.Windows.Forms.DataVisualization.Charting;
 
 
-namespace 拼多多商家辅助工具
-{
     public partial class Form1 : Form
     {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void Search_QueryGroupGoodsRankingList_ProThread(GoodsType qType, List<GoodsNotFoundParma> notFoundList)
+        private void Search_QueryGroupGoodsRankingList_ProThread(GoodsType qType, List<GClass12> notFoundList)
         {
             String currentStatus = "状态：正在更新分类为【" + qType.OptName + "】的所有商品ID的【三级排名】。。。。";
 
-            SetTextBoxText(currentStatus);
+            UpdateStatusControlText(currentStatus);
 
             String flip = "";
 
@@ -70,7 +67,7 @@ namespace 拼多多商家辅助工具
 
                     for (int i = 0; i < notFoundList.Count; ++i)
                     {
-                        var search_goods_id = notFoundList[i].goods_id.ToString();
+                        var search_goods_id = notFoundList[i].string_0.ToString();
 
                         if (jdata.Contains("\"goods_id\":" + search_goods_id))
                         {
@@ -106,7 +103,7 @@ namespace 拼多多商家辅助工具
                         int j_temp = 0;
                         for (; j_temp < notFoundList.Count; ++j_temp)
                         {
-                            if (notFoundList[j_temp].goods_id.Equals(goods_id))
+                            if (notFoundList[j_temp].string_0.Equals(goods_id))
                             {
                                 break;
                             }
@@ -131,48 +128,48 @@ namespace 拼多多商家辅助工具
                         string price = groupInfo.Value<String>("price");
 
 
-                        String lv1_landing_page = notFoundList[j_temp].lv1_ranking;
-                        String lv2_landing_page = notFoundList[j_temp].lv2_ranking;
+                        String lv1_landing_page = notFoundList[j_temp].string_2;
+                        String lv2_landing_page = notFoundList[j_temp].string_3;
                         String lv3_landing_page = Convert.ToString(current_sort_order);
 
-                        notFoundList[j_temp].lv1_ranking = lv1_landing_page;
-                        notFoundList[j_temp].lv2_ranking = lv2_landing_page;
-                        notFoundList[j_temp].lv3_ranking = lv3_landing_page;
+                        notFoundList[j_temp].string_2 = lv1_landing_page;
+                        notFoundList[j_temp].string_3 = lv2_landing_page;
+                        notFoundList[j_temp].string_4 = lv3_landing_page;
 
 
-                        notFoundList[j_temp].goods_name = goods_name;
+                        notFoundList[j_temp].string_1 = goods_name;
 
                         if (IsDirectTrain(itemJson.ToString()))
                         {
-                            notFoundList[j_temp].lv3_directTrainRanking = goodsTotal;
+                            notFoundList[j_temp].int_2 = goodsTotal;
                             var adJson = itemJson["ad"];
                             string bid = adJson.Value<String>("bid");
                             notFoundList[j_temp].bid = AppCommonUtils.FormatBid(bid);
                         }
 
-                        GoodsNotFoundParma gInfo = new GoodsNotFoundParma(goods_id, goods_name,
+                        GClass12 gInfo = new GClass12(goods_id, goods_name,
                             lv1_landing_page, lv2_landing_page, lv3_landing_page,
                             server_time, thumb_url, cnt, normal_price, market_price,
                             customer_num, price)
                         {
-                            lv1_directTrainRanking = notFoundList[j_temp].lv1_directTrainRanking,
-                            lv2_directTrainRanking = notFoundList[j_temp].lv2_directTrainRanking,
-                            lv3_directTrainRanking = notFoundList[j_temp].lv3_directTrainRanking,
+                            int_0 = notFoundList[j_temp].int_0,
+                            int_1 = notFoundList[j_temp].int_1,
+                            int_2 = notFoundList[j_temp].int_2,
                             bid = notFoundList[j_temp].bid
                         };
 
                         if (skinDataGridView1.InvokeRequired)
                         {
-                            Invoke((new OnUpdateDataRecordToTable(AddRecordToGoodsListTable)), gInfo);
+                            Invoke((new DelegateShowItem(UpdateGoodsTypeGrid)), gInfo);
                         }
                         else
                         {
-                            AddRecordToGoodsListTable(gInfo);
+                            UpdateGoodsTypeGrid(gInfo);
                         }
 
                         SqliteHelper sqliteHelper = new SqliteHelper();
                         sqliteHelper.Initilize();
-                        sqliteHelper.Update_Eye_GoodsInfo_Table(gInfo);
+                        sqliteHelper.SaveSinglePriceAndRanking(gInfo);
                         sqliteHelper.Close();
 
                     }
@@ -182,7 +179,7 @@ namespace 拼多多商家辅助工具
                     indexCheck = 0;
                     for (; indexCheck < notFoundList.Count; ++indexCheck)
                     {
-                        if (notFoundList[indexCheck].lv3_ranking.Equals(PluginConst.strMaxSort))
+                        if (notFoundList[indexCheck].string_4.Equals(PluginConst.strMaxSort))
                         {
                             break;
                         }
@@ -204,17 +201,17 @@ namespace 拼多多商家辅助工具
             //检查列表中的【排名错误】的商品列表
             for (int j = 0; j < notFoundList.Count; j++)
             {
-                if (!notFoundList[j].goods_name.Equals(PluginConst.gRankingChooseError))
+                if (!notFoundList[j].string_1.Equals(PluginConst.gRankingChooseError))
                 {
                     continue;
                 }
 
 
-                var lv1_landing_page = notFoundList[j].lv1_ranking.ToString();
-                var lv2_landing_page = notFoundList[j].lv2_ranking.ToString();
-                var lv3_landing_page = notFoundList[j].lv3_ranking.ToString();
+                var lv1_landing_page = notFoundList[j].string_2.ToString();
+                var lv2_landing_page = notFoundList[j].string_3.ToString();
+                var lv3_landing_page = notFoundList[j].string_4.ToString();
 
-                var goods_id = notFoundList[j].goods_id.ToString();
+                var goods_id = notFoundList[j].string_0.ToString();
 
                 String goods_name = PluginConst.gRankingChooseError;
 
@@ -244,8 +241,8 @@ namespace 拼多多商家辅助工具
                     continue;
                 }
 
-                GoodsNotFoundParma gInfo =
-                    new GoodsNotFoundParma(goods_id,
+                GClass12 gInfo =
+                    new GClass12(goods_id,
                         goods_name,
                         lv1_landing_page,
                         lv2_landing_page, lv3_landing_page,
@@ -253,10 +250,10 @@ namespace 拼多多商家辅助工具
 
                 SqliteHelper sqliteHelper = new SqliteHelper();
                 sqliteHelper.Initilize();
-                bool isExists = sqliteHelper.IsExistsGoodsRankingInfo(goods_id, lv1_landing_page, lv2_landing_page, lv3_landing_page, "");
+                bool isExists = sqliteHelper.IsExistsRecord(goods_id, lv1_landing_page, lv2_landing_page, lv3_landing_page, "");
                 if (!isExists)
                 {
-                    sqliteHelper.Update_Eye_GoodsInfo_Table(gInfo);
+                    sqliteHelper.SaveSinglePriceAndRanking(gInfo);
                 }
 
                 sqliteHelper.Close();
@@ -264,7 +261,7 @@ namespace 拼多多商家辅助工具
 
                 if (skinDataGridView1.InvokeRequired)
                 {
-                    Invoke((new OnUpdateDataRecordToTable(AddRecordToGoodsListTable)), gInfo);
+                    Invoke((new DelegateShowItem(UpdateGoodsTypeGrid)), gInfo);
                 }
 
             }
@@ -411,7 +408,7 @@ namespace 拼多多商家辅助工具
 
                             SqliteHelper sqliteHelper = new SqliteHelper();
                             sqliteHelper.Initilize();
-                            var opt = sqliteHelper.GetOptByID(currentGoodsId);
+                            var opt = sqliteHelper.GetGoodsProperties(currentGoodsId);
 
                             sqliteHelper.Close();
 
@@ -451,7 +448,7 @@ namespace 拼多多商家辅助工具
                             {
                                 string text = "状态：下次更新商品排名剩余时间【" + GetTimeString(countSeconds) + "】";
 
-                                SetTextBoxText(text);
+                                UpdateStatusControlText(text);
                             }
                             Thread.Sleep(1000);
                             countSeconds--;
@@ -482,15 +479,15 @@ namespace 拼多多商家辅助工具
                                 searchWorkingList.Clear();
                                 wantcheckGoodsIDList.Clear();
 
-                                for (int i = 0; i < total; i++)
+                                for (int k = 0; k < total; k++)
                                 {
                                     if (gIsContinueSearchRanking == false)
                                     {
                                         break;
                                     }
 
-                                    var currentGoodsId = Search_GetPCTableViewGoodsIDCell(i);
-                                    var currentOptName = Search_GetPCTableViewOptNameCell(i);
+                                    var currentGoodsId = Search_GetPCTableViewGoodsIDCell(k);
+                                    var currentOptName = Search_GetPCTableViewOptNameCell(k);
 
                                     if (searchWorkingList.Contains(currentOptName) == true)
                                     {
@@ -516,7 +513,7 @@ namespace 拼多多商家辅助工具
 
                                     SqliteHelper sqliteHelper = new SqliteHelper();
                                     sqliteHelper.Initilize();
-                                    var opt = sqliteHelper.GetOptByID(currentGoodsId);
+                                    var opt = sqliteHelper.GetGoodsProperties(currentGoodsId);
                                     sqliteHelper.Close();
 
                                     Search_FreshSaleAndRankingData(opt, wantcheckGoodsIDList);
@@ -530,7 +527,7 @@ namespace 拼多多商家辅助工具
 
                                 SqliteHelper sqliteHelper = new SqliteHelper();
                                 sqliteHelper.Initilize();
-                                var opt = sqliteHelper.GetOptByID(currentGoodsId);
+                                var opt = sqliteHelper.GetGoodsProperties(currentGoodsId);
                                 sqliteHelper.Close();
 
                                 wantcheckGoodsIDList.Clear();
@@ -561,7 +558,7 @@ namespace 拼多多商家辅助工具
             {
                 if (skinLabel1.InvokeRequired)
                 {
-                    Invoke((new OnUpdateUIStatusControl(OnUpdateUIStatus)), skinLabel1);
+                    Invoke((new DelegateUpdateLabel(OnUpdateUIStatus)), skinLabel1);
                 }
             }
         }
@@ -739,7 +736,7 @@ namespace 拼多多商家辅助工具
             {
                 if (lblQueryKeywordRank_StatusMessage.InvokeRequired)
                 {
-                    Invoke(new OnUpdateUIStatusControl(OnUpdateUIStatus), lblQueryKeywordRank_StatusMessage);
+                    Invoke(new DelegateUpdateLabel(OnUpdateUIStatus), lblQueryKeywordRank_StatusMessage);
                 }
             }
         }
@@ -867,7 +864,7 @@ namespace 拼多多商家辅助工具
 
                 if (dgvKeywordRankingGoodsList.InvokeRequired)
                 {
-                    Invoke(new OnUpdateQueryKeywordDataRecordToTable(UpdateQueryKeywordGrid), gInfo);
+                    Invoke(new DelegateShowEyeGoodsInfo(UpdateQueryKeywordGrid), gInfo);
                 }
             }
             else
@@ -890,7 +887,7 @@ namespace 拼多多商家辅助工具
 
                 if (dgvKeywordRankingGoodsList.InvokeRequired)
                 {
-                    Invoke(new OnUpdateQueryKeywordDataRecordToTable(UpdateQueryKeywordGrid), gInfo);
+                    Invoke(new DelegateShowEyeGoodsInfo(UpdateQueryKeywordGrid), gInfo);
                 }
                 else
                 {
@@ -1053,7 +1050,7 @@ namespace 拼多多商家辅助工具
             {
                 var _row = skinDataGridView1.Rows[rowIndex];
                 skinDataGridView1.CurrentCell = _row.Cells[0];
-                _row.Cells["ctl_goods_thumb_url"].Value = emptyThumbImage;
+                _row.Cells["ctl_goods_thumb_url"].Value = image_0;
 
                 _row.Cells["ctl_opt_name"].Value = opt_name;
                 _row.Cells["ctl_goods_id"].Value = id;
@@ -1094,7 +1091,7 @@ namespace 拼多多商家辅助工具
             {
                 var _row = dgvKeywordRankingGoodsList.Rows[rowIndex];
                 dgvKeywordRankingGoodsList.CurrentCell = _row.Cells[0];
-                _row.Cells["ctl_q_thumb_url"].Value = emptyThumbImage;
+                _row.Cells["ctl_q_thumb_url"].Value = image_0;
 
                 _row.Cells["ctl_q_key"].Value = query_key;
                 _row.Cells["ctl_q_goods_id"].Value = goods_id;
@@ -1183,4 +1180,3 @@ namespace 拼多多商家辅助工具
         }
 
     }
-}

@@ -14,9 +14,7 @@ using System.Management;
 using System.Timers;
 using System.Windows.Forms;
 using WelraRio.Bussiness;
-using WelraRio.Core;
 using CCWin.SkinControl;
-using Gma.QrCodeNet.Encoding.Windows.Forms;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Plugin.Common;
@@ -24,19 +22,14 @@ using Plugin.Common.Forms;
 using Plugin.PDD;
 using NPOI.HSSF.UserModel;
 using System.Security.Cryptography;
-using WelraRio.Bussiness.DBUtility;
 using System.Security.Cryptography.X509Certificates;
-using WelraRio.Model;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.Data.SQLite;
-using WelraRio.Plugin.Pinduoduo.Agent;
 
 using CommonUtils;
 using System.Net.NetworkInformation;
 using System.Security.Principal;
 
-namespace WelraRio.MainForm
-{
     public partial class Form1 : Form
     {
         #region "变量声明"
@@ -62,21 +55,21 @@ namespace WelraRio.MainForm
             dictionary_4 = new Dictionary<string, string>();
             mUserCookies = new UserAccountCookieManager();
             gPddGoodsObject = new PlanData();
-            int_0 = 3600;
-            int_1 = 3600;
+            CurrentSearchDelayRefreshTime = 3600;
+            gQueryKeywordRefreshTime = 3600;
             // The limit is copied once, when the form is built, so later changes to
             // SoftLicenseCfg.int_0 do not reach this field.
             gExpirenceVersionLimitCount = SoftLicenseCfg.int_0;//版本体验限制数量
             gWatchOtherMallDelay = 1200000;
-            int_4 = 10;
-            int_5 = 60;
+            gStartSearchWaitSeconds = 10;
+            gStartQueryKeywordWaitSeconds = 60;
             gSearchDelayTime = 100;//对标品采集间隔时间 毫秒
             gQueryKeywordRankingDelayTime = 1000;//查关键字时间间隔
             gSearchLimitTimesNeedDelay = 5;
             list_0 = new List<string>();
             selectOtherMallList = new List<Mall>();
-            list_2 = new List<GoodsType>();// 商品类型
-            list_3 = new List<GoodsKeywordData>();
+            waitForSearchGoodBoxList = new List<GoodsType>();// 商品类型
+            list_keywordRankingGoodsList = new List<GoodsKeywordData>();
             list_4 = new List<LogisticsInfo>();
             string_0 = "";
            
@@ -345,4 +338,3 @@ namespace WelraRio.MainForm
         }
         #endregion
     }
-}

@@ -1,0 +1,271 @@
+/*
+ * Plain data classes that the grids, the store, the exports and the query jobs pass around.
+ */
+using System.Collections.Generic;
+
+/// <summary>
+/// One product's category ranking snapshot: string_0 goods id, string_1 name, string_2..4 the
+/// level-1..3 ranks, string_6 server time, string_7 thumbnail, string_8 sales, string_9 normal
+/// price, string_10 market price, string_11 group size, string_12 group price, string_13 category
+/// name; int_0..2 the paid-placement rank at each level and bid the formatted paid bid.
+/// </summary>
+public class GClass12
+{
+    public string string_0;
+    public string string_1;
+    public string string_2;
+    public string string_3;
+    public string string_4;
+    public string string_5;
+    public string string_6;
+    public string string_7;
+    public string string_8;
+    public string string_9;
+    public string string_10;
+    public string string_11;
+    public string string_12;
+    public string string_13;
+    public int int_0;
+    public int int_1;
+    public int int_2;
+    public string bid;
+
+    public GClass12()
+    {
+    }
+
+    public GClass12(string goods_id, string goods_name, string ranking1, string ranking2, string ranking3, string time,
+        string thumb_url, string cnt, string normal_price, string market_price, string customer_num, string group_price)
+    {
+        string_0 = goods_id;
+        string_1 = goods_name;
+        string_2 = ranking1;
+        string_3 = ranking2;
+        string_4 = ranking3;
+        string_6 = time;
+        string_7 = thumb_url;
+        string_8 = cnt;
+        string_9 = normal_price;
+        string_10 = market_price;
+        string_11 = customer_num;
+        string_12 = group_price;
+    }
+}
+
+/// <summary>A tracked product with its category at three levels.</summary>
+public class GoodsType
+{
+    public string OptID;
+    public string Lv2_OptID;
+    public string Lv3_OptID;
+    public string OptName;
+    public string GoodsID;
+
+    public GoodsType(string opt_id_1, string opt_id_2, string opt_id_3, string optName, string goodsId)
+    {
+        OptID = opt_id_1;
+        Lv2_OptID = opt_id_2;
+        Lv3_OptID = opt_id_3;
+        OptName = optName;
+        GoodsID = goodsId;
+    }
+}
+
+/// <summary>A keyword and product pair whose search rank is tracked.</summary>
+public class GoodsKeywordData
+{
+    public string keywordText;
+    public string goods_id;
+
+    public GoodsKeywordData(string keyword, string goodsId)
+    {
+        keywordText = keyword;
+        goods_id = goodsId;
+    }
+}
+
+/// <summary>One keyword search result for a product; TrainRankingTomorrow holds the server time.</summary>
+public class Eye_GoodsInfo
+{
+    public string Keyword;
+    public string GoodsID;
+    public string GoodsName;
+    public string DirectTrainTotal;
+    public string TrainRankingTomorrow;
+    public string ThumbUrl;
+    public string Sales;
+    public string NormalPrice;
+    public string Price;
+    public string ItemTotal;
+    public int DirectTrankRanking;
+    public string Bid;
+    public string Quanlity;
+
+    public Eye_GoodsInfo(string keyword, string goodsId, string goodsName, string rankText, string time,
+        string thumbUrl, string sales, string normalPrice, string price, string itemTotal)
+    {
+        Keyword = keyword;
+        GoodsID = goodsId;
+        GoodsName = goodsName;
+        DirectTrainTotal = rankText;
+        TrainRankingTomorrow = time;
+        ThumbUrl = thumbUrl;
+        Sales = sales;
+        NormalPrice = normalPrice;
+        Price = price;
+        ItemTotal = itemTotal;
+    }
+}
+
+/// <summary>A parcel's traces and the status resolved from them.</summary>
+public class LogisticsInfo
+{
+    public string PostID;
+    public string Company;
+    public List<string> TraceList;
+    public string Status;
+
+    public LogisticsInfo(string postId, string company, List<string> traceList)
+    {
+        PostID = postId;
+        Company = company;
+        TraceList = traceList;
+    }
+
+    public static class InfoConstString
+    {
+        public const string SearchFail = "查询失败";
+        public const string SingleTrace = "只有一条物流";
+        public const string BackupPackage = "疑似空包";
+        public const string Normal = "正常";
+    }
+}
+
+/// <summary>An order whose express track shows a fault.</summary>
+public class ExpressData
+{
+    public string OrderID;
+    public string GoodsID;
+    public string ExpressID;
+    public string Express_Company;
+    public string Express_Address;
+    public string QueryFailure;
+}
+
+/// <summary>One popular search term row.</summary>
+public class GClass24
+{
+    public string string_0;
+    public string string_1;
+    public string string_2;
+    public string string_3;
+    public string string_4;
+    public string string_5;
+    public string string_6;
+}
+
+/// <summary>One paid-search keyword's report figures.</summary>
+public class DirectTrainDataView
+{
+    public string Keyword;
+    public string Relevance;
+    public string ImprNum;
+    public string ClickNum;
+    public string ClkRate;
+    public string TotalSpend;
+    public string OrdersNum;
+    public string PayGmv;
+    public string Roi;
+    public string AvgPrice;
+    public string GoodsTotal;
+    public string Ranking;
+    public string DirectTrainRanking;
+    public string Bid;
+}
+
+public class Mall
+{
+    public string Mall_Name;
+    public string Mall_ID;
+    public List<MallGoodsInfo> GoodsList = new List<MallGoodsInfo>();
+}
+
+public class MallGoodsInfo
+{
+    public string Goods_ID;
+    public List<WatchOthersMallGoodsInfo> list_0 = new List<WatchOthersMallGoodsInfo>();
+}
+
+/// <summary>One open group order of another shop's product.</summary>
+public class WatchOthersMallGoodsInfo
+{
+    public string Group_Order_ID;
+    public string Nick_Name;
+    public string City_Name;
+    public string Expire_Time;
+    public bool IsCheatOrder;
+}
+
+/// <summary>One row of the group order export.</summary>
+public class Class2
+{
+    public string string_0;
+    public string string_1;
+    public string string_2;
+    public string string_3;
+    public string string_4;
+    public string string_5;
+    public string string_6;
+    public string string_7;
+    public string string_8;
+
+    public Class2(string mallName, string mallId, string goodsId, string nickName, string cityName,
+        string remainingTime, string expireTime, string isCheat, string groupUrl)
+    {
+        string_0 = mallName;
+        string_1 = mallId;
+        string_2 = goodsId;
+        string_3 = nickName;
+        string_4 = cityName;
+        string_5 = remainingTime;
+        string_6 = expireTime;
+        string_7 = isCheat;
+        string_8 = groupUrl;
+    }
+}
+
+/// <summary>The files that the update service offers, with its update log.</summary>
+public class AppUpdateManager
+{
+    public List<AppFileInfo> FileInfoList;
+    public string UpdateLog;
+
+    public AppUpdateManager() : this(new List<AppFileInfo>(), "")
+    {
+    }
+
+    public AppUpdateManager(List<AppFileInfo> list, string log)
+    {
+        FileInfoList = list;
+        UpdateLog = log;
+    }
+}
+
+public class AppFileInfo
+{
+    public string FileUrl;
+    public string Dir;
+    public string FileName;
+
+    public AppFileInfo(string fileurl, string dir, string filename)
+    {
+        FileUrl = fileurl;
+        Dir = dir;
+        FileName = filename;
+    }
+}
+
+/// <summary>The promoted product being worked on.</summary>
+public class PlanData
+{
+}
