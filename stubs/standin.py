@@ -212,6 +212,8 @@ def register_machine(req):
     form = req.form()
     if not re.fullmatch(r"[0-9a-f]{32}", form.get("mc", "")):
         return reply({"msg": "0", "error": "机器码错误，请联系客服"})
+    if form.get("agent") in load("service.json")["stopped_agents"]:
+        return reply({"msg": "0", "error": "该代理已停用，请联系客服"})
     req.out_headers.append(("Set-Cookie", "PHPSESSID=%s; path=/" % uuid.uuid4().hex))
     # No machine holds a licence here: mc "0", no VIP, an expiry already past.
     expired = time.strftime("%Y-%m-%d", time.localtime(time.time() - 86400))

@@ -105,6 +105,7 @@ public partial class Form1
         tabAppDescription.Controls.Add(txtAppUpdateLog);
 
         ClientSize = new Size(1200, 720);
+        WindowState = FormWindowState.Maximized;
         Controls.Add(tabMain);
         Text = Plugin.PDD.PluginConst.APP_NAME;
         Load += Form1_Load;

@@ -1,0 +1,58 @@
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+public class StartTests
+{
+    [Fact]
+    public void StartShowsNoticesAndTheUnlicensedEdition()
+    {
+        T.NewStore();
+        Form1 form = T.StartForm();
+        Assert.True(form.Visible);
+        Assert.Contains("（已过期）", form.Text);
+        string notices = T.Get<TextBox>(form, "txtNoticeContent").Text;
+        Assert.Contains("\r\n1：", notices);
+        Assert.Contains("\r\n2：", notices);
+        Assert.False(T.Get<TabPage>(form, "tabVip_TypeSort").Enabled);
+        Assert.False(T.Get<TabPage>(form, "tabVip_KeywordSort").Enabled);
+        Assert.False(T.Get<TabPage>(form, "tabVip_MallManager").Enabled);
+        Assert.True(T.Get<TabPage>(form, "tabAppDescription").Enabled);
+        form.Hide();
+    }
+
+    [Fact]
+    public void LicenceStaysRefusedAndTheTrialCapHolds()
+    {
+        T.NewStore();
+        SqliteHelper store = new SqliteHelper();
+        store.Initilize();
+        for (int i = 0; i < SoftLicenseCfg.int_0 + 2; i++)
+        {
+            store.SaveGoodsData(new GoodsType("100", "110", "111", "T恤", "300" + i));
+            store.SaveQ_GoodsData(new GoodsKeywordData("T恤", "300" + i));
+        }
+        store.Close();
+        Form1 form = T.StartForm();
+        Assert.True((bool)T.Call(form, "CheckMachineCode"));
+        Assert.False(SoftLicenseCfg.CanUse);
+        Assert.Equal(SoftLicenseCfg.int_0, T.Get<DataGridView>(form, "skinDataGridView1").Rows.Count);
+        Assert.Equal(SoftLicenseCfg.int_0, T.Get<DataGridView>(form, "dgvKeywordRankingGoodsList").Rows.Count);
+        form.Hide();
+    }
+
+    [Fact]
+    public void RegistrationAnsweredWithMsg0FailsTheCheck()
+    {
+        T.NewStore();
+        Form1 form = T.StartForm();
+        string agent = SoftLicenseCfg.AppAgent;
+        SoftLicenseCfg.AppAgent = "99999";
+        bool passed = true;
+        var dialogs = T.DismissingDialogs(() => passed = (bool)T.Call(form, "CheckMachineCode"));
+        SoftLicenseCfg.AppAgent = agent;
+        Assert.False(passed);
+        Assert.Equal(new[] { "错误" }, dialogs);
+        form.Hide();
+    }
+}
