@@ -416,7 +416,7 @@ class ExportExcelHelper
 
 	/// <summary>
 	/// Each row places the rank at each of the three category levels next to that level's
-	/// paid-search rank. Sales and the first two level ranks are parsed from strings and stay blank
+	/// paid-search rank. Sales and the three level ranks are parsed from strings and stay blank
 	/// when parsing fails. A paid-search rank of zero also stays blank.
 	/// </summary>
 	private HSSFSheet FillCategoryRankingSheet(HSSFSheet sheet, List<GClass12> list)
@@ -489,7 +489,7 @@ class ExportExcelHelper
 			}
 			try
 			{
-				int value4 = gClass.int_2;
+				int value4 = int.Parse(gClass.string_4);
 				array[10].SetCellValue(value4);
 			}
 			catch
