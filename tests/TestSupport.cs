@@ -94,6 +94,19 @@ static class T
         return form;
     }
 
+    /// <summary>Form1 started, then licensed by the test (behind the licence check), with a tab open.</summary>
+    public static Form1 StartBehindLicence(string tab)
+    {
+        NewStore();
+        ResetCatalogue();
+        Form1 form = StartForm();
+        SoftLicenseCfg.CanUse = true;
+        Get<TabPage>(form, tab).Enabled = true;
+        Get<TabControl>(form, "tabMain").SelectedTab = Get<TabPage>(form, tab);
+        Application.DoEvents();
+        return form;
+    }
+
     /// <summary>Has the stand-in serve this catalogue instead of stubs/data/catalogue.json.</summary>
     public static void UseCatalogue(string json)
     {

@@ -10,11 +10,11 @@ using System.Drawing;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using System.Windows.Forms.DataVisualization.Charting;
 using App.PddShortcutKit;
 using CommonUtils;
 using Plugin.PDD;
 using WelraRio.Bussiness;
+using ZedGraph;
 
 public partial class Form1
 {
@@ -280,25 +280,27 @@ public partial class Form1
     /// <summary>Shows stored ranks over time, one line per rank kind, oldest first.</summary>
     private void ShowRankingChart(string title, IEnumerable<string> times, string[] seriesNames, IEnumerable<string[]> ranks)
     {
-        Chart chart = new Chart { Dock = DockStyle.Fill };
-        chart.ChartAreas.Add(new ChartArea());
-        chart.ChartAreas[0].AxisY.IsReversed = true;
-        chart.Legends.Add(new Legend());
-        foreach (string name in seriesNames)
-        {
-            chart.Series.Add(new Series(name) { ChartType = SeriesChartType.Line });
-        }
-        List<string> timeList = times.ToList();
+        ZedGraphControl chart = new ZedGraphControl { Dock = DockStyle.Fill };
+        GraphPane pane = chart.GraphPane;
+        pane.Title.Text = PluginConst.gTrendOfRank + " - " + title;
+        pane.XAxis.Title.Text = "时间";
+        pane.YAxis.Title.Text = "排名";
+        pane.XAxis.Type = AxisType.Text;
+        pane.XAxis.Scale.TextLabels = times.Select(AppCommonUtils.GetDateTimeByInt).ToArray();
+        pane.YAxis.Scale.IsReverse = true;
         List<string[]> rankList = ranks.ToList();
-        for (int i = 0; i < rankList.Count; i++)
+        Color[] colors = { Color.Red, Color.Blue, Color.Green };
+        for (int j = 0; j < seriesNames.Length; j++)
         {
-            for (int j = 0; j < seriesNames.Length; j++)
+            PointPairList points = new PointPairList();
+            for (int i = 0; i < rankList.Count; i++)
             {
-                int rank = AppCommonUtils.ToInt(Regex.Match(rankList[i][j] ?? "", "\\d+").Value);
-                chart.Series[j].Points.AddXY(AppCommonUtils.GetDateTimeByInt(timeList[i]), rank);
+                points.Add(i + 1, AppCommonUtils.ToInt(Regex.Match(rankList[i][j] ?? "", "\\d+").Value));
             }
+            pane.AddCurve(seriesNames[j], points, colors[j], SymbolType.Circle);
         }
-        Form form = new Form { Text = PluginConst.gTrendOfRank + " - " + title, Size = new Size(800, 500), StartPosition = FormStartPosition.CenterParent };
+        chart.AxisChange();
+        Form form = new Form { Text = pane.Title.Text, Size = new Size(800, 500), StartPosition = FormStartPosition.CenterParent };
         form.Controls.Add(chart);
         form.Show(this);
     }

@@ -422,12 +422,12 @@ using System.Windows.Forms.DataVisualization.Charting;
                                 List<String> idList = new List<string>();
                                 for (int i = 0; i < waitForSearchGoodBoxList.Count; i++)
                                 {
-                                    idList.Add(waitForSearchGoodBoxList[i].GoodsID);
+                                    if (waitForSearchGoodBoxList[i].OptName.Equals(waitForSearchGoodBoxList[0].OptName)) idList.Add(waitForSearchGoodBoxList[i].GoodsID);
                                 }
 
 
                                 GoodsType waitData = waitForSearchGoodBoxList[0];
-                                waitForSearchGoodBoxList.Clear();
+                                waitForSearchGoodBoxList.RemoveAll(o => o.OptName.Equals(waitData.OptName));
 
                                 Search_FreshSaleAndRankingData(waitData, idList);
                             }
@@ -460,12 +460,12 @@ using System.Windows.Forms.DataVisualization.Charting;
                                     List<String> idList = new List<string>();
                                     for (int j = 0; j < waitForSearchGoodBoxList.Count; ++j)
                                     {
-                                        idList.Add(waitForSearchGoodBoxList[j].GoodsID);
+                                        if (waitForSearchGoodBoxList[j].OptName.Equals(waitForSearchGoodBoxList[0].OptName)) idList.Add(waitForSearchGoodBoxList[j].GoodsID);
                                     }
 
 
                                     GoodsType waitData = waitForSearchGoodBoxList[0];
-                                    waitForSearchGoodBoxList.Clear();
+                                    waitForSearchGoodBoxList.RemoveAll(o => o.OptName.Equals(waitData.OptName));
 
                                     Search_FreshSaleAndRankingData(waitData, idList);
                                 }
