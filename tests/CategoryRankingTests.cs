@@ -126,12 +126,12 @@ public class CategoryRankingTests
         var dialogs = T.DismissingDialogs(() =>
         {
             Add(form, "", "100", "110", "111", "T恤");
-            for (int i = 0; i < SoftLicenseCfg.int_0; i++)
+            Add(form, "2000", "100", "110", "111", "T恤");
+            Add(form, "2000", "100", "110", "111", "T恤");
+            for (int i = 1; i <= SoftLicenseCfg.int_0; i++)
             {
                 Add(form, "200" + i, "100", "110", "111", "T恤");
             }
-            Add(form, "2000", "100", "110", "111", "T恤");
-            Add(form, "2999", "100", "110", "111", "T恤");
         });
         Assert.Equal(3, dialogs.Count);
         Assert.Equal(SoftLicenseCfg.int_0, Rows(form).Count);
