@@ -58,9 +58,16 @@ namespace Update
             // 指定进程是否已经运行
             foreach (Process process in Process.GetProcesses())
             {
-                if (process.ProcessName.Equals(processName))
+                try
                 {
-                    return true;
+                    if (process.ProcessName.Equals(processName))
+                    {
+                        return true;
+                    }
+                }
+                catch (InvalidOperationException)
+                {
+                    // The process ended after the list was taken (the program itself, as it exits).
                 }
             }
             return false;

@@ -93,7 +93,13 @@ namespace Plugin.Common.Forms
                     Application.DoEvents();
                     string dir = Path.Combine(Application.StartupPath, file.Dir ?? "");
                     Directory.CreateDirectory(dir);
-                    client.DownloadFile(file.FileUrl, Path.Combine(dir, file.FileName));
+                    string path = Path.Combine(dir, file.FileName);
+                    client.DownloadFile(file.FileUrl, path);
+                    if (Environment.OSVersion.Platform == PlatformID.Unix)
+                    {
+                        // Under Mono, Update.exe can start the swapped-in program by name only when it is executable.
+                        Process.Start("chmod", "+x \"" + path + "\"").WaitForExit();
+                    }
                     progressBar.Value = i + 1;
                 }
             }
