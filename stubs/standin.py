@@ -10,6 +10,9 @@ stubs/data; nothing is fixed. Hosts:
                           (never grants a licence)
   apiv3.yangkeduo.com     category listings (/operation/{opt_id}/groups) and keyword search
   img.yangkeduo.com       product thumbnails (a drawn PNG)
+  mms.pinduoduo.com       the merchant back office: captcha, sign-in (accounts in malls.json, an
+                          api_uid cookie per session), a unit's keywords, average bids, bid update
+  apiv2.yangkeduo.com     a product's open groups
 Usage: standin.py [port]   (default 18080)
 """
 import json, os, re, socket, ssl, struct, subprocess, sys, threading, time, uuid, zlib
@@ -257,18 +260,121 @@ def keyword_search(req):
     return reply({"flip": flip, "server_time": int(time.time()), "items": items})
 
 
-def png(width, height, rgb):
+def png_rows(width, height, rows):
     def chunk(kind, data):
         return struct.pack(">I", len(data)) + kind + data + struct.pack(">I", zlib.crc32(kind + data))
-    rows = b"".join(b"\0" + bytes(rgb) * width for _ in range(height))
     return (b"\x89PNG\r\n\x1a\n" + chunk(b"IHDR", struct.pack(">IIBBBBB", width, height, 8, 2, 0, 0, 0))
-            + chunk(b"IDAT", zlib.compress(rows)) + chunk(b"IEND", b""))
+            + chunk(b"IDAT", zlib.compress(b"".join(rows))) + chunk(b"IEND", b""))
+
+
+def png(width, height, rgb):
+    return png_rows(width, height, [b"\0" + bytes(rgb) * width for _ in range(height)])
 
 
 @route("img.yangkeduo.com", r"/thumb/(\d+)\.png")
 def thumbnail(req, goods_id):
     n = int(goods_id)
     return 200, "image/png", png(60, 60, ((n * 47) % 256, (n * 91) % 256, (n * 13) % 256))
+
+
+# ---------------------------------------------------------------- the merchant back office
+BACK = "mms.pinduoduo.com"
+CAPTCHAS = {}
+SESSIONS = {}
+MALLS = None
+MALLS_LOCK = threading.Lock()
+
+
+def malls():
+    """Back-office state, loaded once so that bid updates last for the stand-in's life."""
+    global MALLS
+    with MALLS_LOCK:
+        if MALLS is None:
+            MALLS = load("malls.json")
+        return MALLS
+
+
+def session_mall(req):
+    mall_id = SESSIONS.get(req.cookie("api_uid"))
+    return next((m for m in malls()["malls"] if m["mall_id"] == mall_id), None)
+
+
+def back_office(fn):
+    """A back-office call: refused without a valid session cookie or for another mall."""
+    def call(req, *args):
+        mall = session_mall(req)
+        body = req.json() if req.body else {}
+        if mall is None or str(body.get("mallId", mall["mall_id"])) != str(mall["mall_id"]):
+            return reply({"success": False, "errorCode": 43001, "errorMsg": "会话已过期，请重新登录"})
+        return reply(dict({"success": True}, **fn(req, mall, body, *args)))
+    return call
+
+
+@route(BACK, r"/captchaCode/getCaptchaCode")
+def captcha(req):
+    token, code = uuid.uuid4().hex, "%04d" % (uuid.uuid4().int % 10000)
+    CAPTCHAS[token] = code
+    # One bar per digit, its height and shade taken from the digit.
+    width, height = 80, 30
+    rows = []
+    for y in range(height):
+        row = b""
+        for x in range(width):
+            d = int(code[x * 4 // width])
+            row += bytes((40 + 20 * d, 200 - 15 * d, 120)) if y >= height - 3 - 2 * d else b"\xff\xff\xff"
+        rows.append(b"\0" + row)
+    image = "data:image/png;base64," + __import__("base64").b64encode(png_rows(width, height, rows)).decode()
+    return reply({"result": True, "data": {"token": token, "image": image}})
+
+
+@route(BACK, r"/latitude/auth/login", "POST")
+def sign_in(req):
+    body = req.json()
+    mall = next((m for m in malls()["malls"] if m["username"] == body.get("username")
+                 and m["password"] == body.get("password")), None)
+    if mall is None:
+        return reply({"success": False, "errorCode": 1000, "errorMsg": "账号或密码错误"})
+    token = uuid.uuid4().hex
+    SESSIONS[token] = mall["mall_id"]
+    req.out_headers.append(("Set-Cookie", "api_uid=%s; Domain=mms.pinduoduo.com; Path=/" % token))
+    return reply({"success": True, "result": {"mall_id": mall["mall_id"], "username": mall["username"]}})
+
+
+@route(BACK, r"/venus/api/subway/keyword/list", "POST")
+@back_office
+def unit_keywords(req, mall, body):
+    unit = mall["units"].get(str(body.get("unitId")))
+    return {"result": unit["keywords"] if unit else []}
+
+
+@route(BACK, r"/venus/api/subway/keyword/check", "POST")
+@back_office
+def average_bids(req, mall, body):
+    avg = malls()["avg_bids"]
+    return {"result": [{"word": w, "avgBid": avg.get(w, 0)} for w in body.get("words", [])]}
+
+
+@route(BACK, r"/venus/api/subway/keyword/update", "POST")
+def update_bids(req):
+    mall = session_mall(req)
+    body = req.json()
+    if mall is None or str(body.get("mallId")) != str(mall["mall_id"]):
+        return reply({"success": False, "errorCode": 43001, "errorMsg": "会话已过期，请重新登录"})
+    keywords = {k["keywordId"]: k for u in mall["units"].values() for k in u["keywords"]}
+    for change in body.get("keywords", []):
+        if change.get("keywordId") not in keywords:
+            return reply({"success": False, "errorCode": 50002, "errorMsg": "关键词不存在"})
+        if int(change.get("bid", 0)) < malls()["min_bid"]:
+            return reply({"success": False, "errorCode": 50001, "errorMsg": "出价不能低于最低出价"})
+    for change in body["keywords"]:
+        keywords[change["keywordId"]]["bid"] = int(change["bid"])
+    return reply({"success": True, "result": True})
+
+
+@route("apiv2.yangkeduo.com", r"/v2/goods/(\d+)/local_group")
+def open_groups(req, goods_id):
+    groups = malls()["open_groups"].get(goods_id, [])
+    return reply({"total": len(groups), "local_group": groups})
 
 
 def main():

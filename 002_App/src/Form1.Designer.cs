@@ -25,6 +25,7 @@ public partial class Form1
     private TextBox txtGoodsId, txtOptId1, txtOptId2, txtOptId3, txtOptName, txtQueryKeyword, txtQueryGoodsId;
     private SkinCheckBox schkAutoQuerySort, chkExpressQueryMethod2;
     private SkinComboBox cbxPriceType, cbxExpressQueryTimeType;
+    private ListBox lstMallAccount;
 
     private void InitializeComponent()
     {
@@ -91,6 +92,10 @@ public partial class Form1
         skinTabPage14 = AddPage("热搜词");
         tabActivitySort = AddPage("活动排名");
         tabVip_MallManager = AddPage("店铺管理");
+        AddButton(tabVip_MallManager, "添加账号", 10, 10, btnAddMallAccount_Click);
+        AddButton(tabVip_MallManager, "删除账号", 110, 10, btnRemoveMallAccount_Click);
+        lstMallAccount = new ListBox { Location = new Point(10, 45), Size = new Size(400, 300) };
+        tabVip_MallManager.Controls.Add(lstMallAccount);
         tabPageQueryPost = AddPage("物流查询");
         tabVip_PageSupper = AddPage("超级助手");
         tabVip_CheatPost = AddPage("防虚假发货");

@@ -305,6 +305,32 @@ public partial class Form1
         form.Show(this);
     }
 
+    private void btnAddMallAccount_Click(object sender, EventArgs e)
+    {
+        FormLoginPddNew login = new FormLoginPddNew();
+        if (login.ShowDialog(this) == DialogResult.OK)
+        {
+            mUserCookies.AddAccount(login.GetMallAccount());
+            RefreshMallAccountList();
+        }
+    }
+
+    private void btnRemoveMallAccount_Click(object sender, EventArgs e)
+    {
+        if (lstMallAccount.SelectedItem is MallAccountData account)
+        {
+            mUserCookies.Remove(account);
+            RefreshMallAccountList();
+        }
+    }
+
+    /// <summary>Shows one entry per signed-in mall.</summary>
+    private void RefreshMallAccountList()
+    {
+        lstMallAccount.Items.Clear();
+        lstMallAccount.Items.AddRange(mUserCookies.ToArray());
+    }
+
     private void method_Post(List<string> list_0, string string_0)
     {
         throw new NotImplementedException();
