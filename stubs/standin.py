@@ -12,7 +12,9 @@ stubs/data; nothing is fixed. Hosts:
   img.yangkeduo.com       product thumbnails (a drawn PNG)
   mms.pinduoduo.com       the merchant back office: captcha, sign-in (accounts in malls.json, an
                           api_uid cookie per session), a unit's keywords, average bids, bid update
+                          shop orders by time and each order's express track
   apiv2.yangkeduo.com     a product's open groups
+  www.kuaidi100.com       parcel carrier detection and traces (parcels.json)
 Usage: standin.py [port]   (default 18080)
 """
 import json, os, re, socket, ssl, struct, subprocess, sys, threading, time, uuid, zlib
@@ -62,7 +64,7 @@ def ensure_ca():
     key, crt = os.path.join(RUN, "ca.key"), os.path.join(RUN, "ca.crt")
     if not os.path.exists(crt):
         openssl("req", "-x509", "-newkey", "rsa:2048", "-nodes", "-days", "3650", "-keyout", key,
-                "-out", crt, "-subj", "/CN=Stand-in Test CA")
+                "-out", crt, "-subj", "/CN=Stand-in Test CA " + uuid.uuid4().hex[:8])
     return key, crt
 
 
@@ -369,6 +371,58 @@ def update_bids(req):
     for change in body["keywords"]:
         keywords[change["keywordId"]]["bid"] = int(change["bid"])
     return reply({"success": True, "result": True})
+
+
+@route(BACK, r"/mars/shop/orderList", "POST")
+@back_office
+def shop_orders(req, mall, body):
+    start, end = int(body.get("groupStartTime", 0)), int(body.get("groupEndTime", 0))
+    items = [{"order_sn": o["order_sn"], "goods_id": o["goods_id"]} for o in mall.get("orders", [])
+             if start <= order_time(o) <= end]
+    return {"result": {"totalItemNum": len(items), "pageItems": items}}
+
+
+def order_time(order):
+    """An order's time in the client's count: seconds since 1970-01-01 08:00 local time."""
+    local_epoch = time.mktime(time.strptime("1970-01-01 08:00:00", "%Y-%m-%d %H:%M:%S"))
+    return int(time.time() - order["hours_ago"] * 3600 - local_epoch)
+
+
+def traces_of(tracking_number):
+    parcel = load("parcels.json")["parcels"].get(tracking_number)
+    if parcel is None:
+        return None, []
+    return parcel["com"], [{"time": time.strftime("%Y-%m-%d %H:%M:%S", time.localtime(time.time() - t["hours_ago"] * 3600)),
+                            "context": t["context"]} for t in reversed(parcel["traces"])]
+
+
+@route(BACK, r"/express_base/mms/track/([^/]+)")
+def express_track(req, order_sn):
+    mall = session_mall(req)
+    if mall is None:
+        return reply({"success": False, "errorCode": 43001, "errorMsg": "会话已过期，请重新登录"})
+    order = next((o for o in mall.get("orders", []) if o["order_sn"] == order_sn), None)
+    if order is None:
+        return reply({"success": False, "errorCode": 40004, "errorMsg": "订单不存在"})
+    _, traces = traces_of(order["tracking_number"])
+    return reply({"success": True, "result": {
+        "orderSn": order_sn, "goodsId": order["goods_id"], "trackingNumber": order["tracking_number"],
+        "shippingName": order["shipping_name"], "receiveAddress": order["address"],
+        "traces": [{"time": t["time"], "info": t["context"]} for t in traces]}})
+
+
+@route("www.kuaidi100.com", r"/autonumber/autoComNum")
+def detect_carrier(req):
+    com, _ = traces_of(req.arg("text", ""))
+    return reply({"num": req.arg("text", ""), "auto": [{"comCode": com}] if com else []})
+
+
+@route("www.kuaidi100.com", r"/query")
+def parcel_traces(req):
+    com, traces = traces_of(req.arg("postid", ""))
+    if com is None or com != req.arg("type"):
+        return reply({"message": "快递公司参数异常：单号不存在或者已经过期", "status": "201", "data": []})
+    return reply({"message": "ok", "status": "200", "nu": req.arg("postid"), "com": com, "data": traces})
 
 
 @route("apiv2.yangkeduo.com", r"/v2/goods/(\d+)/local_group")

@@ -52,14 +52,23 @@ public class BackOfficeTests
     public void AccountsAreListedOncePerMallAndRemoved()
     {
         Form1 form = T.StartBehindLicence("tabVip_MallManager");
+        List<Form> tried = new List<Form>();
         using (Timer driver = new Timer { Interval = 200 })
         {
             driver.Tick += (s, e) =>
             {
-                FormLoginPddNew login = Application.OpenForms.OfType<FormLoginPddNew>().FirstOrDefault(f => f.Modal);
-                if (login != null && T.Get<SkinTextBox>(login, "txtMallAccount").Text == "")
+                foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !tried.Contains(f)).ToList())
                 {
-                    LogIn(login, "shop_cup", "Cup#2026");
+                    // Each sign-in dialog is filled once; anything else, or a failed sign-in, is closed.
+                    tried.Add(dialog);
+                    if (dialog is FormLoginPddNew login)
+                    {
+                        LogIn(login, "shop_cup", "Cup#2026");
+                    }
+                    if (dialog.DialogResult != DialogResult.OK)
+                    {
+                        dialog.Close();
+                    }
                 }
             };
             driver.Start();

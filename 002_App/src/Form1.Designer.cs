@@ -3,6 +3,7 @@
  * columns, the status labels, buttons and inputs that the code names, and the form's own events.
  */
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using CCWin.SkinControl;
 
@@ -26,6 +27,9 @@ public partial class Form1
     private SkinCheckBox schkAutoQuerySort, chkExpressQueryMethod2;
     private SkinComboBox cbxPriceType, cbxExpressQueryTimeType;
     private ListBox lstMallAccount;
+    private SkinComboBox cbxPostInc, cbxExpressMall;
+    private TextBox txtPostNumbers, txtExpressOrders, txtEyeOptId1, txtEyeOptId2, txtEyeOptId3, txtEyeOptName;
+    private DataGridView dgvLogistics, dgvExpress, dgvEye;
 
     private void InitializeComponent()
     {
@@ -88,6 +92,14 @@ public partial class Form1
         skinTabPage11 = AddPage("竞品监控");
         tabVip_PageEyE = AddPage("千里眼");
         cbxPriceType = AddCombo(tabVip_PageEyE, 10, 10, "券后价", "原价");
+        txtEyeOptId1 = AddInput(tabVip_PageEyE, "一级分类ID", 10, 40);
+        txtEyeOptId2 = AddInput(tabVip_PageEyE, "二级分类ID", 150, 40);
+        txtEyeOptId3 = AddInput(tabVip_PageEyE, "三级分类ID", 290, 40);
+        txtEyeOptName = AddInput(tabVip_PageEyE, "分类名称", 430, 40);
+        AddButton(tabVip_PageEyE, "开始查询", 570, 40, btnStartEye_Click);
+        AddButton(tabVip_PageEyE, "停止查询", 670, 40, btnStopEye_Click);
+        AddButton(tabVip_PageEyE, "导出表格", 770, 40, btnExportEye_Click);
+        dgvEye = AddTable(tabVip_PageEyE, "商品ID", "商品名称", "团购价", "销量", "一级排名", "二级排名", "三级排名", "出价");
         tabVip_PrecisionMarketing = AddPage("精准营销");
         skinTabPage14 = AddPage("热搜词");
         tabActivitySort = AddPage("活动排名");
@@ -97,11 +109,24 @@ public partial class Form1
         lstMallAccount = new ListBox { Location = new Point(10, 45), Size = new Size(400, 300) };
         tabVip_MallManager.Controls.Add(lstMallAccount);
         tabPageQueryPost = AddPage("物流查询");
+        cbxPostInc = AddCombo(tabPageQueryPost, 10, 10);
+        AddButton(tabPageQueryPost, "开始查询", 150, 10, btnStartQueryPost_Click);
+        AddButton(tabPageQueryPost, "停止查询", 250, 10, btnStopQueryPost_Click);
+        txtPostNumbers = new TextBox { Multiline = true, ScrollBars = ScrollBars.Vertical, Location = new Point(10, 40), Size = new Size(200, 60) };
+        tabPageQueryPost.Controls.Add(txtPostNumbers);
+        dgvLogistics = AddTable(tabPageQueryPost, "快递单号", "快递公司", "状态", "最新物流");
         tabVip_PageSupper = AddPage("超级助手");
         tabVip_CheatPost = AddPage("防虚假发货");
         cbxExpressQueryTimeType = AddCombo(tabVip_CheatPost, 10, 10, new Class1("最近1天", 1), new Class1("最近3天", 3), new Class1("最近7天", 7));
         chkExpressQueryMethod2 = new SkinCheckBox { Text = "按输入的订单号查询", Location = new Point(150, 12), AutoSize = true };
         tabVip_CheatPost.Controls.Add(chkExpressQueryMethod2);
+        cbxExpressMall = AddCombo(tabVip_CheatPost, 330, 10);
+        AddButton(tabVip_CheatPost, "开始检查", 470, 10, btnStartExpressQuery_Click);
+        AddButton(tabVip_CheatPost, "停止检查", 570, 10, btnStopExpressQuery_Click);
+        AddButton(tabVip_CheatPost, "导出表格", 670, 10, btnExportExpress_Click);
+        txtExpressOrders = new TextBox { Multiline = true, ScrollBars = ScrollBars.Vertical, Location = new Point(10, 40), Size = new Size(200, 60) };
+        tabVip_CheatPost.Controls.Add(txtExpressOrders);
+        dgvExpress = AddTable(tabVip_CheatPost, "订单号", "商品ID", "快递公司", "快递单号", "收件地址", "异常原因");
         tabVip_PlanSearch = AddPage("推广计划");
         tabAppDescription = AddPage("软件说明");
         txtAppDescripition = new TextBox { Multiline = true, ReadOnly = true, Location = new Point(10, 10), Size = new Size(760, 150) };
@@ -164,6 +189,13 @@ public partial class Form1
     private static DataGridViewColumn LinkColumn(string name, string header)
     {
         return new DataGridViewLinkColumn { Name = name, HeaderText = header };
+    }
+
+    private static DataGridView AddTable(Control parent, params string[] headers)
+    {
+        DataGridView grid = AddGrid(parent, null, headers.Select(h => TextColumn(h, h)).ToArray());
+        grid.ReadOnly = true;
+        return grid;
     }
 
     private static SkinDataGridView AddGrid(Control parent, DataGridViewCellEventHandler click, params DataGridViewColumn[] columns)

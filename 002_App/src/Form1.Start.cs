@@ -79,10 +79,6 @@ public partial class Form1
         Trace.WriteLine(DateTime.Now + " " + Text);
     }
 
-    private void initializePosterINC()
-    {
-    }
-
     /// <summary>Automatic start of the category ranking; the loop itself waits its start seconds.</summary>
     private void method_106()
     {
@@ -329,26 +325,8 @@ public partial class Form1
     {
         lstMallAccount.Items.Clear();
         lstMallAccount.Items.AddRange(mUserCookies.ToArray());
-    }
-
-    private void method_Post(List<string> list_0, string string_0)
-    {
-        throw new NotImplementedException();
-    }
-
-    private bool ResolveHasBackupPackage(LogisticsInfo logisticsInfo)
-    {
-        throw new NotImplementedException();
-    }
-
-    private void Express_QueryOrderException(List<string> OrderList, string MallID)
-    {
-        throw new NotImplementedException();
-    }
-
-    private void EyeQueryGoodsTypeRankByGoodsTypeObj(GoodsType goodsType)
-    {
-        throw new NotImplementedException();
+        cbxExpressMall.Items.Clear();
+        cbxExpressMall.Items.AddRange(mUserCookies.ToArray());
     }
 
     private void WatchGroupGoodsSuccessOrder(int DelaySeconds, bool NeedAlert, bool NotDisplaySuccessOrder)

@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using App.PddShortcutKit;
+using Xunit;
+
+public class QueryTests
+{
+    static List<string[]> Rows(Form1 form, string grid)
+    {
+        return T.Get<DataGridView>(form, grid).Rows.Cast<DataGridViewRow>().Select(r => r.Cells.Cast<DataGridViewCell>().Select(c => c.Value as string).ToArray()).ToList();
+    }
+
+    [Fact]
+    public void ParcelsAreTrackedWithTheirCarrierDetected()
+    {
+        Form1 form = T.StartBehindLicence("tabPageQueryPost");
+        T.Get<TextBox>(form, "txtPostNumbers").Text = "YT2026000001\r\nZT2026000002\r\n\r\nNO2026000009";
+        T.Call(form, "btnStartQueryPost_Click", form, EventArgs.Empty);
+        Assert.True(T.WaitUntil(() => Rows(form, "dgvLogistics").Count == 3));
+        var rows = Rows(form, "dgvLogistics");
+        Assert.Equal(new[] { "YT2026000001", "yuantong", LogisticsInfo.InfoConstString.Normal }, rows[0].Take(3));
+        Assert.Contains("签收", rows[0][3]);
+        Assert.Equal(new[] { "ZT2026000002", "zhongtong", LogisticsInfo.InfoConstString.SingleTrace }, rows[1].Take(3));
+        Assert.Equal(new[] { "NO2026000009", "", LogisticsInfo.InfoConstString.SearchFail }, rows[2].Take(3));
+        Assert.Equal(3, T.Get<List<LogisticsInfo>>(form, "list_4").Count);
+
+        T.Get<TextBox>(form, "txtPostNumbers").Text = " ";
+        Assert.Single(T.DismissingDialogs(() => T.Call(form, "btnStartQueryPost_Click", form, EventArgs.Empty)));
+        form.Hide();
+    }
+
+    [Theory]
+    [InlineData(LogisticsInfo.InfoConstString.SearchFail)]
+    [InlineData(LogisticsInfo.InfoConstString.SingleTrace, "已揽收")]
+    [InlineData(LogisticsInfo.InfoConstString.BackupPackage, "已揽收", "已打包")]
+    [InlineData(LogisticsInfo.InfoConstString.Normal, "已揽收", "已发往 杭州")]
+    [InlineData(LogisticsInfo.InfoConstString.Normal, "已揽收", "已签收")]
+    public void StatusIsResolvedFromTheTraces(string status, params string[] traces)
+    {
+        T.NewStore();
+        Form1 form = new Form1();
+        Assert.Equal(status, T.Call(form, "ResolveLogisticsStatus", new LogisticsInfo("1", "yuantong", traces.ToList())));
+    }
+
+    [Fact]
+    public void ShopOrdersWithFaultyTracksAreListedWithTheirReasons()
+    {
+        Form1 form = T.StartBehindLicence("tabVip_CheatPost");
+        form.MallAccontList.AddAccount(BackOfficeTests.SignIn());
+        T.Call(form, "RefreshMallAccountList");
+        T.Get<ComboBox>(form, "cbxExpressMall").SelectedIndex = 0;
+        T.Get<ComboBox>(form, "cbxExpressQueryTimeType").SelectedIndex = 1;
+        T.Get<CheckBox>(form, "chkExpressQueryMethod2").Checked = false;
+        T.Call(form, "btnStartExpressQuery_Click", form, EventArgs.Empty);
+        Assert.True(T.WaitUntil(() => Rows(form, "dgvExpress").Count == 2));
+        Assert.Equal(new[] { "260101-002", "2004", "中通快递", "ZT2026000002", "广东省广州市白云区", LogisticsInfo.InfoConstString.SingleTrace }, Rows(form, "dgvExpress")[0]);
+        Assert.Equal(new[] { "260101-003", LogisticsInfo.InfoConstString.BackupPackage }, new[] { Rows(form, "dgvExpress")[1][0], Rows(form, "dgvExpress")[1][5] });
+
+        T.Get<CheckBox>(form, "chkExpressQueryMethod2").Checked = true;
+        T.Get<TextBox>(form, "txtExpressOrders").Text = "260101-004\r\n260101-001\r\n999";
+        T.Call(form, "btnStartExpressQuery_Click", form, EventArgs.Empty);
+        Assert.True(T.WaitUntil(() => Rows(form, "dgvExpress").Count == 2));
+        Assert.Equal(new[] { LogisticsInfo.InfoConstString.SearchFail, "订单不存在" }, Rows(form, "dgvExpress").Select(r => r[5]));
+        Assert.Equal(2, T.Get<List<ExpressData>>(form, "list_express").Count);
+        form.Hide();
+    }
+
+    [Fact]
+    public void CategoryListingGivesRanksPaidRanksAndBidsAtThreeLevels()
+    {
+        Form1 form = T.StartBehindLicence("tabVip_PageEyE");
+        T.Get<TextBox>(form, "txtEyeOptId1").Text = "100";
+        T.Get<TextBox>(form, "txtEyeOptId2").Text = "110";
+        T.Get<TextBox>(form, "txtEyeOptId3").Text = "111";
+        T.Get<TextBox>(form, "txtEyeOptName").Text = "T恤";
+        T.Call(form, "btnStartEye_Click", form, EventArgs.Empty);
+        Assert.True(T.WaitUntil(() => T.Get<List<GClass12>>(form, "list_eye").Count == 3));
+        var list = T.Get<List<GClass12>>(form, "list_eye");
+        Assert.Equal(new[] { "2001", "2004", "2006" }, list.Select(g => g.string_0));
+        Assert.Equal(new object[] { "1", "1", "1", 1, 1, 1, "1.20元", "T恤" }, new object[] { list[0].string_2, list[0].string_3, list[0].string_4, list[0].int_0, list[0].int_1, list[0].int_2, list[0].bid, list[0].string_13 });
+        Assert.Equal(new object[] { "4", "3", "2", 0, "" }, new object[] { list[1].string_2, list[1].string_3, list[1].string_4, list[1].int_0, list[1].bid });
+        Assert.Equal("6", Rows(form, "dgvEye")[2][4]);
+        form.Hide();
+    }
+}
