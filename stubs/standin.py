@@ -12,7 +12,9 @@ stubs/data; nothing is fixed. Hosts:
   img.yangkeduo.com       product thumbnails (a drawn PNG)
   mms.pinduoduo.com       the merchant back office: captcha, sign-in (accounts in malls.json, an
                           api_uid cookie per session), a unit's keywords, average bids, bid update
-                          shop orders by time and each order's express track
+                          shop orders by time and each order's express track, orders waiting
+                          for their group, ad plans and balance, after-sales requests (times
+                          counted from the session's sign-in)
   apiv2.yangkeduo.com     a product's open groups
   www.kuaidi100.com       parcel carrier detection and traces (parcels.json)
 Usage: standin.py [port]   (default 18080)
@@ -283,6 +285,7 @@ def thumbnail(req, goods_id):
 BACK = "mms.pinduoduo.com"
 CAPTCHAS = {}
 SESSIONS = {}
+SIGNED_IN = {}
 MALLS = None
 MALLS_LOCK = threading.Lock()
 
@@ -338,6 +341,7 @@ def sign_in(req):
         return reply({"success": False, "errorCode": 1000, "errorMsg": "账号或密码错误"})
     token = uuid.uuid4().hex
     SESSIONS[token] = mall["mall_id"]
+    SIGNED_IN[token] = time.time()
     req.out_headers.append(("Set-Cookie", "api_uid=%s; Domain=mms.pinduoduo.com; Path=/" % token))
     return reply({"success": True, "result": {"mall_id": mall["mall_id"], "username": mall["username"]}})
 
@@ -409,6 +413,40 @@ def express_track(req, order_sn):
         "orderSn": order_sn, "goodsId": order["goods_id"], "trackingNumber": order["tracking_number"],
         "shippingName": order["shipping_name"], "receiveAddress": order["address"],
         "traces": [{"time": t["time"], "info": t["context"]} for t in traces]}})
+
+
+def session_age(req):
+    return time.time() - SIGNED_IN.get(req.cookie("api_uid"), time.time())
+
+
+@route(BACK, r"/chats/ungroupOrders")
+@back_office
+def ungroup_orders(req, mall, body):
+    age = session_age(req)
+    return {"result": {"list": [o for o in mall.get("ungroup_orders", []) if o["fills_after_seconds"] > age]}}
+
+
+@route(BACK, r"/venus/api/searchAd/query/realtime/plan", "POST")
+@back_office
+def ad_plans(req, mall, body):
+    age = session_age(req)
+    plans = [dict(p, status=2 if p.get("stops_after_seconds", age + 1) <= age else p["status"]) for p in mall.get("ad_plans", [])]
+    return {"result": {"planList": plans}}
+
+
+@route(BACK, r"/venus/api/query/accountInfo", "POST")
+@back_office
+def ad_account(req, mall, body):
+    return {"result": mall.get("ad_account", {})}
+
+
+@route(BACK, r"/mercury/afterSales/list", "POST")
+@back_office
+def after_sales(req, mall, body):
+    signed_in = SIGNED_IN.get(req.cookie("api_uid"), time.time())
+    items = [dict(a, created_time=int(signed_in + a["after_seconds"])) for a in mall.get("after_sales", [])
+             if a["after_seconds"] <= session_age(req)]
+    return {"result": {"total": len(items), "list": items}}
 
 
 @route("www.kuaidi100.com", r"/autonumber/autoComNum")

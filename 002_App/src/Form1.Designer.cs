@@ -29,7 +29,11 @@ public partial class Form1
     private ListBox lstMallAccount;
     private SkinComboBox cbxPostInc, cbxExpressMall;
     private TextBox txtPostNumbers, txtExpressOrders, txtEyeOptId1, txtEyeOptId2, txtEyeOptId3, txtEyeOptName;
-    private DataGridView dgvLogistics, dgvExpress, dgvEye;
+    private DataGridView dgvLogistics, dgvExpress, dgvEye, dgvGroupOrder, dgvAdPlan, dgvCancelOrder;
+    private SkinComboBox cbxWatchMall;
+    private NumericUpDown numWatchDelay;
+    private SkinCheckBox chkWatchNeedAlert, chkNotDisplaySuccessOrder;
+    private SkinLabel lblWatchAlert, lblAdBalance;
 
     private void InitializeComponent()
     {
@@ -88,7 +92,30 @@ public partial class Form1
             new DataGridViewCheckBoxColumn { Name = "ctl_q_checked", HeaderText = "选择" });
 
         tabVip_OpenAlert = AddPage("开团监控");
+        AddLabel(tabVip_OpenAlert, "店铺", 10, 14);
+        cbxWatchMall = AddCombo(tabVip_OpenAlert, 50, 10);
+        AddLabel(tabVip_OpenAlert, "间隔(秒)", 190, 14);
+        numWatchDelay = new NumericUpDown { Location = new Point(250, 10), Minimum = 1, Maximum = 3600, Value = 300 };
+        chkWatchNeedAlert = new SkinCheckBox { Text = "提醒", Location = new Point(380, 12), AutoSize = true, Checked = true };
+        chkNotDisplaySuccessOrder = new SkinCheckBox { Text = "不显示已成团订单", Location = new Point(450, 12), AutoSize = true };
+        tabVip_OpenAlert.Controls.AddRange(new Control[] { numWatchDelay, chkWatchNeedAlert, chkNotDisplaySuccessOrder });
+        lblWatchAlert = AddLabel(tabVip_OpenAlert, "", 10, 45);
+        lblAdBalance = AddLabel(tabVip_OpenAlert, "", 600, 14);
+        TabPage groupPage = new SkinTabPage { Text = "待成团订单" }, planPage = new SkinTabPage { Text = "推广计划" }, cancelPage = new SkinTabPage { Text = "退款申请" };
+        tabGroupDetail.TabPages.AddRange(new[] { groupPage, planPage, cancelPage });
+        tabGroupDetail.Dock = DockStyle.None;
+        tabGroupDetail.Location = new Point(0, 70);
+        tabGroupDetail.Size = new Size(1180, 600);
         tabVip_OpenAlert.Controls.Add(tabGroupDetail);
+        AddButton(groupPage, "开始监控", 10, 10, btnStartWatchGroupOrder_Click);
+        AddButton(groupPage, "停止监控", 110, 10, (s, e) => gIsWatchGroupOrder = false);
+        dgvGroupOrder = AddTable(groupPage, "订单号", "商品ID", "商品名称", "状态");
+        AddButton(planPage, "开始监控", 10, 10, btnStartWatchAdPlan_Click);
+        AddButton(planPage, "停止监控", 110, 10, (s, e) => gIsWatchAdPlan = false);
+        dgvAdPlan = AddTable(planPage, "计划ID", "计划名称", "状态");
+        AddButton(cancelPage, "开始监控", 10, 10, btnStartWatchCancelOrder_Click);
+        AddButton(cancelPage, "停止监控", 110, 10, (s, e) => gIsWatchCancelOrder = false);
+        dgvCancelOrder = AddTable(cancelPage, "订单号", "商品ID", "退款原因", "申请时间");
         skinTabPage11 = AddPage("竞品监控");
         tabVip_PageEyE = AddPage("千里眼");
         cbxPriceType = AddCombo(tabVip_PageEyE, 10, 10, "券后价", "原价");

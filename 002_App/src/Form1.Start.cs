@@ -327,22 +327,8 @@ public partial class Form1
         lstMallAccount.Items.AddRange(mUserCookies.ToArray());
         cbxExpressMall.Items.Clear();
         cbxExpressMall.Items.AddRange(mUserCookies.ToArray());
+        cbxWatchMall.Items.Clear();
+        cbxWatchMall.Items.AddRange(mUserCookies.ToArray());
     }
 
-    private void WatchGroupGoodsSuccessOrder(int DelaySeconds, bool NeedAlert, bool NotDisplaySuccessOrder)
-    {
-        throw new NotImplementedException();
-    }
-
-    private void WatchGroupAdExceptionPlan(int DelaySeconds, bool NeedAlert)
-    {
-        throw new NotImplementedException();
-    }
-
-    private sealed partial class WatchCancelOrder
-    {
-        public Form1 UiForm;
-        public int DelaySeconds;
-        public bool NeedAlert;
-    }
 }

@@ -46,15 +46,26 @@ namespace App.PddShortcutKit
     /// <summary>One after-sales (cancel) request.</summary>
     public class PddDataClass
     {
+        public string OrderSn;
+        public string GoodsID;
+        public string Reason;
+        public string CreatedTime;
     }
 
-    /// <summary>One order waiting for its group.</summary>
+    /// <summary>One order waiting for its group; Status tells when it has succeeded.</summary>
     public class GroupOrderData
     {
+        public string OrderSn;
+        public string GoodsID;
+        public string GoodsName;
+        public string Status;
     }
 
-    /// <summary>One ad plan with its status.</summary>
+    /// <summary>One ad plan with its status text.</summary>
     public class AdPlanData
     {
+        public string PlanID;
+        public string PlanName;
+        public string Status;
     }
 }
