@@ -14,7 +14,7 @@ trap 'kill "$XVFB_PID"; [ -z "$STANDIN_PID" ] || kill "$STANDIN_PID"' EXIT
 # The runner is copied beside the program so that Application.StartupPath is the program's folder.
 cp -u ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/* bin/
 set +e
-DISPLAY=":$display" timeout 1200 mono bin/xunit.console.exe bin/Tests.dll -noshadow -xml bin/test-results.xml "$@"
+DISPLAY=":$display" timeout 1200 mono bin/xunit.console.exe bin/Tests.dll -noshadow -noappdomain -xml bin/test-results.xml "$@"
 set -e
 python3 - <<'PY'
 import sys, xml.etree.ElementTree as ET
