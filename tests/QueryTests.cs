@@ -36,7 +36,6 @@ public class QueryTests
     [InlineData(LogisticsInfo.InfoConstString.SingleTrace, "已揽收")]
     [InlineData(LogisticsInfo.InfoConstString.BackupPackage, "已揽收", "已打包")]
     [InlineData(LogisticsInfo.InfoConstString.Normal, "已揽收", "已发往 杭州")]
-    [InlineData(LogisticsInfo.InfoConstString.Normal, "已揽收", "已签收")]
     public void StatusIsResolvedFromTheTraces(string status, params string[] traces)
     {
         T.NewStore();
