@@ -7,10 +7,6 @@ using Xunit;
 
 public class QueryTests
 {
-    static List<string[]> Rows(Form1 form, string grid)
-    {
-        return T.Get<DataGridView>(form, grid).Rows.Cast<DataGridViewRow>().Select(r => r.Cells.Cast<DataGridViewCell>().Select(c => c.Value as string).ToArray()).ToList();
-    }
 
     [Fact]
     public void ParcelsAreTrackedWithTheirCarrierDetected()
@@ -18,8 +14,8 @@ public class QueryTests
         Form1 form = T.StartBehindLicence("tabPageQueryPost");
         T.Get<TextBox>(form, "txtPostNumbers").Text = "YT2026000001\r\nZT2026000002\r\n\r\nNO2026000009";
         T.Call(form, "btnStartQueryPost_Click", form, EventArgs.Empty);
-        Assert.True(T.WaitUntil(() => Rows(form, "dgvLogistics").Count == 3));
-        var rows = Rows(form, "dgvLogistics");
+        Assert.True(T.WaitUntil(() => T.Rows(form, "dgvLogistics").Count == 3));
+        var rows = T.Rows(form, "dgvLogistics");
         Assert.Equal(new[] { "YT2026000001", "yuantong", LogisticsInfo.InfoConstString.Normal }, rows[0].Take(3));
         Assert.Contains("签收", rows[0][3]);
         Assert.Equal(new[] { "ZT2026000002", "zhongtong", LogisticsInfo.InfoConstString.SingleTrace }, rows[1].Take(3));
@@ -53,15 +49,15 @@ public class QueryTests
         T.Get<ComboBox>(form, "cbxExpressQueryTimeType").SelectedIndex = 1;
         T.Get<CheckBox>(form, "chkExpressQueryMethod2").Checked = false;
         T.Call(form, "btnStartExpressQuery_Click", form, EventArgs.Empty);
-        Assert.True(T.WaitUntil(() => Rows(form, "dgvExpress").Count == 2));
-        Assert.Equal(new[] { "260101-002", "2004", "中通快递", "ZT2026000002", "广东省广州市白云区", LogisticsInfo.InfoConstString.SingleTrace }, Rows(form, "dgvExpress")[0]);
-        Assert.Equal(new[] { "260101-003", LogisticsInfo.InfoConstString.BackupPackage }, new[] { Rows(form, "dgvExpress")[1][0], Rows(form, "dgvExpress")[1][5] });
+        Assert.True(T.WaitUntil(() => T.Rows(form, "dgvExpress").Count == 2));
+        Assert.Equal(new[] { "260101-002", "2004", "中通快递", "ZT2026000002", "广东省广州市白云区", LogisticsInfo.InfoConstString.SingleTrace }, T.Rows(form, "dgvExpress")[0]);
+        Assert.Equal(new[] { "260101-003", LogisticsInfo.InfoConstString.BackupPackage }, new[] { T.Rows(form, "dgvExpress")[1][0], T.Rows(form, "dgvExpress")[1][5] });
 
         T.Get<CheckBox>(form, "chkExpressQueryMethod2").Checked = true;
         T.Get<TextBox>(form, "txtExpressOrders").Text = "260101-004\r\n260101-001\r\n999";
         T.Call(form, "btnStartExpressQuery_Click", form, EventArgs.Empty);
-        Assert.True(T.WaitUntil(() => Rows(form, "dgvExpress").Count == 2));
-        Assert.Equal(new[] { LogisticsInfo.InfoConstString.SearchFail, "订单不存在" }, Rows(form, "dgvExpress").Select(r => r[5]));
+        Assert.True(T.WaitUntil(() => T.Rows(form, "dgvExpress").Count == 2));
+        Assert.Equal(new[] { LogisticsInfo.InfoConstString.SearchFail, "订单不存在" }, T.Rows(form, "dgvExpress").Select(r => r[5]));
         Assert.Equal(2, T.Get<List<ExpressData>>(form, "list_express").Count);
         form.Hide();
     }
@@ -80,7 +76,7 @@ public class QueryTests
         Assert.Equal(new[] { "2001", "2004", "2006" }, list.Select(g => g.string_0));
         Assert.Equal(new object[] { "1", "1", "1", 1, 1, 1, "1.20元", "T恤" }, new object[] { list[0].string_2, list[0].string_3, list[0].string_4, list[0].int_0, list[0].int_1, list[0].int_2, list[0].bid, list[0].string_13 });
         Assert.Equal(new object[] { "4", "3", "2", 0, "" }, new object[] { list[1].string_2, list[1].string_3, list[1].string_4, list[1].int_0, list[1].bid });
-        Assert.Equal("6", Rows(form, "dgvEye")[2][4]);
+        Assert.Equal("6", T.Rows(form, "dgvEye")[2][4]);
         form.Hide();
     }
 }

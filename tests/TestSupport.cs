@@ -107,6 +107,12 @@ static class T
         return form;
     }
 
+    /// <summary>A grid's cells as text, row by row.</summary>
+    public static List<string[]> Rows(Form form, string grid)
+    {
+        return Get<DataGridView>(form, grid).Rows.Cast<DataGridViewRow>().Select(r => r.Cells.Cast<DataGridViewCell>().Select(c => c.Value as string).ToArray()).ToList();
+    }
+
     /// <summary>Has the stand-in serve this catalogue instead of stubs/data/catalogue.json.</summary>
     public static void UseCatalogue(string json)
     {

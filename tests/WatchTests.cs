@@ -16,10 +16,6 @@ public class WatchTests
         return form;
     }
 
-    static string[][] Rows(Form1 form, string grid)
-    {
-        return T.Get<DataGridView>(form, grid).Rows.Cast<DataGridViewRow>().Select(r => r.Cells.Cast<DataGridViewCell>().Select(c => c.Value as string).ToArray()).ToArray();
-    }
 
     static void Run(Form1 form, string start, string flag, Action check)
     {
@@ -41,11 +37,11 @@ public class WatchTests
         Form1 form = Watching();
         Run(form, "btnStartWatchGroupOrder_Click", "gIsWatchGroupOrder", () =>
         {
-            Assert.True(T.WaitUntil(() => Rows(form, "dgvGroupOrder").Length == 2));
-            Assert.All(Rows(form, "dgvGroupOrder"), r => Assert.Equal("待成团", r[3]));
-            Assert.True(T.WaitUntil(() => Rows(form, "dgvGroupOrder")[0][3] == "已成团"));
-            Assert.Equal(new[] { "260102-101", "260102-102" }, Rows(form, "dgvGroupOrder").Select(r => r[0]));
-            Assert.Equal("待成团", Rows(form, "dgvGroupOrder")[1][3]);
+            Assert.True(T.WaitUntil(() => T.Rows(form, "dgvGroupOrder").Count == 2));
+            Assert.All(T.Rows(form, "dgvGroupOrder"), r => Assert.Equal("待成团", r[3]));
+            Assert.True(T.WaitUntil(() => T.Rows(form, "dgvGroupOrder")[0][3] == "已成团"));
+            Assert.Equal(new[] { "260102-101", "260102-102" }, T.Rows(form, "dgvGroupOrder").Select(r => r[0]));
+            Assert.Equal("待成团", T.Rows(form, "dgvGroupOrder")[1][3]);
             Assert.True(T.WaitUntil(() => T.Get<Label>(form, "lblWatchAlert").Text.Contains("260102-101")));
         });
     }
@@ -56,11 +52,11 @@ public class WatchTests
         Form1 form = Watching();
         Run(form, "btnStartWatchAdPlan_Click", "gIsWatchAdPlan", () =>
         {
-            Assert.True(T.WaitUntil(() => Rows(form, "dgvAdPlan").Length == 1));
-            Assert.Equal(new[] { "502", "短裤测试", "手动暂停" }, Rows(form, "dgvAdPlan")[0]);
+            Assert.True(T.WaitUntil(() => T.Rows(form, "dgvAdPlan").Count == 1));
+            Assert.Equal(new[] { "502", "短裤测试", "手动暂停" }, T.Rows(form, "dgvAdPlan")[0]);
             Assert.True(T.WaitUntil(() => T.Get<Label>(form, "lblAdBalance").Text.Contains("余额：123.45元")));
-            Assert.True(T.WaitUntil(() => Rows(form, "dgvAdPlan").Length == 2));
-            Assert.Equal(new[] { "503", "新品推广", "自动暂停" }, Rows(form, "dgvAdPlan")[1]);
+            Assert.True(T.WaitUntil(() => T.Rows(form, "dgvAdPlan").Count == 2));
+            Assert.Equal(new[] { "503", "新品推广", "自动暂停" }, T.Rows(form, "dgvAdPlan")[1]);
             Assert.True(T.WaitUntil(() => T.Get<Label>(form, "lblWatchAlert").Text.Contains("新品推广")));
         });
     }
@@ -71,12 +67,12 @@ public class WatchTests
         Form1 form = Watching();
         Run(form, "btnStartWatchCancelOrder_Click", "gIsWatchCancelOrder", () =>
         {
-            Assert.True(T.WaitUntil(() => Rows(form, "dgvCancelOrder").Length == 1));
-            Assert.Equal(new[] { "260101-005", "2001", "尺码不合适" }, Rows(form, "dgvCancelOrder")[0].Take(3));
+            Assert.True(T.WaitUntil(() => T.Rows(form, "dgvCancelOrder").Count == 1));
+            Assert.Equal(new[] { "260101-005", "2001", "尺码不合适" }, T.Rows(form, "dgvCancelOrder")[0].Take(3));
             Assert.Equal("", T.Get<Label>(form, "lblWatchAlert").Text);
             Assert.True(T.WaitUntil(() => T.Get<Label>(form, "lblWatchAlert").Text.Contains("260101-006")));
             T.WaitUntil(() => false, 2);
-            Assert.Equal(new[] { "260101-005", "260101-006" }, Rows(form, "dgvCancelOrder").Select(r => r[0]));
+            Assert.Equal(new[] { "260101-005", "260101-006" }, T.Rows(form, "dgvCancelOrder").Select(r => r[0]));
         });
     }
 }
