@@ -237,6 +237,8 @@ public partial class Form1
             AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.AllCells
         };
         grid.DefaultCellStyle.WrapMode = DataGridViewTriState.True;
+        // Mono does not size rows to their wrapped text, so each row gets room for a rank and its paid rank.
+        grid.RowsAdded += (sender, e) => grid.Rows[e.RowIndex].Height = 60;
         grid.Columns.AddRange(columns);
         grid.CellContentClick += click;
         parent.Controls.Add(grid);
