@@ -11,7 +11,7 @@ if ! standin_up; then
   STANDIN_PID=$!
   for _ in $(seq 100); do standin_up && break; sleep 0.1; done
 fi
-if ! cmp -s "$standin_dir/run/ca.crt" /usr/local/share/ca-certificates/standin-test-ca.crt; then
+if [ -f "$standin_dir/run/ca.crt" ] && ! cmp -s "$standin_dir/run/ca.crt" /usr/local/share/ca-certificates/standin-test-ca.crt; then
   cp "$standin_dir/run/ca.crt" /usr/local/share/ca-certificates/standin-test-ca.crt
   update-ca-certificates > /dev/null
 fi
