@@ -151,20 +151,26 @@ public partial class Form1
 
     private void RefreshGroupOrderRow(GroupOrderData order)
     {
-        DataGridViewRow row = dgvGroupOrder.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (string)r.Cells[0].Value == order.OrderSn);
-        if (order.Status == GroupSucceeded && gNotDisplaySuccessOrder)
+        SetKeyedRow(dgvGroupOrder, order.Status == GroupSucceeded && gNotDisplaySuccessOrder, order.OrderSn, order.GoodsID, order.GoodsName, order.Status);
+    }
+
+    /// <summary>Removes the row whose first cell holds values[0], or sets its values, adding it when missing.</summary>
+    private static void SetKeyedRow(DataGridView grid, bool remove, params object[] values)
+    {
+        DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => Equals(r.Cells[0].Value, values[0]));
+        if (remove)
         {
             if (row != null)
             {
-                dgvGroupOrder.Rows.Remove(row);
+                grid.Rows.Remove(row);
             }
             return;
         }
         if (row == null)
         {
-            row = dgvGroupOrder.Rows[dgvGroupOrder.Rows.Add()];
+            row = grid.Rows[grid.Rows.Add()];
         }
-        row.SetValues(order.OrderSn, order.GoodsID, order.GoodsName, order.Status);
+        row.SetValues(values);
     }
 
     /// <summary>Lists the shop's ad plans that are not running, and its ad account's figures.</summary>
@@ -214,20 +220,7 @@ public partial class Form1
     /// <summary>A running plan leaves the list; any other is listed with its status.</summary>
     private void RefreshAdPlanRow(AdPlanData plan)
     {
-        DataGridViewRow row = dgvAdPlan.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (string)r.Cells[0].Value == plan.PlanID);
-        if (plan.Status == AppCommonUtils.GetPlanStatusText("1"))
-        {
-            if (row != null)
-            {
-                dgvAdPlan.Rows.Remove(row);
-            }
-            return;
-        }
-        if (row == null)
-        {
-            row = dgvAdPlan.Rows[dgvAdPlan.Rows.Add()];
-        }
-        row.SetValues(plan.PlanID, plan.PlanName, plan.Status);
+        SetKeyedRow(dgvAdPlan, plan.Status == AppCommonUtils.GetPlanStatusText("1"), plan.PlanID, plan.PlanName, plan.Status);
     }
 
     private void RefreshAdPlanCash(List<string> cash)
