@@ -106,10 +106,11 @@ public class BackOfficeTests
         Assert.Contains("出价不能低于最低出价", refused.Message);
         Assert.Equal(bid, Keywords(account).GoodsPlanKeywordList.Single(k => k.KeywordId == "91002").Bid);
 
+        T.ResetCatalogue();
         List<GoodsPlanKeyword> completed = null;
         manager.OnQueryCompleted += list => completed = list;
         manager.QueryDirectTrainRanking();
-        Assert.Equal(3, completed.Count);
+        Assert.Equal(new[] { 1, 999, 999 }, completed.Select(k => k.DirectTrainRanking));
 
         string error = null;
         GoodsPlanKeywordManager expired = Keywords(new MallAccountData("880001", "shop_tshirt", "", new CookieContainer()));

@@ -335,7 +335,8 @@ namespace App.PddShortcutKit.GoodsQuery
 
         /// <summary>
         /// Uses the loaded list (loading it if needed), sets every keyword's DirectTrainRanking to
-        /// 999, then hands the list to OnQueryCompleted. Any exception, including one from a first
+        /// the paid rank QueryGoods finds for this goods and that keyword (999 when it finds none),
+        /// then hands the list to OnQueryCompleted. Any exception, including one from a first
         /// lazy load, reaches subscribers only as its message through OnErrorEvent.
         /// </summary>
         public  void QueryDirectTrainRanking()
@@ -347,7 +348,7 @@ namespace App.PddShortcutKit.GoodsQuery
                 foreach (GoodsPlanKeyword item in this.GoodsPlanKeywordList)
                 {
                     queryGoods.Keyword = item.Keyword;
-                    item.DirectTrainRanking = 999;
+                    item.DirectTrainRanking = queryGoods.QueryDirectTrainRank();
                 }
 
                 if (OnQueryCompleted != null)
