@@ -158,6 +158,8 @@ public class CategoryRankingTests
         Assert.Equal(new[] { 1000.0, 2.0 }, (chart.GraphPane.CurveList[2].Points as ZedGraph.PointPairList).Select(p => p.Y));
         chart.FindForm().Close();
 
+        Assert.Equal("http://mobile.yangkeduo.com/goods.html?goods_id=2001&refer_page_name=opt&is_spike=0", T.OpenedAddress(() => click("ctl_goods_web")));
+
         click("ctl_goods_refresh");
         Assert.True(T.Get<bool>(form, "IsEnableFmSearch"));
         Assert.Equal(0, T.Get<int>(form, "currentRefreshIndex"));

@@ -108,6 +108,8 @@ public class KeywordRankingTests
         Assert.Equal(new[] { 3.0, 1.0 }, (chart.GraphPane.CurveList[0].Points as ZedGraph.PointPairList).Select(p => p.Y));
         chart.FindForm().Close();
 
+        Assert.Equal("http://mobile.yangkeduo.com/goods.html?goods_id=2008&refer_page_name=opt&is_spike=0", T.OpenedAddress(() => click("ctl_q_goods_web")));
+
         click("ctl_q_refresh");
         Assert.True(T.Get<bool>(form, "gIsEnableManualRefreshRanking"));
         Assert.Equal(0, T.Get<int>(form, "clickedGoodsIndex"));

@@ -113,6 +113,28 @@ static class T
         return Get<DataGridView>(form, grid).Rows.Cast<DataGridViewRow>().Select(r => r.Cells.Cast<DataGridViewCell>().Select(c => c.Value as string).ToArray()).ToList();
     }
 
+    /// <summary>Runs the action with an xdg-open on PATH that records its argument; returns that argument.</summary>
+    public static string OpenedAddress(Action action)
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "opener-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        string opened = Path.Combine(dir, "opened");
+        File.WriteAllText(Path.Combine(dir, "xdg-open"), "#!/bin/sh\nprintf %s \"$1\" > " + opened + ".tmp && mv " + opened + ".tmp " + opened + "\n");
+        Process.Start("chmod", "+x " + Path.Combine(dir, "xdg-open")).WaitForExit();
+        string path = Environment.GetEnvironmentVariable("PATH");
+        Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("PATH", path);
+        }
+        WaitUntil(() => File.Exists(opened));
+        return File.Exists(opened) ? File.ReadAllText(opened) : null;
+    }
+
     /// <summary>Has the stand-in serve this catalogue instead of stubs/data/catalogue.json.</summary>
     public static void UseCatalogue(string json)
     {

@@ -184,7 +184,7 @@ public partial class Form1
         }
         else if (column == "ctl_goods_web")
         {
-            Process.Start(SysUrl.GetGoodsMobileUrl(goodsId));
+            OpenGoodsPage(goodsId);
         }
     }
 
@@ -269,7 +269,22 @@ public partial class Form1
         }
         else if (column == "ctl_q_goods_web")
         {
-            Process.Start(SysUrl.GetGoodsMobileUrl(data.goods_id));
+            OpenGoodsPage(data.goods_id);
+        }
+    }
+
+    /// <summary>Opens the product's page in the browser; under Mono through the desktop's opener.</summary>
+    private static void OpenGoodsPage(string goodsId)
+    {
+        string url = SysUrl.GetGoodsMobileUrl(goodsId);
+        if (Environment.OSVersion.Platform == PlatformID.Unix)
+        {
+            // Mono's shell-execute of an address does not reach xdg-open.
+            Process.Start("xdg-open", "\"" + url + "\"");
+        }
+        else
+        {
+            Process.Start(url);
         }
     }
 
