@@ -1,3 +1,5 @@
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -19,6 +21,25 @@ public class StartTests
         Assert.False(T.Get<TabPage>(form, "tabVip_MallManager").Enabled);
         Assert.True(T.Get<TabPage>(form, "tabAppDescription").Enabled);
         form.Hide();
+    }
+
+    [Fact]
+    public void StartWithTheServiceUnreachableEndsWithoutAnUnhandledException()
+    {
+        ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(T.Bin, "拼多多商家辅助工具.exe") + "\"")
+        {
+            UseShellExecute = false,
+            RedirectStandardError = true,
+            WorkingDirectory = T.NewStore()
+        };
+        start.EnvironmentVariables["http_proxy"] = start.EnvironmentVariables["https_proxy"] = "http://127.0.0.1:1";
+        using (Process program = Process.Start(start))
+        {
+            string errors = program.StandardError.ReadToEnd();
+            Assert.True(program.WaitForExit(60000));
+            Assert.DoesNotContain("Unhandled", errors);
+            Assert.Equal(0, program.ExitCode);
+        }
     }
 
     [Fact]

@@ -3,14 +3,23 @@ using System.Windows.Forms;
 
 static class Program
 {
-    /// <summary>Starts the main window; a Form1 that ended itself while being built is not run.</summary>
+    /// <summary>
+    /// Starts the main window; a Form1 that ended itself while being built is not run, and one that
+    /// Form1_Load ended (TerminateApp disposes it while Application.Run shows it) ends the program quietly.
+    /// </summary>
     [STAThread]
     static void Main()
     {
         Form1 form = new Form1();
         if (!form.IsDisposed)
         {
-            Application.Run(form);
+            try
+            {
+                Application.Run(form);
+            }
+            catch (ObjectDisposedException) when (form.IsDisposed)
+            {
+            }
         }
     }
 }
