@@ -13,6 +13,7 @@ for _ in $(seq 100); do [ -S "/tmp/.X11-unix/X$display" ] && break; sleep 0.1; d
 trap 'kill "$XVFB_PID"; [ -z "$STANDIN_PID" ] || kill "$STANDIN_PID"' EXIT
 # The runner is copied beside the program so that Application.StartupPath is the program's folder.
 cp -u ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/* bin/
+rm -f bin/test-results.xml
 set +e
 DISPLAY=":$display" timeout 1200 mono bin/xunit.console.exe bin/Tests.dll -noshadow -noappdomain -xml bin/test-results.xml "$@"
 set -e

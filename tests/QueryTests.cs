@@ -27,6 +27,26 @@ public class QueryTests
         form.Hide();
     }
 
+    [Fact]
+    public void ParcelsFailWhenTheTrackerDoesNotAnswer()
+    {
+        Form1 form = T.StartBehindLicence("tabPageQueryPost");
+        T.Get<TextBox>(form, "txtPostNumbers").Text = "YT2026000001";
+        T.Unreachable(() =>
+        {
+            // Carrier detected, then carrier chosen.
+            foreach (int carrier in new[] { 0, 1 })
+            {
+                T.Get<ComboBox>(form, "cbxPostInc").SelectedIndex = carrier;
+                T.Call(form, "btnStartQueryPost_Click", form, EventArgs.Empty);
+                Assert.True(T.WaitUntil(() => T.Rows(form, "dgvLogistics").Count == 1));
+                Assert.Equal(LogisticsInfo.InfoConstString.SearchFail, T.Rows(form, "dgvLogistics")[0][2]);
+            }
+        });
+        Assert.True(form.Visible);
+        form.Hide();
+    }
+
     [Theory]
     [InlineData(LogisticsInfo.InfoConstString.SearchFail)]
     [InlineData(LogisticsInfo.InfoConstString.SingleTrace, "已揽收")]
@@ -77,6 +97,28 @@ public class QueryTests
         Assert.Equal(new object[] { "1", "1", "1", 1, 1, 1, "1.20元", "T恤" }, new object[] { list[0].string_2, list[0].string_3, list[0].string_4, list[0].int_0, list[0].int_1, list[0].int_2, list[0].bid, list[0].string_13 });
         Assert.Equal(new object[] { "4", "3", "2", 0, "" }, new object[] { list[1].string_2, list[1].string_3, list[1].string_4, list[1].int_0, list[1].bid });
         Assert.Equal("6", T.Rows(form, "dgvEye")[2][4]);
+        form.Hide();
+    }
+
+    [Fact]
+    public void ListingWithoutAReplyEndsWithAMessageAndAStoppedQueryKeepsTheRows()
+    {
+        Form1 form = T.StartBehindLicence("tabVip_PageEyE");
+        GClass12 shown = new GClass12("2001", "T恤", "1", "1", "1", "", "", "5200", "29", "59", "2", "29");
+        T.Call(form, "ShowEyeList", new List<GClass12> { shown });
+        GoodsType category = new GoodsType("100", "110", "111", "T恤", "");
+
+        T.Call(form, "btnStopEye_Click", form, EventArgs.Empty);
+        T.Call(form, "EyeQueryGoodsTypeRankByGoodsTypeObj", category);
+        Assert.Same(shown, T.Get<List<GClass12>>(form, "list_eye").Single());
+        Assert.Single(T.Rows(form, "dgvEye"));
+
+        T.Set(form, "gIsExitEyeSearchKeywordRanking", false);
+        List<string> dialogs = null;
+        T.Unreachable(() => dialogs = T.DismissingDialogs(() => T.Call(form, "EyeQueryGoodsTypeRankByGoodsTypeObj", category)));
+        Assert.Equal(new[] { "提示" }, dialogs);
+        Assert.Same(shown, T.Get<List<GClass12>>(form, "list_eye").Single());
+        Assert.Single(T.Rows(form, "dgvEye"));
         form.Hide();
     }
 }

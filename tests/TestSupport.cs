@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -133,6 +134,21 @@ static class T
         }
         WaitUntil(() => File.Exists(opened));
         return File.Exists(opened) ? File.ReadAllText(opened) : null;
+    }
+
+    /// <summary>Runs the action with every outside host unreachable (the proxy points at a closed port).</summary>
+    public static void Unreachable(Action action)
+    {
+        IWebProxy proxy = WebRequest.DefaultWebProxy;
+        WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:1");
+        try
+        {
+            action();
+        }
+        finally
+        {
+            WebRequest.DefaultWebProxy = proxy;
+        }
     }
 
     /// <summary>Has the stand-in serve this catalogue instead of stubs/data/catalogue.json.</summary>

@@ -77,14 +77,15 @@ public partial class Form1
             string company = string_0;
             if (string.IsNullOrEmpty(company))
             {
-                JToken auto = JToken.Parse(AppCommonUtils.GetJsonData(SysUrl.GetLogisticsAutoComNumUrl(postId)))["auto"];
+                string detected = AppCommonUtils.GetJsonData(SysUrl.GetLogisticsAutoComNumUrl(postId));
+                JToken auto = detected == "" ? new JArray() : JToken.Parse(detected)["auto"];
                 company = auto.Any() ? auto[0].Value<string>("comCode") : "";
             }
             List<string> traces = new List<string>();
-            if (company != "")
+            string reply = company == "" ? "" : AppCommonUtils.GetJsonData(SysUrl.GetQueryLogisticsPostUrl(company, postId));
+            if (reply != "")
             {
-                JToken reply = JToken.Parse(AppCommonUtils.GetJsonData(SysUrl.GetQueryLogisticsPostUrl(company, postId)));
-                traces = reply["data"].Select(o => o.Value<string>("time") + " " + o.Value<string>("context")).ToList();
+                traces = JToken.Parse(reply)["data"].Select(o => o.Value<string>("time") + " " + o.Value<string>("context")).ToList();
             }
             LogisticsInfo info = new LogisticsInfo(postId, company, traces);
             info.Status = ResolveLogisticsStatus(info);
@@ -221,12 +222,18 @@ public partial class Form1
 
     /// <summary>
     /// Lists the chosen category's products with their rank and paid rank at each of its three
-    /// levels (first 1000 positions) and their bid.
+    /// levels (first 1000 positions) and their bid. A listing that cannot be read ends the query
+    /// with a message, and a stopped query leaves the rows shown as they were.
     /// </summary>
     private void EyeQueryGoodsTypeRankByGoodsTypeObj(GoodsType goodsType)
     {
         List<JToken> level3 = GetCategoryListing(goodsType.Lv3_OptID);
         List<JToken>[] levels = { GetCategoryListing(goodsType.OptID), GetCategoryListing(goodsType.Lv2_OptID), level3 };
+        if (levels.Contains(null))
+        {
+            Invoke(new Action<string>(AppCommonUtils.ShowTipsMessage), "分类商品列表" + LogisticsInfo.InfoConstString.SearchFail + "，请稍后再试");
+            return;
+        }
         List<GClass12> list = new List<GClass12>();
         foreach (JToken item in level3)
         {
@@ -256,10 +263,14 @@ public partial class Form1
             }
             list.Add(goods);
         }
+        if (gIsExitEyeSearchKeywordRanking)
+        {
+            return;
+        }
         Invoke(new DelegateShowItemList(ShowEyeList), list);
     }
 
-    /// <summary>The first 1000 positions of a category listing, in order.</summary>
+    /// <summary>The first 1000 positions of a category listing, in order; null when a page gets no reply.</summary>
     private List<JToken> GetCategoryListing(string optId)
     {
         List<JToken> items = new List<JToken>();
@@ -267,7 +278,12 @@ public partial class Form1
         for (int page = 0; page < 2 && !gIsExitEyeSearchKeywordRanking; page++)
         {
             Delay(gSearchDelayTime);
-            JToken reply = JToken.Parse(AppCommonUtils.PostTo(SysUrl.GetQueryGoodsTypeRankByOptID_Url(optId, page * 500, 500, flip)));
+            string text = AppCommonUtils.PostTo(SysUrl.GetQueryGoodsTypeRankByOptID_Url(optId, page * 500, 500, flip));
+            if (text == "")
+            {
+                return null;
+            }
+            JToken reply = JToken.Parse(text);
             flip = reply["flip"].ToString();
             if (!reply["goods_list"].Any())
             {
