@@ -54,7 +54,7 @@ public partial class Form1
             NeedAlert = chkWatchNeedAlert.Checked,
             NotDisplaySuccessOrder = chkNotDisplaySuccessOrder.Checked
         };
-        new Thread(watch.StartWatchGroupSuccessOrder).Start();
+        StartWatch(sender, watch.StartWatchGroupSuccessOrder);
     }
 
     private void btnStartWatchAdPlan_Click(object sender, EventArgs e)
@@ -64,8 +64,10 @@ public partial class Form1
             return;
         }
         gIsWatchAdPlan = true;
+        dgvAdPlan.Rows.Clear();
+        lblAdBalance.Text = "";
         WatchAdPlan watch = new WatchAdPlan { UiForm = this, DelaySeconds = (int)numWatchDelay.Value, NeedAlert = chkWatchNeedAlert.Checked };
-        new Thread(watch.StartWatchAdPlan).Start();
+        StartWatch(sender, watch.StartWatchAdPlan);
     }
 
     private void btnStartWatchCancelOrder_Click(object sender, EventArgs e)
@@ -75,8 +77,21 @@ public partial class Form1
             return;
         }
         gIsWatchCancelOrder = true;
+        dgvCancelOrder.Rows.Clear();
         WatchCancelOrder watch = new WatchCancelOrder { UiForm = this, DelaySeconds = (int)numWatchDelay.Value, NeedAlert = chkWatchNeedAlert.Checked };
-        new Thread(watch.StartWatchCancelOrder).Start();
+        StartWatch(sender, watch.StartWatchCancelOrder);
+    }
+
+    /// <summary>Runs a watch on its own thread; its start button stays disabled until the watch ends.</summary>
+    private void StartWatch(object startButton, ThreadStart watch)
+    {
+        Control button = (Control)startButton;
+        button.Enabled = false;
+        new Thread(() =>
+        {
+            watch();
+            BeginInvoke(new Action(() => button.Enabled = true));
+        }).Start();
     }
 
     /// <summary>Sleeps DelaySeconds, or less when the watch is stopped; false once it is stopped.</summary>
