@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -40,6 +41,33 @@ public class StartTests
             Assert.DoesNotContain("Unhandled", errors);
             Assert.Equal(0, program.ExitCode);
         }
+    }
+
+    [Fact]
+    public void EveryGridLiesInsideItsTabPageAtEitherWindowSize()
+    {
+        T.NewStore();
+        Form1 form = T.StartForm();
+        string[] grids = { "skinDataGridView1", "dgvKeywordRankingGoodsList", "dgvEye", "dgvLogistics", "dgvExpress", "dgvGroupOrder", "dgvAdPlan", "dgvCancelOrder" };
+        foreach (Size size in new[] { new Size(1200, 720), new Size(1280, 1000) })
+        {
+            form.WindowState = FormWindowState.Normal;
+            form.ClientSize = size;
+            foreach (string name in grids)
+            {
+                DataGridView grid = T.Get<DataGridView>(form, name);
+                for (Control page = grid.Parent; page != form; page = page.Parent)
+                {
+                    (page.Parent as TabControl)?.SelectTab((TabPage)page);
+                }
+                Application.DoEvents();
+                for (Control control = grid; control != form; control = control.Parent)
+                {
+                    Assert.True(control.Parent.ClientRectangle.Contains(control.Bounds), name + ": " + control.Bounds + " outside " + control.Parent.ClientRectangle);
+                }
+            }
+        }
+        form.Hide();
     }
 
     [Fact]

@@ -103,9 +103,7 @@ public partial class Form1
         lblAdBalance = AddLabel(tabVip_OpenAlert, "", 600, 14);
         TabPage groupPage = new SkinTabPage { Text = "待成团订单" }, planPage = new SkinTabPage { Text = "推广计划" }, cancelPage = new SkinTabPage { Text = "退款申请" };
         tabGroupDetail.TabPages.AddRange(new[] { groupPage, planPage, cancelPage });
-        tabGroupDetail.Dock = DockStyle.None;
-        tabGroupDetail.Location = new Point(0, 70);
-        tabGroupDetail.Size = new Size(1180, 600);
+        tabVip_OpenAlert.Padding = new Padding(0, 70, 0, 0);
         tabVip_OpenAlert.Controls.Add(tabGroupDetail);
         AddButton(groupPage, "开始监控", 10, 10, btnStartWatchGroupOrder_Click);
         AddButton(groupPage, "停止监控", 110, 10, (s, e) => gIsWatchGroupOrder = false);
@@ -227,11 +225,11 @@ public partial class Form1
 
     private static SkinDataGridView AddGrid(Control parent, DataGridViewCellEventHandler click, params DataGridViewColumn[] columns)
     {
+        // The grid fills its page below the inputs, whatever size the page takes.
+        parent.Padding = new Padding(10, 105, 10, 10);
         SkinDataGridView grid = new SkinDataGridView
         {
-            Location = new Point(10, 105),
-            Size = new Size(1160, 540),
-            Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right,
+            Dock = DockStyle.Fill,
             AllowUserToAddRows = false,
             RowHeadersVisible = false,
             AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.AllCells
