@@ -237,10 +237,6 @@ public partial class Form1
         List<GClass12> list = new List<GClass12>();
         foreach (JToken item in level3)
         {
-            if (gIsExitEyeSearchKeywordRanking)
-            {
-                return;
-            }
             JToken group = item["group"];
             GClass12 goods = new GClass12(item.Value<string>("goods_id"), item.Value<string>("goods_name"), PluginConst.strMaxSort, PluginConst.strMaxSort, PluginConst.strMaxSort,
                 "", item.Value<string>("thumb_url"), item.Value<string>("cnt"), item.Value<string>("normal_price"), item.Value<string>("market_price"),
