@@ -56,21 +56,33 @@ namespace Update
         static bool ExistProcess(string processName)
         {
             // 指定进程是否已经运行
-            foreach (Process process in Process.GetProcesses())
+            Process[] processes = Process.GetProcesses();
+            try
             {
-                try
+                foreach (Process process in processes)
                 {
-                    if (process.ProcessName.Equals(processName))
+                    try
                     {
-                        return true;
+                        if (process.ProcessName.Equals(processName))
+                        {
+                            return true;
+                        }
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        // The process ended after the list was taken (the program itself, as it exits).
                     }
                 }
-                catch (InvalidOperationException)
+                return false;
+            }
+            finally
+            {
+                // Each poll releases the handles of the processes it looked at.
+                foreach (Process process in processes)
                 {
-                    // The process ended after the list was taken (the program itself, as it exits).
+                    process.Dispose();
                 }
             }
-            return false;
         }
 
         static void XCopyFile(string oldFileName, string newFileName)
