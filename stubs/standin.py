@@ -10,7 +10,7 @@ stubs/data; nothing is fixed. Hosts:
                           (never grants a licence)
   apiv3.yangkeduo.com     category listings (/operation/{opt_id}/groups) and keyword search
   img.yangkeduo.com       product thumbnails (a drawn PNG)
-  mms.pinduoduo.com       the merchant back office: captcha, sign-in (accounts in malls.json, an
+  mms.pinduoduo.com       the merchant back office: captcha, sign-in (its code, accounts in malls.json, an
                           api_uid cookie per session), a unit's keywords, average bids, bid update
                           shop orders by time and each order's express track, orders waiting
                           for their group, ad plans and balance, after-sales requests (times
@@ -335,6 +335,10 @@ def captcha(req):
 @route(BACK, r"/latitude/auth/login", "POST")
 def sign_in(req):
     body = req.json()
+    # A captcha answers one sign-in, right or wrong.
+    code = CAPTCHAS.pop(body.get("token") or "", None)
+    if code is None or code != body.get("captchaCode"):
+        return reply({"success": False, "errorCode": 1001, "errorMsg": "验证码错误"})
     mall = next((m for m in malls()["malls"] if m["username"] == body.get("username")
                  and m["password"] == body.get("password")), None)
     if mall is None:

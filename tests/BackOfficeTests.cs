@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Net;
 using System.Windows.Forms;
@@ -10,12 +11,19 @@ using Xunit;
 
 public class BackOfficeTests
 {
-    /// <summary>Fills the sign-in form and logs in through its own login path.</summary>
-    static List<string> LogIn(FormLoginPddNew login, string account, string password)
+    /// <summary>Reads the captcha off its picture: the stand-in draws digit d as a bar 3 + 2d pixels high.</summary>
+    static string CaptchaCode(FormLoginPddNew login)
+    {
+        Bitmap picture = (Bitmap)T.Get<SkinPictureBox>(login, "skinPictureBox1").Image;
+        return string.Concat(Enumerable.Range(0, 4).Select(i => (Enumerable.Range(0, picture.Height).Count(y => picture.GetPixel(i * 20 + 10, y).R != 255) - 3) / 2));
+    }
+
+    /// <summary>Fills the sign-in form (with the captcha shown, unless a code is given) and logs in through its own login path.</summary>
+    static List<string> LogIn(FormLoginPddNew login, string account, string password, string code = null)
     {
         T.Get<SkinTextBox>(login, "txtMallAccount").Text = account;
         T.Get<SkinTextBox>(login, "txtMallPassword").Text = password;
-        T.Get<SkinTextBox>(login, "txtMallCode").Text = "1234";
+        T.Get<SkinTextBox>(login, "txtMallCode").Text = code ?? CaptchaCode(login);
         return T.DismissingDialogs(() => T.Call(login, "DoLoginEx"));
     }
 
@@ -29,7 +37,7 @@ public class BackOfficeTests
     }
 
     [Fact]
-    public void SignInGivesTheMallWithASessionAndAWrongPasswordGivesNone()
+    public void SignInGivesTheMallWithASessionAndAWrongPasswordOrCodeGivesNone()
     {
         FormLoginPddNew login = new FormLoginPddNew();
         login.Show();
@@ -40,6 +48,8 @@ public class BackOfficeTests
         Assert.NotEqual(token, T.Get<string>(login, "tokenText"));
         Assert.Equal("", T.Get<SkinTextBox>(login, "txtMallCode").Text);
         Assert.Single(LogIn(login, "", "x"));
+        Assert.Single(LogIn(login, "shop_tshirt", "Tshirt#2026", "12345"));
+        Assert.Null(login.GetMallAccount());
 
         Assert.Empty(LogIn(login, "shop_tshirt", "Tshirt#2026"));
         MallAccountData account = login.GetMallAccount();

@@ -70,12 +70,14 @@ public class ExportTests
         MallGoodsInfo goods = new MallGoodsInfo { Goods_ID = "2001" };
         goods.list_0.Add(new WatchOthersMallGoodsInfo { Group_Order_ID = "g2", Nick_Name = "b", City_Name = "上海", Expire_Time = (now + 7200).ToString() });
         goods.list_0.Add(new WatchOthersMallGoodsInfo { Group_Order_ID = "g1", Nick_Name = "a", City_Name = "北京", Expire_Time = (now + 3600).ToString(), IsCheatOrder = true });
+        goods.list_0.Add(new WatchOthersMallGoodsInfo { Group_Order_ID = "g3", Nick_Name = "c", City_Name = "广州", Expire_Time = (now + 97230).ToString() });
         Mall mall = new Mall { Mall_Name = "店", Mall_ID = "m1" };
         mall.GoodsList.Add(goods);
         var (name, rows) = Export("int_2", "method_1", new List<Mall> { mall, mall });
         Assert.StartsWith("3开团信息_", name);
-        Assert.Equal(3, rows.Count);
-        Assert.Equal(new[] { "a", "b" }, rows.Skip(1).Select(r => r[3]));
+        Assert.Equal(4, rows.Count);
+        Assert.Equal(new[] { "a", "b", "c" }, rows.Skip(1).Select(r => r[3]));
+        Assert.StartsWith("27:00:", rows[3][5]);
         Assert.Equal("刷单订单", rows[1][7]);
         Assert.EndsWith("group_order_id=g1", rows[1][8]);
     }

@@ -82,6 +82,13 @@ public class KeywordRankingTests
             T.UseCatalogue("{\"goods\": [" + string.Join(",", Goods(4001, true), Goods(4002, false), Goods(4003, false), Goods(4004, false)) + "]}");
             T.Call(form, "QueryKeywordRanking", pair);
             Assert.Equal("4 ↘", Cell(form, "4004", "ctl_q_ranking"));
+            // A search that cannot be reached records no rank.
+            int stored = StoredRows("测试", "4004");
+            T.Unreachable(() => T.Call(form, "QueryKeywordRanking", pair));
+            Assert.Equal(stored, StoredRows("测试", "4004"));
+            T.UseCatalogue("{\"goods\": [" + Goods(4004, false).Replace("\"sales\": 10", "\"sales\": 0") + "]}");
+            T.Call(form, "QueryKeywordRanking", pair);
+            Assert.Equal(new[] { "0", "0" }, new[] { Cell(form, "4004", "ctl_q_cnt"), Cell(form, "4004", "ctl_q_total") });
         }
         finally
         {

@@ -1,3 +1,4 @@
+using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -23,6 +24,9 @@ public class StoreTests
         Assert.NotEqual("SQLite format 3\0", Encoding.ASCII.GetString(head));
         store = Open();
         Assert.True(store.IsExistsGoods_id("2001"));
+        SQLiteCommand tables = T.Get<SQLiteConnection>(store, "mSqliteDbConnection").CreateCommand();
+        tables.CommandText = "select count(*) from sqlite_master where type='table' and name='pdd_kaituan';";
+        Assert.Equal(1L, tables.ExecuteScalar());
         store.Close();
     }
 

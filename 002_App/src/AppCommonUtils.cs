@@ -160,12 +160,13 @@ public class AppCommonUtils {
 			if(cookie != null) {
 				wRequest.CookieContainer = cookie;
 			}
-			HttpWebResponse wResponse = (HttpWebResponse)wRequest.GetResponse();
-			StreamReader sr = new StreamReader(wResponse.GetResponseStream(), Encoding.GetEncoding("utf-8"));
-			result = sr.ReadToEnd();
-			sr.Close();
-			sr.Dispose();
-			wResponse.Close();
+			using (HttpWebResponse wResponse = (HttpWebResponse)wRequest.GetResponse()) {
+				StreamReader sr = new StreamReader(wResponse.GetResponseStream(), Encoding.GetEncoding("utf-8"));
+				result = sr.ReadToEnd();
+				sr.Close();
+				sr.Dispose();
+				wResponse.Close();
+			}
 		} catch(Exception) {
 		}
 
@@ -194,14 +195,15 @@ public class AppCommonUtils {
 			Stream requestStream = wRequest.GetRequestStream();
 			requestStream.Write(bytes, 0, bytes.Length);
 			requestStream.Close();
-			HttpWebResponse wResponse = (HttpWebResponse)wRequest.GetResponse();
-			wResponse.Cookies = userCookie.GetCookies(wResponse.ResponseUri);
-			Stream responseStream = wResponse.GetResponseStream();
-			StreamReader sr = new StreamReader(responseStream, Encoding.GetEncoding("utf-8"));
-			string result = sr.ReadToEnd();
-			sr.Close();
-			responseStream.Close();
-			return result;
+			using (HttpWebResponse wResponse = (HttpWebResponse)wRequest.GetResponse()) {
+				wResponse.Cookies = userCookie.GetCookies(wResponse.ResponseUri);
+				Stream responseStream = wResponse.GetResponseStream();
+				StreamReader sr = new StreamReader(responseStream, Encoding.GetEncoding("utf-8"));
+				string result = sr.ReadToEnd();
+				sr.Close();
+				responseStream.Close();
+				return result;
+			}
 		} catch(Exception) {
 			return "";
 		}
@@ -213,8 +215,10 @@ public class AppCommonUtils {
 		Image img = null;
 		var request = WebRequest.Create(string.Format(imageUrl));
 		var response = request.GetResponse();
-		using (Stream responseStream = response.GetResponseStream()) {
-			img = Image.FromStream(responseStream);
+		// The picture is copied, as an image read from a stream needs that stream for its lifetime.
+		using (Stream responseStream = response.GetResponseStream())
+		using (Image image = Image.FromStream(responseStream)) {
+			img = new Bitmap(image);
 		}
 		response.Close();
 		return img;
@@ -227,25 +231,27 @@ public class AppCommonUtils {
 		try {
 			HttpWebRequest wRequest = (HttpWebRequest)WebRequest.Create(url);
 			wRequest.UserAgent = userAgent;
-			HttpWebResponse wResponse = (HttpWebResponse)wRequest.GetResponse();
-			StreamReader sr = new StreamReader(wResponse.GetResponseStream(), Encoding.GetEncoding("utf-8"));
 			wRequest.Timeout = 5000;
-			result = sr.ReadToEnd();
-			sr.Close();
-			sr.Dispose();
-			wResponse.Close();
+			using (HttpWebResponse wResponse = (HttpWebResponse)wRequest.GetResponse()) {
+				StreamReader sr = new StreamReader(wResponse.GetResponseStream(), Encoding.GetEncoding("utf-8"));
+				result = sr.ReadToEnd();
+				sr.Close();
+				sr.Dispose();
+				wResponse.Close();
+			}
 		} catch(Exception) {
 			try {
 				userAgent = AppCommonUtils.GetRandomUserAgent();
 				HttpWebRequest wRequest = (HttpWebRequest)WebRequest.Create(url);
 				wRequest.UserAgent = userAgent;
-				HttpWebResponse wResponse = (HttpWebResponse)wRequest.GetResponse();
-				StreamReader sr = new StreamReader(wResponse.GetResponseStream(), Encoding.GetEncoding("utf-8"));
 				wRequest.Timeout = 5000;
-				result = sr.ReadToEnd();
-				sr.Close();
-				sr.Dispose();
-				wResponse.Close();
+				using (HttpWebResponse wResponse = (HttpWebResponse)wRequest.GetResponse()) {
+					StreamReader sr = new StreamReader(wResponse.GetResponseStream(), Encoding.GetEncoding("utf-8"));
+					result = sr.ReadToEnd();
+					sr.Close();
+					sr.Dispose();
+					wResponse.Close();
+				}
 			} catch {
 			}
 		}
@@ -264,13 +270,14 @@ public class AppCommonUtils {
 			wRequest.UserAgent = userAgent;
 			HttpRequestCachePolicy noCachePolicy = new HttpRequestCachePolicy(HttpRequestCacheLevel.NoCacheNoStore);
 			wRequest.CachePolicy = noCachePolicy;
-			HttpWebResponse wResponse = (HttpWebResponse)wRequest.GetResponse();
-			StreamReader sr = new StreamReader(wResponse.GetResponseStream(), Encoding.GetEncoding("utf-8"));
 			wRequest.Timeout = 5000;
-			result = sr.ReadToEnd();
-			sr.Close();
-			sr.Dispose();
-			wResponse.Close();
+			using (HttpWebResponse wResponse = (HttpWebResponse)wRequest.GetResponse()) {
+				StreamReader sr = new StreamReader(wResponse.GetResponseStream(), Encoding.GetEncoding("utf-8"));
+				result = sr.ReadToEnd();
+				sr.Close();
+				sr.Dispose();
+				wResponse.Close();
+			}
 		} catch(Exception) {
 			Thread.Sleep(100);
 			try {
@@ -280,13 +287,14 @@ public class AppCommonUtils {
 				wRequest.UserAgent = userAgent;
 				HttpRequestCachePolicy noCachePolicy = new HttpRequestCachePolicy(HttpRequestCacheLevel.NoCacheNoStore);
 				wRequest.CachePolicy = noCachePolicy;
-				HttpWebResponse wResponse = (HttpWebResponse)wRequest.GetResponse();
-				StreamReader sr = new StreamReader(wResponse.GetResponseStream(), Encoding.GetEncoding("utf-8"));
 				wRequest.Timeout = 5000;
-				result = sr.ReadToEnd();
-				sr.Close();
-				sr.Dispose();
-				wResponse.Close();
+				using (HttpWebResponse wResponse = (HttpWebResponse)wRequest.GetResponse()) {
+					StreamReader sr = new StreamReader(wResponse.GetResponseStream(), Encoding.GetEncoding("utf-8"));
+					result = sr.ReadToEnd();
+					sr.Close();
+					sr.Dispose();
+					wResponse.Close();
+				}
 			} catch {
 			}
 		}
@@ -342,13 +350,14 @@ public class AppCommonUtils {
 		Stream requestStream = wRequest.GetRequestStream();
 		requestStream.Write(bytes, 0, bytes.Length);
 		requestStream.Close();
-		HttpWebResponse wResponse = (HttpWebResponse)wRequest.GetResponse();
-		Stream responseStream = wResponse.GetResponseStream();
-		StreamReader sr = new StreamReader(responseStream, Encoding.GetEncoding("utf-8"));
-		string result = sr.ReadToEnd();
-		sr.Close();
-		responseStream.Close();
-		return result;
+		using (HttpWebResponse wResponse = (HttpWebResponse)wRequest.GetResponse()) {
+			Stream responseStream = wResponse.GetResponseStream();
+			StreamReader sr = new StreamReader(responseStream, Encoding.GetEncoding("utf-8"));
+			string result = sr.ReadToEnd();
+			sr.Close();
+			responseStream.Close();
+			return result;
+		}
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -385,14 +394,15 @@ public class AppCommonUtils {
 			Stream requestStream = wRequest.GetRequestStream();
 			requestStream.Write(bytes, 0, bytes.Length);
 			requestStream.Close();
-			HttpWebResponse wResponse = (HttpWebResponse)wRequest.GetResponse();
-			wResponse.Cookies = cookie.GetCookies(wResponse.ResponseUri);
-			Stream responseStream = wResponse.GetResponseStream();
-			StreamReader sr = new StreamReader(responseStream, Encoding.GetEncoding("utf-8"));
-			string result = sr.ReadToEnd();
-			sr.Close();
-			responseStream.Close();
-			return result;
+			using (HttpWebResponse wResponse = (HttpWebResponse)wRequest.GetResponse()) {
+				wResponse.Cookies = cookie.GetCookies(wResponse.ResponseUri);
+				Stream responseStream = wResponse.GetResponseStream();
+				StreamReader sr = new StreamReader(responseStream, Encoding.GetEncoding("utf-8"));
+				string result = sr.ReadToEnd();
+				sr.Close();
+				responseStream.Close();
+				return result;
+			}
 		} catch(Exception) {
 			return "";
 		}
@@ -402,7 +412,7 @@ public class AppCommonUtils {
 	public static string FormatStrToInt(string text) {
 		try {
 			int strInt = int.Parse(text);
-			return strInt.ToString("#,#");
+			return strInt.ToString("#,0");
 		} catch {
 		}
 

@@ -166,13 +166,14 @@ class ExportExcelHelper
 
 	/// <summary>
 	/// Converts the expiry with AppCommonUtils.GetDateTimeByInt, parses that as a DateTime and
-	/// subtracts the current local time. The TimeSpan text is cut at the first dot to drop the
-	/// fraction, so 03:04:05.1234567 becomes 03:04:05. A negative span starts with a minus sign, so
-	/// an expired order yields an empty string.
+	/// subtracts the current local time. The text counts whole hours, past a day too, and drops the
+	/// fraction, so 1 day 03:04:05.1234567 becomes 27:04:05 and the text sorts in time order. A
+	/// negative span starts with a minus sign, so an expired order yields an empty string.
 	/// </summary>
 	private string GetRemainingTime(string expireTime)
 	{
-		string text = (Convert.ToDateTime(AppCommonUtils.GetDateTimeByInt(expireTime)) - DateTime.Now).ToString().Split('.')[0].ToString();
+		TimeSpan timeSpan = Convert.ToDateTime(AppCommonUtils.GetDateTimeByInt(expireTime)) - DateTime.Now;
+		string text = ((int)Math.Floor(timeSpan.TotalHours)).ToString("00") + timeSpan.ToString("\\:mm\\:ss");
 		if (text.Contains("-"))
 		{
 			return "";

@@ -280,9 +280,11 @@ public partial class Form1 : Form
         try
         {
             WebResponse webResponse = WebRequest.Create(string.Format(imageUrl)).GetResponse();
+            // The picture is copied, as an image read from a stream needs that stream for its lifetime.
             using (Stream responseStream = webResponse.GetResponseStream())
+            using (Image image = Image.FromStream(responseStream))
             {
-                result = Image.FromStream(responseStream);
+                result = new Bitmap(image);
             }
             webResponse.Close();
         }
@@ -336,12 +338,14 @@ public partial class Form1 : Form
             HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(url);
             httpWebRequest.UserAgent = "Mozilla/5.0 (Linux; U; Android 0.5; en-us) AppleWebKit/522+ (KHTML, like Gecko) Safari/419.3";
             httpWebRequest.Timeout = 10000;
-            HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
-            StreamReader streamReader = new StreamReader(httpWebResponse.GetResponseStream(), Encoding.GetEncoding("GBK"));
-            text = streamReader.ReadToEnd();
-            streamReader.Close();
-            streamReader.Dispose();
-            httpWebResponse.Close();
+            using (HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse())
+            {
+                StreamReader streamReader = new StreamReader(httpWebResponse.GetResponseStream(), Encoding.GetEncoding("GBK"));
+                text = streamReader.ReadToEnd();
+                streamReader.Close();
+                streamReader.Dispose();
+                httpWebResponse.Close();
+            }
         }
         catch (Exception)
         {

@@ -1,6 +1,7 @@
 /*
  * Shows a sign-in form, loads a captcha picture on Load and whenever the picture is clicked, and
- * posts the entered account and password as JSON to the back office login. The captcha call
+ * posts the entered account, password and captcha code with its token as JSON to the back office
+ * login. The captcha call
  * returns a token and a base64 PNG: the token is kept in tokenText, and the picture is decoded and
  * shown. For a login, a fresh CookieContainer is passed into LoginHttpPostEx, which adds the
  * api_uid cookie from the response. If the reply holds mall_id, the id, credentials and cookies
@@ -341,8 +342,11 @@ public class FormLoginPddNew : FormBase
 				{
 					this.tokenText = ((object)val["data"]["token"]).ToString();
 					string imageText = ((object)val["data"]["image"]).ToString();
+					Image image = this.imageCode;
 					this.imageCode = this.ConvertStringToImage(imageText);
 					this.skinPictureBox1.Image = this.imageCode;
+					// The picture it replaces is no longer shown.
+					image?.Dispose();
 					return;
 				}
 			}
@@ -360,9 +364,11 @@ public class FormLoginPddNew : FormBase
 		// "data:image/png;base64,AAAA" and then the prefix removal leaves only "AAAA".
 		imageText = imageText.Replace("\\", "");
 		imageText = imageText.Replace("data:image/png;base64,", "");
+		// The picture is copied, as an image read from a stream needs that stream for its lifetime.
 		using (MemoryStream input = new MemoryStream(Convert.FromBase64String(imageText)))
+		using (Image image = Image.FromStream((Stream)input))
 		{
-			return Image.FromStream((Stream)input);
+			return new Bitmap(image);
 		}
 	}
 
@@ -402,7 +408,7 @@ public class FormLoginPddNew : FormBase
 			using (HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse())
 			{
 				string text = httpWebResponse.Headers["Set-Cookie"];
-				if (!string.IsNullOrEmpty(text) && text.IndexOf("api_uid=") > 0)
+				if (!string.IsNullOrEmpty(text) && text.IndexOf("api_uid=") >= 0)
 				{
 					// Copies api_uid from the raw Set-Cookie header into the container for the
 					// back office domain. For example, "x=1; api_uid=abc; path=/" is cut to
@@ -452,7 +458,7 @@ public class FormLoginPddNew : FormBase
 	{
 		// JsonConvert.ToString adds the quotes and escapes, so the quoted placeholders are
 		// replaced whole, and a password containing a quote still gives valid JSON.
-		string text = "{\"username\":\"[username]\",\"password\":\"[password]\"}";
+		string text = "{\"username\":\"[username]\",\"password\":\"[password]\",\"captchaCode\":\"[code]\",\"token\":\"[token]\"}";
 		this.btnLogin.Enabled = false;
 		this.btnLogin.Text = "登录中...";
 		// Lets the disabled button and its new text repaint before the blocking request.
@@ -464,6 +470,8 @@ public class FormLoginPddNew : FormBase
 		{
 			text = text.Replace("\"[username]\"", JsonConvert.ToString(text2));
 			text = text.Replace("\"[password]\"", JsonConvert.ToString(text3));
+			text = text.Replace("\"[code]\"", JsonConvert.ToString(text4));
+			text = text.Replace("\"[token]\"", JsonConvert.ToString(this.tokenText));
 			string url = "https://mms.pinduoduo.com/latitude/auth/login";
 			CookieContainer cookieContainer = new CookieContainer();
 			string text5 = this.LoginHttpPostEx(url, text, isJsonPost: true, cookieContainer);

@@ -50,8 +50,8 @@ public class SqliteHelper
         // InsertIntoKey_Ranking writes ten positional values in this order, starting with null for
         // id.
         tableSql_q_keyRankingDB = "create table if not exists pdd_key_ranking\r\n                (id integer primary key, q_key text, q_goods_id text, q_goods_name, q_ranking text, \r\n                    q_time text, q_thumb_url text, q_cnt text, q_normal_price text, q_group_price text);";
-        tableSql_keyGoodsDB = "create table if not exists pdd_key_goods\r\n                (id integer primay key, q_key text, q_goods_id text);";
-        tableSql_kaituanDataDB = "create table if not exists pdd_kaituan\r\n                (id integer primay key, goods_id text,  group_order_id text, city_name text, nick_name text, image_url text, \r\n                require_num text, expire_time text);";
+        tableSql_keyGoodsDB = "create table if not exists pdd_key_goods\r\n                (id integer primary key, q_key text, q_goods_id text);";
+        tableSql_kaituanDataDB = "create table if not exists pdd_kaituan\r\n                (id integer primary key, goods_id text,  group_order_id text, city_name text, nick_name text, image_url text, \r\n                require_num text, expire_time text);";
     }
 
     /// <summary>
@@ -156,10 +156,10 @@ public class SqliteHelper
             {
                 mSqliteDbConnection.ChangePassword(sqlInstPassword);
             }
-            mSqliteDbConnection.Clone();//克隆为一个新的实例数据源
+            mSqliteDbConnection.Close();
         }
         // Whether or not the file was just created, a new connection object replaces the one
-        // above, and all later methods use it.
+        // above, which is closed, and all later methods use it.
         if (isSystemFirstRun)
         {
             mSqliteDbConnection = new SQLiteConnection("Data Source=" + dataSource + ";password=" + sqlInstPassword);
@@ -207,6 +207,7 @@ public class SqliteHelper
         sq5.CommandText = @"select count(*) from sqlite_master where type='table' and name='pdd_kaituan';";
         if (Convert.ToInt32(sq5.ExecuteScalar()) == 0)
         {
+            new SQLiteCommand(this.tableSql_kaituanDataDB, mSqliteDbConnection).ExecuteNonQuery();
             try
             {
                 var sql_cmd = mSqliteDbConnection.CreateCommand();

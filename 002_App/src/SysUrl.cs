@@ -56,11 +56,11 @@ public class SysUrl
 
 	public static string GetKeywordSearchUrl(string keyword, int page, int size, string flip)
 	{
-		SysUrl.GetPddUID();
+		string pddUID = SysUrl.GetPddUID();
 		// With keyword "shoes", page 2, size 20 and flip "x" this yields
-		// "...search?q=shoes&page=2&size=20&requery=0&sort=default&flip=x&pdduid=", ending with
-		// pdduid left blank.
-		return string.Format("http://apiv3.yangkeduo.com/search?q={0}&page={1}&size={2}&requery=0&sort=default&flip={3}&pdduid=", new object[] { keyword, page, size, flip });
+		// "...search?q=shoes&page=2&size=20&requery=0&sort=default&flip=x&pdduid=1718000000", ending
+		// with the id from GetPddUID.
+		return string.Format("http://apiv3.yangkeduo.com/search?q={0}&page={1}&size={2}&requery=0&sort=default&flip={3}&pdduid={4}", new object[] { keyword, page, size, flip, pddUID });
 	}
 
 	public static string GetKeywordSearchExUrl(string keyword, int page, int size, string flip, string pdduid)

@@ -37,6 +37,7 @@ using System.Windows.Forms.DataVisualization.Charting;
 
             int goodsTotal = 0; //记录直通车商品总数
             int allGoodsCount = 0;
+            bool isQueryFailed = false;
 
             for (index = 0; index < checkMaxCountRenshu; index++)
             {
@@ -194,8 +195,14 @@ using System.Windows.Forms.DataVisualization.Charting;
                 }
                 catch
                 {
-
+                    isQueryFailed = true;
                 }
+            }
+
+            // A page that could not be fetched or read leaves the unfound products unknown, not wrongly classified.
+            if (isQueryFailed)
+            {
+                return;
             }
 
             //检查列表中的【排名错误】的商品列表
@@ -542,7 +549,13 @@ using System.Windows.Forms.DataVisualization.Charting;
                     }
                     catch
                     {
-
+                        // A failed pass waits out the refresh period too, so a lasting fault does not repeat its requests at once;
+                        // an add, a refresh or a stop ends the wait.
+                        for (int i = 0; i < CurrentSearchDelayRefreshTime && gIsContinueSearchRanking
+                            && !IsEnableRefreshConfigBox && !IsEnableBatchOperation && !IsEnableFmSearch; i++)
+                        {
+                            Thread.Sleep(1000);
+                        }
                     }
 
                 }
@@ -760,6 +773,7 @@ using System.Windows.Forms.DataVisualization.Charting;
             String flip = "";
 
             bool isEnd = false;
+            bool isQueryFailed = false;
 
             int itemIndex = 0;
 
@@ -843,7 +857,15 @@ using System.Windows.Forms.DataVisualization.Charting;
                 }
                 catch
                 {
+                    isQueryFailed = true;
+                    break;
                 }
+            }
+
+            // A page that could not be fetched or read leaves the rank unknown, so nothing is recorded.
+            if (isQueryFailed)
+            {
+                return;
             }
 
             if (!isEnd)
