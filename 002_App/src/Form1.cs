@@ -270,8 +270,8 @@ public partial class Form1 : Form
     }
     /// <summary>
     /// Downloads an image synchronously on the calling thread and returns null on any exception,
-    /// including an unreadable image format; callers replace null with image_0. The using block
-    /// disposes the response stream before the response is closed.
+    /// including an unreadable image format; callers replace null with image_0. The download itself
+    /// is AppCommonUtils.GetImageFromUrl.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
 		private Image GetImageFromUrl(string imageUrl)
@@ -279,14 +279,7 @@ public partial class Form1 : Form
         Image result = null;
         try
         {
-            WebResponse webResponse = WebRequest.Create(string.Format(imageUrl)).GetResponse();
-            // The picture is copied, as an image read from a stream needs that stream for its lifetime.
-            using (Stream responseStream = webResponse.GetResponseStream())
-            using (Image image = Image.FromStream(responseStream))
-            {
-                result = new Bitmap(image);
-            }
-            webResponse.Close();
+            result = AppCommonUtils.GetImageFromUrl(imageUrl);
         }
         catch
         {

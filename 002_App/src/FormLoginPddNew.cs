@@ -1,9 +1,8 @@
 /*
  * Shows a sign-in form, loads a captcha picture on Load and whenever the picture is clicked, and
  * posts the entered account, password and captcha code with its token as JSON to the back office
- * login. The captcha call
- * returns a token and a base64 PNG: the token is kept in tokenText, and the picture is decoded and
- * shown. For a login, a fresh CookieContainer is passed into LoginHttpPostEx, which adds the
+ * login. The captcha call returns a token and a base64 PNG: the token is kept in tokenText, and the
+ * picture is decoded and shown. For a login, a fresh CookieContainer is passed into LoginHttpPostEx, which adds the
  * api_uid cookie from the response. If the reply holds mall_id, the id, credentials and cookies
  * become mMallAccount and the dialog closes with OK, so callers read GetMallAccount after
  * ShowDialog returns OK.

@@ -773,7 +773,6 @@ using System.Windows.Forms.DataVisualization.Charting;
             String flip = "";
 
             bool isEnd = false;
-            bool isQueryFailed = false;
 
             int itemIndex = 0;
 
@@ -857,15 +856,9 @@ using System.Windows.Forms.DataVisualization.Charting;
                 }
                 catch
                 {
-                    isQueryFailed = true;
-                    break;
+                    // A page that could not be fetched or read leaves the rank unknown, so nothing is recorded.
+                    return;
                 }
-            }
-
-            // A page that could not be fetched or read leaves the rank unknown, so nothing is recorded.
-            if (isQueryFailed)
-            {
-                return;
             }
 
             if (!isEnd)
