@@ -71,7 +71,7 @@ public class CategoryRankingTests
 
         SqliteHelper store = new SqliteHelper();
         store.Initilize();
-        Assert.Equal(new[] { "4", "3", "2" }, new[] { store.GetTheLastSingleRankingRecord("2004") }.SelectMany(o => new[] { o.string_2, o.string_3, o.string_4 }));
+        Assert.Equal(new[] { "4", "3", "2" }, new[] { store.GetTheLastSingleRankingRecord("2004") }.SelectMany(o => new[] { o.lv1_ranking, o.lv2_ranking, o.lv3_ranking }));
         store.Close();
 
         // The listing now puts 2004 first, then 2001.
@@ -94,9 +94,9 @@ public class CategoryRankingTests
         T.Call(form, "Search_FreshSaleAndRankingData", category, ids);
         SqliteHelper store = new SqliteHelper();
         store.Initilize();
-        Assert.Equal("三级分类选错", store.GetTheLastSingleRankingRecord("2001").string_1);
-        Assert.Equal("二级和三级分类选错", store.GetTheLastSingleRankingRecord("2003").string_1);
-        Assert.Equal(PluginConst.gRankingChooseError, store.GetTheLastSingleRankingRecord("2008").string_1);
+        Assert.Equal("三级分类选错", store.GetTheLastSingleRankingRecord("2001").goods_name);
+        Assert.Equal("二级和三级分类选错", store.GetTheLastSingleRankingRecord("2003").goods_name);
+        Assert.Equal(PluginConst.gRankingChooseError, store.GetTheLastSingleRankingRecord("2008").goods_name);
         Assert.Single(store.QueryHistoryInformationOfTimeDomain("2001"));
         store.Close();
         form.Hide();
@@ -146,8 +146,8 @@ public class CategoryRankingTests
         Add(form, "2001", "100", "110", "111", "T恤");
         SqliteHelper store = new SqliteHelper();
         store.Initilize();
-        store.SaveSinglePriceAndRanking(new GClass12("2001", "T恤", "9", "5", "1000+", "100", "", "1", "1", "", "", "1"));
-        store.SaveSinglePriceAndRanking(new GClass12("2001", "T恤", "7", "4", "2", "200", "", "1", "1", "", "", "1"));
+        store.SaveSinglePriceAndRanking(new GoodsNotFoundParma("2001", "T恤", "9", "5", "1000+", "100", "", "1", "1", "", "", "1"));
+        store.SaveSinglePriceAndRanking(new GoodsNotFoundParma("2001", "T恤", "7", "4", "2", "200", "", "1", "1", "", "", "1"));
         store.Close();
         DataGridView grid = T.Get<DataGridView>(form, "skinDataGridView1");
         Action<string> click = column => T.Call(form, "skinDataGridView1_CellContentClick", grid, new DataGridViewCellEventArgs(grid.Columns[column].Index, 0));

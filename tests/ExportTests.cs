@@ -56,8 +56,8 @@ public class ExportTests
     [Fact]
     public void CategoryExportWritesEachLevelsRankBesideItsPaidRank()
     {
-        GClass12 item = new GClass12("2001", "T恤", "7", "4", "2", "", "", "5200", "39.00", "", "", "29.00") { string_13 = "T恤", int_0 = 1, int_2 = 3 };
-        var (name, rows) = Export("int_1", "method_4", new List<GClass12> { item });
+        GoodsNotFoundParma item = new GoodsNotFoundParma("2001", "T恤", "7", "4", "2", "", "", "5200", "39.00", "", "", "29.00") { opt_name = "T恤", lv1_directTrainRanking = 1, lv3_directTrainRanking = 3 };
+        var (name, rows) = Export("int_1", "method_4", new List<GoodsNotFoundParma> { item });
         Assert.StartsWith("1类目排名_", name);
         Assert.Equal("三级分类排名", rows[0][10]);
         Assert.Equal(new[] { "2001", "T恤", "39.00", "29.00", "5200", "T恤", "7", "1", "4", "", "2", "3", "" }, rows[1]);

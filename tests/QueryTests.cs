@@ -91,11 +91,11 @@ public class QueryTests
         T.Get<TextBox>(form, "txtEyeOptId3").Text = "111";
         T.Get<TextBox>(form, "txtEyeOptName").Text = "T恤";
         T.Call(form, "btnStartEye_Click", form, EventArgs.Empty);
-        Assert.True(T.WaitUntil(() => T.Get<List<GClass12>>(form, "list_eye").Count == 3));
-        var list = T.Get<List<GClass12>>(form, "list_eye");
-        Assert.Equal(new[] { "2001", "2004", "2006" }, list.Select(g => g.string_0));
-        Assert.Equal(new object[] { "1", "1", "1", 1, 1, 1, "1.20元", "T恤" }, new object[] { list[0].string_2, list[0].string_3, list[0].string_4, list[0].int_0, list[0].int_1, list[0].int_2, list[0].bid, list[0].string_13 });
-        Assert.Equal(new object[] { "4", "3", "2", 0, "" }, new object[] { list[1].string_2, list[1].string_3, list[1].string_4, list[1].int_0, list[1].bid });
+        Assert.True(T.WaitUntil(() => T.Get<List<GoodsNotFoundParma>>(form, "list_eye").Count == 3));
+        var list = T.Get<List<GoodsNotFoundParma>>(form, "list_eye");
+        Assert.Equal(new[] { "2001", "2004", "2006" }, list.Select(g => g.goods_id));
+        Assert.Equal(new object[] { "1", "1", "1", 1, 1, 1, "1.20元", "T恤" }, new object[] { list[0].lv1_ranking, list[0].lv2_ranking, list[0].lv3_ranking, list[0].lv1_directTrainRanking, list[0].lv2_directTrainRanking, list[0].lv3_directTrainRanking, list[0].bid, list[0].opt_name });
+        Assert.Equal(new object[] { "4", "3", "2", 0, "" }, new object[] { list[1].lv1_ranking, list[1].lv2_ranking, list[1].lv3_ranking, list[1].lv1_directTrainRanking, list[1].bid });
         Assert.Equal("6", T.Rows(form, "dgvEye")[2][4]);
         form.Hide();
     }
@@ -104,20 +104,20 @@ public class QueryTests
     public void ListingWithoutAReplyEndsWithAMessageAndAStoppedQueryKeepsTheRows()
     {
         Form1 form = T.StartBehindLicence("tabVip_PageEyE");
-        GClass12 shown = new GClass12("2001", "T恤", "1", "1", "1", "", "", "5200", "29", "59", "2", "29");
-        T.Call(form, "ShowEyeList", new List<GClass12> { shown });
+        GoodsNotFoundParma shown = new GoodsNotFoundParma("2001", "T恤", "1", "1", "1", "", "", "5200", "29", "59", "2", "29");
+        T.Call(form, "ShowEyeList", new List<GoodsNotFoundParma> { shown });
         GoodsType category = new GoodsType("100", "110", "111", "T恤", "");
 
         T.Call(form, "btnStopEye_Click", form, EventArgs.Empty);
         T.Call(form, "EyeQueryGoodsTypeRankByGoodsTypeObj", category);
-        Assert.Same(shown, T.Get<List<GClass12>>(form, "list_eye").Single());
+        Assert.Same(shown, T.Get<List<GoodsNotFoundParma>>(form, "list_eye").Single());
         Assert.Single(T.Rows(form, "dgvEye"));
 
         T.Set(form, "gIsExitEyeSearchKeywordRanking", false);
         List<string> dialogs = null;
         T.Unreachable(() => dialogs = T.DismissingDialogs(() => T.Call(form, "EyeQueryGoodsTypeRankByGoodsTypeObj", category)));
         Assert.Equal(new[] { "提示" }, dialogs);
-        Assert.Same(shown, T.Get<List<GClass12>>(form, "list_eye").Single());
+        Assert.Same(shown, T.Get<List<GoodsNotFoundParma>>(form, "list_eye").Single());
         Assert.Single(T.Rows(form, "dgvEye"));
         form.Hide();
     }

@@ -37,10 +37,10 @@ public class StoreTests
         SqliteHelper store = Open();
         store.SaveGoodsData(new GoodsType("100", "110", "111", "T恤", "2001"));
         store.SaveGoodsData(new GoodsType("300", "310", "311", "杯子", "2008"));
-        store.SaveSinglePriceAndRanking(new GClass12("2001", "a", "9", "5", "3", "100", "", "10", "3900", "", "", "2900"));
-        store.SaveSinglePriceAndRanking(new GClass12("2001", "a", "7", "4", "2", "200", "", "12", "3900", "", "", "2900"));
-        Assert.Equal("7", store.GetTheLastSingleRankingRecord("2001").string_2);
-        Assert.Equal(new[] { "200", "100" }, store.QueryHistoryInformationOfTimeDomain("2001").Select(o => o.string_6));
+        store.SaveSinglePriceAndRanking(new GoodsNotFoundParma("2001", "a", "9", "5", "3", "100", "", "10", "3900", "", "", "2900"));
+        store.SaveSinglePriceAndRanking(new GoodsNotFoundParma("2001", "a", "7", "4", "2", "200", "", "12", "3900", "", "", "2900"));
+        Assert.Equal("7", store.GetTheLastSingleRankingRecord("2001").lv1_ranking);
+        Assert.Equal(new[] { "200", "100" }, store.QueryHistoryInformationOfTimeDomain("2001").Select(o => o.time));
         Assert.Equal("T恤", store.GetGoodsProperties("2001").OptName);
 
         store.DeleteTheGoodsRecord("2001");

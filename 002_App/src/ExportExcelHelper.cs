@@ -420,7 +420,7 @@ class ExportExcelHelper
 	/// paid-search rank. Sales and the three level ranks are parsed from strings and stay blank
 	/// when parsing fails. A paid-search rank of zero also stays blank.
 	/// </summary>
-	private HSSFSheet FillCategoryRankingSheet(HSSFSheet sheet, List<GClass12> list)
+	private HSSFSheet FillCategoryRankingSheet(HSSFSheet sheet, List<GoodsNotFoundParma> list)
 	{
 		HSSFRow hSSFRow = (HSSFRow)sheet.GetRow(0);
 		HSSFCell[] array = new HSSFCell[13];
@@ -443,22 +443,22 @@ class ExportExcelHelper
 		array[12].SetCellValue("出价");
 		for (int j = 0; j < list.Count; j++)
 		{
-			GClass12 gClass = list[j];
+			GoodsNotFoundParma goodsInfo = list[j];
 			hSSFRow = (HSSFRow)sheet.GetRow(j + 1);
 			for (int k = 0; k < array.Length; k++)
 			{
 				array[k] = (HSSFCell)hSSFRow.CreateCell(k);
 			}
-			array[0].SetCellValue(gClass.string_0);
-			array[1].SetCellValue(gClass.string_1);
-			array[2].SetCellValue(gClass.string_9);
-			array[3].SetCellValue(gClass.string_12);
+			array[0].SetCellValue(goodsInfo.goods_id);
+			array[1].SetCellValue(goodsInfo.goods_name);
+			array[2].SetCellValue(goodsInfo.normal_price);
+			array[3].SetCellValue(goodsInfo.group_price);
 			// The category is written before any parse attempt, so it appears even when sales is
 			// not a number.
-			array[5].SetCellValue(gClass.string_13);
+			array[5].SetCellValue(goodsInfo.opt_name);
 			try
 			{
-				int value = int.Parse(gClass.string_8);
+				int value = int.Parse(goodsInfo.cnt);
 				array[4].SetCellValue(value);
 			}
 			catch
@@ -466,39 +466,39 @@ class ExportExcelHelper
 			}
 			try
 			{
-				int value2 = int.Parse(gClass.string_2);
+				int value2 = int.Parse(goodsInfo.lv1_ranking);
 				array[6].SetCellValue(value2);
 			}
 			catch
 			{
 			}
-			if (gClass.int_0 != 0)
+			if (goodsInfo.lv1_directTrainRanking != 0)
 			{
-				array[7].SetCellValue(gClass.int_0);
+				array[7].SetCellValue(goodsInfo.lv1_directTrainRanking);
 			}
 			try
 			{
-				int value3 = int.Parse(gClass.string_3);
+				int value3 = int.Parse(goodsInfo.lv2_ranking);
 				array[8].SetCellValue(value3);
 			}
 			catch
 			{
 			}
-			if (gClass.int_1 != 0)
+			if (goodsInfo.lv2_directTrainRanking != 0)
 			{
-				array[9].SetCellValue(gClass.int_1);
+				array[9].SetCellValue(goodsInfo.lv2_directTrainRanking);
 			}
 			try
 			{
-				int value4 = int.Parse(gClass.string_4);
+				int value4 = int.Parse(goodsInfo.lv3_ranking);
 				array[10].SetCellValue(value4);
 			}
 			catch
 			{
 			}
-			if (gClass.int_2 != 0)
+			if (goodsInfo.lv3_directTrainRanking != 0)
 			{
-				array[11].SetCellValue(gClass.int_2);
+				array[11].SetCellValue(goodsInfo.lv3_directTrainRanking);
 			}
 		}
 		return sheet;
@@ -664,7 +664,7 @@ class ExportExcelHelper
 	/// Category ranking export: header row plus one row per record, filled by
 	/// FillCategoryRankingSheet.
 	/// </summary>
-	public void method_4(List<GClass12> list_0)
+	public void method_4(List<GoodsNotFoundParma> list_0)
 	{
 		HSSFWorkbook hSSFWorkbook = new HSSFWorkbook();
 		hSSFWorkbook.CreateSheet("Sheet1");

@@ -29,14 +29,14 @@ public partial class Form1 : Form
 /// Delegate types, one per display or refresh operation, each carrying exactly that operation's
 /// arguments so the operation can be passed around as a delegate.
 /// </summary>
-private delegate void DelegateShowItem(GClass12 item);
+private delegate void DelegateShowItem(GoodsNotFoundParma item);
 private delegate void DelegateShowEyeGoodsInfo(Eye_GoodsInfo goodsInfo);
 private delegate void DelegateShowText(string text);
 private delegate void DelegateShowLogisticsInfo(LogisticsInfo logisticsInfo);
 private delegate void DelegateShowOthersMallGoodsInfo(WatchOthersMallGoodsInfo goodsInfo);
 private delegate void DelegateShowMessage(string message);
 private delegate void DelegateRefreshEyeGoodsInfo(Eye_GoodsInfo goodsInfo);
-private delegate void DelegateShowItemList(List<GClass12> items);
+private delegate void DelegateShowItemList(List<GoodsNotFoundParma> items);
 private delegate void DelegateAppendText(string text);
 private delegate void DelegateSetStatus(string status);
 /// <summary>

@@ -15,7 +15,7 @@ using Plugin.PDD;
 public partial class Form1
 {
     private readonly List<ExpressData> list_express = new List<ExpressData>();
-    private List<GClass12> list_eye = new List<GClass12>();
+    private List<GoodsNotFoundParma> list_eye = new List<GoodsNotFoundParma>();
 
     /// <summary>Carriers offered for parcel tracking; an empty code lets the tracking service detect it.</summary>
     private void initializePosterINC()
@@ -234,28 +234,28 @@ public partial class Form1
             Invoke(new Action<string>(AppCommonUtils.ShowTipsMessage), "分类商品列表" + LogisticsInfo.InfoConstString.SearchFail + "，请稍后再试");
             return;
         }
-        List<GClass12> list = new List<GClass12>();
+        List<GoodsNotFoundParma> list = new List<GoodsNotFoundParma>();
         foreach (JToken item in level3)
         {
             JToken group = item["group"];
-            GClass12 goods = new GClass12(item.Value<string>("goods_id"), item.Value<string>("goods_name"), PluginConst.strMaxSort, PluginConst.strMaxSort, PluginConst.strMaxSort,
+            GoodsNotFoundParma goods = new GoodsNotFoundParma(item.Value<string>("goods_id"), item.Value<string>("goods_name"), PluginConst.strMaxSort, PluginConst.strMaxSort, PluginConst.strMaxSort,
                 "", item.Value<string>("thumb_url"), item.Value<string>("cnt"), item.Value<string>("normal_price"), item.Value<string>("market_price"),
                 group.Value<string>("customer_num"), group.Value<string>("price"))
             {
-                string_13 = goodsType.OptName,
+                opt_name = goodsType.OptName,
                 bid = item["ad"] == null ? "" : AppCommonUtils.FormatBid(item["ad"].Value<string>("bid"))
             };
             for (int level = 0; level < levels.Length; level++)
             {
-                int rank = levels[level].FindIndex(o => o.Value<string>("goods_id") == goods.string_0);
+                int rank = levels[level].FindIndex(o => o.Value<string>("goods_id") == goods.goods_id);
                 if (rank < 0)
                 {
                     continue;
                 }
                 int paidRank = item["ad"] == null ? 0 : levels[level].Take(rank + 1).Count(o => o["ad"] != null);
-                if (level == 0) { goods.string_2 = (rank + 1).ToString(); goods.int_0 = paidRank; }
-                if (level == 1) { goods.string_3 = (rank + 1).ToString(); goods.int_1 = paidRank; }
-                if (level == 2) { goods.string_4 = (rank + 1).ToString(); goods.int_2 = paidRank; }
+                if (level == 0) { goods.lv1_ranking = (rank + 1).ToString(); goods.lv1_directTrainRanking = paidRank; }
+                if (level == 1) { goods.lv2_ranking = (rank + 1).ToString(); goods.lv2_directTrainRanking = paidRank; }
+                if (level == 2) { goods.lv3_ranking = (rank + 1).ToString(); goods.lv3_directTrainRanking = paidRank; }
             }
             list.Add(goods);
         }
@@ -290,15 +290,15 @@ public partial class Form1
         return items;
     }
 
-    private void ShowEyeList(List<GClass12> items)
+    private void ShowEyeList(List<GoodsNotFoundParma> items)
     {
         list_eye = items;
         dgvEye.Rows.Clear();
-        foreach (GClass12 goods in items)
+        foreach (GoodsNotFoundParma goods in items)
         {
-            dgvEye.Rows.Add(goods.string_0, goods.string_1, AppCommonUtils.FormatMoney(goods.string_12), goods.string_8,
-                goods.string_2 + FormatDirectTrainRanking(goods.int_0), goods.string_3 + FormatDirectTrainRanking(goods.int_1),
-                goods.string_4 + FormatDirectTrainRanking(goods.int_2), goods.bid);
+            dgvEye.Rows.Add(goods.goods_id, goods.goods_name, AppCommonUtils.FormatMoney(goods.group_price), goods.cnt,
+                goods.lv1_ranking + FormatDirectTrainRanking(goods.lv1_directTrainRanking), goods.lv2_ranking + FormatDirectTrainRanking(goods.lv2_directTrainRanking),
+                goods.lv3_ranking + FormatDirectTrainRanking(goods.lv3_directTrainRanking), goods.bid);
         }
     }
 }

@@ -20,7 +20,7 @@ using System.Windows.Forms.DataVisualization.Charting;
     {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void Search_QueryGroupGoodsRankingList_ProThread(GoodsType qType, List<GClass12> notFoundList)
+        private void Search_QueryGroupGoodsRankingList_ProThread(GoodsType qType, List<GoodsNotFoundParma> notFoundList)
         {
             String currentStatus = "状态：正在更新分类为【" + qType.OptName + "】的所有商品ID的【三级排名】。。。。";
 
@@ -68,7 +68,7 @@ using System.Windows.Forms.DataVisualization.Charting;
 
                     for (int i = 0; i < notFoundList.Count; ++i)
                     {
-                        var search_goods_id = notFoundList[i].string_0.ToString();
+                        var search_goods_id = notFoundList[i].goods_id.ToString();
 
                         if (jdata.Contains("\"goods_id\":" + search_goods_id))
                         {
@@ -104,7 +104,7 @@ using System.Windows.Forms.DataVisualization.Charting;
                         int j_temp = 0;
                         for (; j_temp < notFoundList.Count; ++j_temp)
                         {
-                            if (notFoundList[j_temp].string_0.Equals(goods_id))
+                            if (notFoundList[j_temp].goods_id.Equals(goods_id))
                             {
                                 break;
                             }
@@ -129,33 +129,33 @@ using System.Windows.Forms.DataVisualization.Charting;
                         string price = groupInfo.Value<String>("price");
 
 
-                        String lv1_landing_page = notFoundList[j_temp].string_2;
-                        String lv2_landing_page = notFoundList[j_temp].string_3;
+                        String lv1_landing_page = notFoundList[j_temp].lv1_ranking;
+                        String lv2_landing_page = notFoundList[j_temp].lv2_ranking;
                         String lv3_landing_page = Convert.ToString(current_sort_order);
 
-                        notFoundList[j_temp].string_2 = lv1_landing_page;
-                        notFoundList[j_temp].string_3 = lv2_landing_page;
-                        notFoundList[j_temp].string_4 = lv3_landing_page;
+                        notFoundList[j_temp].lv1_ranking = lv1_landing_page;
+                        notFoundList[j_temp].lv2_ranking = lv2_landing_page;
+                        notFoundList[j_temp].lv3_ranking = lv3_landing_page;
 
 
-                        notFoundList[j_temp].string_1 = goods_name;
+                        notFoundList[j_temp].goods_name = goods_name;
 
                         if (IsDirectTrain(itemJson.ToString()))
                         {
-                            notFoundList[j_temp].int_2 = goodsTotal;
+                            notFoundList[j_temp].lv3_directTrainRanking = goodsTotal;
                             var adJson = itemJson["ad"];
                             string bid = adJson.Value<String>("bid");
                             notFoundList[j_temp].bid = AppCommonUtils.FormatBid(bid);
                         }
 
-                        GClass12 gInfo = new GClass12(goods_id, goods_name,
+                        GoodsNotFoundParma gInfo = new GoodsNotFoundParma(goods_id, goods_name,
                             lv1_landing_page, lv2_landing_page, lv3_landing_page,
                             server_time, thumb_url, cnt, normal_price, market_price,
                             customer_num, price)
                         {
-                            int_0 = notFoundList[j_temp].int_0,
-                            int_1 = notFoundList[j_temp].int_1,
-                            int_2 = notFoundList[j_temp].int_2,
+                            lv1_directTrainRanking = notFoundList[j_temp].lv1_directTrainRanking,
+                            lv2_directTrainRanking = notFoundList[j_temp].lv2_directTrainRanking,
+                            lv3_directTrainRanking = notFoundList[j_temp].lv3_directTrainRanking,
                             bid = notFoundList[j_temp].bid
                         };
 
@@ -180,7 +180,7 @@ using System.Windows.Forms.DataVisualization.Charting;
                     indexCheck = 0;
                     for (; indexCheck < notFoundList.Count; ++indexCheck)
                     {
-                        if (notFoundList[indexCheck].string_4.Equals(PluginConst.strMaxSort))
+                        if (notFoundList[indexCheck].lv3_ranking.Equals(PluginConst.strMaxSort))
                         {
                             break;
                         }
@@ -208,17 +208,17 @@ using System.Windows.Forms.DataVisualization.Charting;
             //检查列表中的【排名错误】的商品列表
             for (int j = 0; j < notFoundList.Count; j++)
             {
-                if (!notFoundList[j].string_1.Equals(PluginConst.gRankingChooseError))
+                if (!notFoundList[j].goods_name.Equals(PluginConst.gRankingChooseError))
                 {
                     continue;
                 }
 
 
-                var lv1_landing_page = notFoundList[j].string_2.ToString();
-                var lv2_landing_page = notFoundList[j].string_3.ToString();
-                var lv3_landing_page = notFoundList[j].string_4.ToString();
+                var lv1_landing_page = notFoundList[j].lv1_ranking.ToString();
+                var lv2_landing_page = notFoundList[j].lv2_ranking.ToString();
+                var lv3_landing_page = notFoundList[j].lv3_ranking.ToString();
 
-                var goods_id = notFoundList[j].string_0.ToString();
+                var goods_id = notFoundList[j].goods_id.ToString();
 
                 String goods_name = PluginConst.gRankingChooseError;
 
@@ -248,8 +248,8 @@ using System.Windows.Forms.DataVisualization.Charting;
                     continue;
                 }
 
-                GClass12 gInfo =
-                    new GClass12(goods_id,
+                GoodsNotFoundParma gInfo =
+                    new GoodsNotFoundParma(goods_id,
                         goods_name,
                         lv1_landing_page,
                         lv2_landing_page, lv3_landing_page,

@@ -175,12 +175,12 @@ public partial class Form1
         {
             SqliteHelper sqliteHelper = new SqliteHelper();
             sqliteHelper.Initilize();
-            List<GClass12> history = sqliteHelper.QueryHistoryInformationOfTimeDomain(goodsId);
+            List<GoodsNotFoundParma> history = sqliteHelper.QueryHistoryInformationOfTimeDomain(goodsId);
             sqliteHelper.Close();
             history.Reverse();
-            ShowRankingChart("商品ID " + goodsId, history.Select(o => o.string_6),
+            ShowRankingChart("商品ID " + goodsId, history.Select(o => o.time),
                 new[] { "一级排名", "二级排名", "三级排名" },
-                history.Select(o => new[] { o.string_2, o.string_3, o.string_4 }));
+                history.Select(o => new[] { o.lv1_ranking, o.lv2_ranking, o.lv3_ranking }));
         }
         else if (column == "ctl_goods_web")
         {

@@ -61,7 +61,7 @@ public partial class Form1 : Form
         for (int j = 0; j < i; j++)
         {
             GoodsType item = list[j];
-            GClass12 rankInfo = sqliteHelper.GetTheLastSingleRankingRecord(item.GoodsID);
+            GoodsNotFoundParma rankInfo = sqliteHelper.GetTheLastSingleRankingRecord(item.GoodsID);
             DataGridViewRow dataGridViewRow = new DataGridViewRow();
             dataGridViewRow.CreateCells(this.skinDataGridView1);
             this.skinDataGridView1.Rows.Add(dataGridViewRow);
@@ -77,43 +77,43 @@ public partial class Form1 : Form
             bool flag2 = rankInfo != null;
             if (flag2)
             {
-                dataGridViewRow.Cells["ctl_goods_name"].Value = rankInfo.string_1;
+                dataGridViewRow.Cells["ctl_goods_name"].Value = rankInfo.goods_name;
                 // dictionary_0 holds one image per thumbnail URL for both grids and every refresh,
                 // so each URL is downloaded at most once per form instance.
-                bool flag3 = this.dictionary_0.ContainsKey(rankInfo.string_7);
+                bool flag3 = this.dictionary_0.ContainsKey(rankInfo.thumb_url);
                 if (flag3)
                 {
-                    dataGridViewRow.Cells["ctl_goods_thumb_url"].Value = this.dictionary_0[rankInfo.string_7];
+                    dataGridViewRow.Cells["ctl_goods_thumb_url"].Value = this.dictionary_0[rankInfo.thumb_url];
                 }
                 else
                 {
                     Image value = this.image_0;
                     // An empty URL or a failed download falls back to image_0. That fallback is
                     // cached under the URL as well, so a failing address is not tried again later.
-                    bool flag4 = rankInfo.string_7 != null && !rankInfo.string_7.Equals("");
+                    bool flag4 = rankInfo.thumb_url != null && !rankInfo.thumb_url.Equals("");
                     if (flag4)
                     {
-                        value = this.GetImageFromUrl(rankInfo.string_7);
+                        value = this.GetImageFromUrl(rankInfo.thumb_url);
                         bool flag5 = value == null;
                         if (flag5)
                         {
                             value = this.image_0;
                         }
                     }
-                    this.dictionary_0.Add(rankInfo.string_7, value);
+                    this.dictionary_0.Add(rankInfo.thumb_url, value);
                     dataGridViewRow.Cells["ctl_goods_thumb_url"].Value = value;
                 }
-                string dateTimeByInt = AppCommonUtils.GetDateTimeByInt(rankInfo.string_6);
+                string dateTimeByInt = AppCommonUtils.GetDateTimeByInt(rankInfo.time);
                 dataGridViewRow.Cells["ctl_time"].Value = dateTimeByInt;
-                dataGridViewRow.Cells["ctl_normal_price"].Value = AppCommonUtils.FormatMoney(rankInfo.string_9);
-                dataGridViewRow.Cells["ctl_group_price"].Value = AppCommonUtils.FormatMoney(rankInfo.string_12);
-                dataGridViewRow.Cells["ctl_cnt"].Value = AppCommonUtils.FormatStrToInt(rankInfo.string_8);
+                dataGridViewRow.Cells["ctl_normal_price"].Value = AppCommonUtils.FormatMoney(rankInfo.normal_price);
+                dataGridViewRow.Cells["ctl_group_price"].Value = AppCommonUtils.FormatMoney(rankInfo.group_price);
+                dataGridViewRow.Cells["ctl_cnt"].Value = AppCommonUtils.FormatStrToInt(rankInfo.cnt);
                 // Initial rank cells hold the stored text as is, with no trend arrow or
                 // paid-placement suffix; UpdateGoodsTypeGrid later parses this text as the old
                 // rank.
-                dataGridViewRow.Cells["ctl_ranking1"].Value = rankInfo.string_2;
-                dataGridViewRow.Cells["ctl_ranking2"].Value = rankInfo.string_3;
-                dataGridViewRow.Cells["ctl_ranking3"].Value = rankInfo.string_4;
+                dataGridViewRow.Cells["ctl_ranking1"].Value = rankInfo.lv1_ranking;
+                dataGridViewRow.Cells["ctl_ranking2"].Value = rankInfo.lv2_ranking;
+                dataGridViewRow.Cells["ctl_ranking3"].Value = rankInfo.lv3_ranking;
             }
             else
             {
@@ -388,55 +388,55 @@ public partial class Form1 : Form
         return result;
     }
     /// <summary>
-    /// Applies one fresh category result to the first row whose product ID cell equals string_0,
+    /// Applies one fresh category result to the first row whose product ID cell equals goods_id,
     /// then returns; if no row matches, nothing changes. Each of the three rank cells is rebuilt
     /// from the new rank text, a trend arrow and the paid-placement suffix.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
-		private void UpdateGoodsTypeGrid(GClass12 rankInfo)
+		private void UpdateGoodsTypeGrid(GoodsNotFoundParma rankInfo)
     {
         for (int i = 0; i < this.skinDataGridView1.Rows.Count; i++)
         {
             DataGridViewRow dataGridViewRow = this.skinDataGridView1.Rows[i];
             // The match uses object Equals on the cell value, so the ID cell has to hold a string
-            // equal to string_0.
-            bool flag = dataGridViewRow.Cells["ctl_goods_id"].Value.Equals(rankInfo.string_0);
+            // equal to goods_id.
+            bool flag = dataGridViewRow.Cells["ctl_goods_id"].Value.Equals(rankInfo.goods_id);
             if (flag)
             {
-                dataGridViewRow.Cells["ctl_goods_name"].Value = rankInfo.string_1;
-                string dateTimeByInt = AppCommonUtils.GetDateTimeByInt(rankInfo.string_6);
+                dataGridViewRow.Cells["ctl_goods_name"].Value = rankInfo.goods_name;
+                string dateTimeByInt = AppCommonUtils.GetDateTimeByInt(rankInfo.time);
                 dataGridViewRow.Cells["ctl_time"].Value = dateTimeByInt;
-                bool flag2 = this.dictionary_0.ContainsKey(rankInfo.string_7);
+                bool flag2 = this.dictionary_0.ContainsKey(rankInfo.thumb_url);
                 if (flag2)
                 {
-                    dataGridViewRow.Cells["ctl_goods_thumb_url"].Value = this.dictionary_0[rankInfo.string_7];
+                    dataGridViewRow.Cells["ctl_goods_thumb_url"].Value = this.dictionary_0[rankInfo.thumb_url];
                 }
                 else
                 {
                     Image value = this.image_0;
-                    bool flag3 = rankInfo.string_7 != null && !rankInfo.string_7.Equals("");
+                    bool flag3 = rankInfo.thumb_url != null && !rankInfo.thumb_url.Equals("");
                     if (flag3)
                     {
-                        value = this.GetImageFromUrl(rankInfo.string_7);
+                        value = this.GetImageFromUrl(rankInfo.thumb_url);
                         bool flag4 = value == null;
                         if (flag4)
                         {
                             value = this.image_0;
                         }
                     }
-                    this.dictionary_0.Add(rankInfo.string_7, value);
+                    this.dictionary_0.Add(rankInfo.thumb_url, value);
                     dataGridViewRow.Cells["ctl_goods_thumb_url"].Value = value;
                 }
-                dataGridViewRow.Cells["ctl_normal_price"].Value = AppCommonUtils.FormatMoney(rankInfo.string_9);
-                dataGridViewRow.Cells["ctl_group_price"].Value = AppCommonUtils.FormatMoney(rankInfo.string_12);
-                dataGridViewRow.Cells["ctl_cnt"].Value = AppCommonUtils.FormatStrToInt(rankInfo.string_8);
+                dataGridViewRow.Cells["ctl_normal_price"].Value = AppCommonUtils.FormatMoney(rankInfo.normal_price);
+                dataGridViewRow.Cells["ctl_group_price"].Value = AppCommonUtils.FormatMoney(rankInfo.group_price);
+                dataGridViewRow.Cells["ctl_cnt"].Value = AppCommonUtils.FormatStrToInt(rankInfo.cnt);
                 // An empty cell, as on the first refresh, gets the new rank plus suffix with no
                 // arrow.
                 object value2 = dataGridViewRow.Cells["ctl_ranking1"].Value;
                 bool flag5 = value2 == null;
                 if (flag5)
                 {
-                    dataGridViewRow.Cells["ctl_ranking1"].Value = rankInfo.string_2 + this.FormatDirectTrainRankingBlock(rankInfo.int_0);
+                    dataGridViewRow.Cells["ctl_ranking1"].Value = rankInfo.lv1_ranking + this.FormatDirectTrainRankingBlock(rankInfo.lv1_directTrainRanking);
                 }
                 else
                 {
@@ -450,7 +450,7 @@ public partial class Form1 : Form
                     if (flag6)
                     {
                         string str = "";
-                        int newRanking1 = AppCommonUtils.ToInt(Regex.Match(rankInfo.string_2, "\\d+(\\.\\d+){0,1}").Groups[0].ToString());
+                        int newRanking1 = AppCommonUtils.ToInt(Regex.Match(rankInfo.lv1_ranking, "\\d+(\\.\\d+){0,1}").Groups[0].ToString());
                         // A larger number is a lower position, so the arrow points down. With an
                         // old rank of 12, a new rank of 15 gives "15 ↘" and 9 gives "9 ↗"; equal
                         // ranks keep the trailing space but get no arrow.
@@ -464,19 +464,19 @@ public partial class Form1 : Form
                         {
                             str = "↗";
                         }
-                        dataGridViewRow.Cells["ctl_ranking1"].Value = rankInfo.string_2 + " " + str + this.FormatDirectTrainRankingBlock(rankInfo.int_0);
+                        dataGridViewRow.Cells["ctl_ranking1"].Value = rankInfo.lv1_ranking + " " + str + this.FormatDirectTrainRankingBlock(rankInfo.lv1_directTrainRanking);
                     }
                     else
                     {
-                        dataGridViewRow.Cells["ctl_ranking1"].Value = rankInfo.string_2 + this.FormatDirectTrainRankingBlock(rankInfo.int_0);
+                        dataGridViewRow.Cells["ctl_ranking1"].Value = rankInfo.lv1_ranking + this.FormatDirectTrainRankingBlock(rankInfo.lv1_directTrainRanking);
                     }
                 }
-                // The second rank column repeats the same steps with string_3 and int_1.
+                // The second rank column repeats the same steps with lv2_ranking and lv2_directTrainRanking.
                 value2 = dataGridViewRow.Cells["ctl_ranking2"].Value;
                 bool flag9 = value2 == null;
                 if (flag9)
                 {
-                    dataGridViewRow.Cells["ctl_ranking2"].Value = rankInfo.string_3 + this.FormatDirectTrainRankingBlock(rankInfo.int_1);
+                    dataGridViewRow.Cells["ctl_ranking2"].Value = rankInfo.lv2_ranking + this.FormatDirectTrainRankingBlock(rankInfo.lv2_directTrainRanking);
                 }
                 else
                 {
@@ -486,7 +486,7 @@ public partial class Form1 : Form
                     if (flag10)
                     {
                         string str2 = "";
-                        int newRanking2 = AppCommonUtils.ToInt(Regex.Match(rankInfo.string_3, "\\d+(\\.\\d+){0,1}").Groups[0].ToString());
+                        int newRanking2 = AppCommonUtils.ToInt(Regex.Match(rankInfo.lv2_ranking, "\\d+(\\.\\d+){0,1}").Groups[0].ToString());
                         bool flag11 = newRanking2 > oldRanking2;
                         if (flag11)
                         {
@@ -497,19 +497,19 @@ public partial class Form1 : Form
                         {
                             str2 = "↗";
                         }
-                        dataGridViewRow.Cells["ctl_ranking2"].Value = rankInfo.string_3 + " " + str2 + this.FormatDirectTrainRankingBlock(rankInfo.int_1);
+                        dataGridViewRow.Cells["ctl_ranking2"].Value = rankInfo.lv2_ranking + " " + str2 + this.FormatDirectTrainRankingBlock(rankInfo.lv2_directTrainRanking);
                     }
                     else
                     {
-                        dataGridViewRow.Cells["ctl_ranking2"].Value = rankInfo.string_3 + this.FormatDirectTrainRankingBlock(rankInfo.int_1);
+                        dataGridViewRow.Cells["ctl_ranking2"].Value = rankInfo.lv2_ranking + this.FormatDirectTrainRankingBlock(rankInfo.lv2_directTrainRanking);
                     }
                 }
-                // The third rank column repeats them with string_4 and int_2.
+                // The third rank column repeats them with lv3_ranking and lv3_directTrainRanking.
                 value2 = dataGridViewRow.Cells["ctl_ranking3"].Value;
                 bool flag13 = value2 == null;
                 if (flag13)
                 {
-                    dataGridViewRow.Cells["ctl_ranking3"].Value = rankInfo.string_4 + this.FormatDirectTrainRankingBlock(rankInfo.int_2);
+                    dataGridViewRow.Cells["ctl_ranking3"].Value = rankInfo.lv3_ranking + this.FormatDirectTrainRankingBlock(rankInfo.lv3_directTrainRanking);
                 }
                 else
                 {
@@ -519,7 +519,7 @@ public partial class Form1 : Form
                     if (flag14)
                     {
                         string str3 = "";
-                        int newRanking3 = AppCommonUtils.ToInt(Regex.Match(rankInfo.string_4, "\\d+(\\.\\d+){0,1}").Groups[0].ToString());
+                        int newRanking3 = AppCommonUtils.ToInt(Regex.Match(rankInfo.lv3_ranking, "\\d+(\\.\\d+){0,1}").Groups[0].ToString());
                         bool flag15 = newRanking3 > oldRanking3;
                         if (flag15)
                         {
@@ -530,11 +530,11 @@ public partial class Form1 : Form
                         {
                             str3 = "↗";
                         }
-                        dataGridViewRow.Cells["ctl_ranking3"].Value = rankInfo.string_4 + " " + str3 + this.FormatDirectTrainRankingBlock(rankInfo.int_2);
+                        dataGridViewRow.Cells["ctl_ranking3"].Value = rankInfo.lv3_ranking + " " + str3 + this.FormatDirectTrainRankingBlock(rankInfo.lv3_directTrainRanking);
                     }
                     else
                     {
-                        dataGridViewRow.Cells["ctl_ranking3"].Value = rankInfo.string_4 + this.FormatDirectTrainRankingBlock(rankInfo.int_2);
+                        dataGridViewRow.Cells["ctl_ranking3"].Value = rankInfo.lv3_ranking + this.FormatDirectTrainRankingBlock(rankInfo.lv3_directTrainRanking);
                     }
                 }
                 return;
@@ -669,10 +669,10 @@ public partial class Form1 : Form
         }
     }
     /// <summary>
-    /// Seeds one GClass12 per product ID with strMaxSort in all three rank fields and
+    /// Seeds one GoodsNotFoundParma per product ID with strMaxSort in all three rank fields and
     /// gRankingChooseError as the name, so any product that is never found keeps those values. It
     /// fills first-level ranks, then second-level ranks if gIsContinueSearchRanking is still set, and passes the list
-    /// to Search_QueryGroupGoodsRankingList_ProThread only if gIsContinueSearchRanking was never cleared. string_4 keeps strMaxSort in this path.
+    /// to Search_QueryGroupGoodsRankingList_ProThread only if gIsContinueSearchRanking was never cleared. lv3_ranking keeps strMaxSort in this path.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
 		private void Search_FreshSaleAndRankingData(GoodsType goodsType, List<string> goodsIds)
@@ -680,16 +680,16 @@ public partial class Form1 : Form
         string obj = "状态：正在更新分类为【" + goodsType.OptName + "】的所有商品ID排名...";
         // Called from the worker thread, so the status text goes through the BeginInvoke wrapper.
         this.UpdateStatusControlText(obj);
-        List<GClass12> list = new List<GClass12>();
+        List<GoodsNotFoundParma> list = new List<GoodsNotFoundParma>();
         for (int i = 0; i < goodsIds.Count; i++)
         {
-            GClass12 item = new GClass12
+            GoodsNotFoundParma item = new GoodsNotFoundParma
             {
-                string_2 = PluginConst.strMaxSort,
-                string_3 = PluginConst.strMaxSort,
-                string_4 = PluginConst.strMaxSort,
-                string_1 = PluginConst.gRankingChooseError,
-                string_0 = goodsIds[i].ToString()
+                lv1_ranking = PluginConst.strMaxSort,
+                lv2_ranking = PluginConst.strMaxSort,
+                lv3_ranking = PluginConst.strMaxSort,
+                goods_name = PluginConst.gRankingChooseError,
+                goods_id = goodsIds[i].ToString()
             };
             list.Add(item);
         }
@@ -710,15 +710,15 @@ public partial class Form1 : Form
     /// Pages through the first-level category listing for goodsType.OptID at 500 items per request,
     /// for at most two requests, so only the first 1000 positions can be found. n counts every
     /// listed item and m counts paid placements seen so far. A tracked product gets n as its rank
-    /// and, if it is itself a paid placement, m as int_0. The method returns early when gIsContinueSearchRanking is
+    /// and, if it is itself a paid placement, m as lv1_directTrainRanking. The method returns early when gIsContinueSearchRanking is
     /// cleared, when a page is empty, or when every product has a rank.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
-		private List<GClass12> QueryLevel1Ranking(GoodsType goodsType, List<GClass12> rankings)
+		private List<GoodsNotFoundParma> QueryLevel1Ranking(GoodsType goodsType, List<GoodsNotFoundParma> rankings)
     {
         string obj = "状态：正在更新分类为【" + goodsType.OptName + "】的所有商品ID的【一级排名】。。。";
         this.UpdateStatusControlText(obj);
-        List<GClass12> result;
+        List<GoodsNotFoundParma> result;
         int i = 0;
         int j = 500;
         int k = 0;
@@ -759,7 +759,7 @@ public partial class Form1 : Form
                 bool flag3 = true;
                 for (int i2 = 0; i2 < rankings.Count; i2++)
                 {
-                    string str = rankings[i2].string_0.ToString();
+                    string str = rankings[i2].goods_id.ToString();
                     // A quick check on the raw JSON: if no tracked ID appears as a "goods_id"
                     // value, the whole page is skipped in one step. This is a text prefix match,
                     // so ID 123 also matches a listed 1234; the item walk below then finds no
@@ -804,15 +804,15 @@ public partial class Form1 : Form
                         n++;
                         for (int j2 = 0; j2 < rankings.Count; j2++)
                         {
-                            bool flag8 = rankings[j2].string_0.Equals(b);
+                            bool flag8 = rankings[j2].goods_id.Equals(b);
                             if (flag8)
                             {
                                 int num = n;
-                                rankings[j2].string_2 = num.ToString();
+                                rankings[j2].lv1_ranking = num.ToString();
                                 bool flag9 = this.IsDirectTrain(jToken2.ToString());
                                 if (flag9)
                                 {
-                                    rankings[j2].int_0 = m;
+                                    rankings[j2].lv1_directTrainRanking = m;
                                 }
                                 // The break means only the first record with this ID is updated,
                                 // so duplicate IDs in goodsIds leave the later copies at
@@ -827,7 +827,7 @@ public partial class Form1 : Form
                     int num2 = rankings.Count;
                     for (int i4 = 0; i4 < rankings.Count; i4++)
                     {
-                        bool flag10 = rankings[i4].string_2.Equals(PluginConst.strMaxSort);
+                        bool flag10 = rankings[i4].lv1_ranking.Equals(PluginConst.strMaxSort);
                         if (flag10)
                         {
                             num2 = i4;
@@ -866,14 +866,14 @@ public partial class Form1 : Form
     }
     /// <summary>
     /// Same paging and counting as the first-level pass, but over goodsType.Lv2_OptID and filling
-    /// string_3 and int_1. Here gIsContinueSearchRanking is checked before the delay instead of after it.
+    /// lv2_ranking and lv2_directTrainRanking. Here gIsContinueSearchRanking is checked before the delay instead of after it.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
-		private List<GClass12> QueryLevel2Ranking(GoodsType goodsType, List<GClass12> rankings)
+		private List<GoodsNotFoundParma> QueryLevel2Ranking(GoodsType goodsType, List<GoodsNotFoundParma> rankings)
     {
         string obj = "状态：正在更新分类为【" + goodsType.OptName + "】的所有商品ID的【二级排名】。。。。";
         this.UpdateStatusControlText(obj);
-        List<GClass12> result;
+        List<GoodsNotFoundParma> result;
         string text = "";
         int i = 0;
         int j = 500;
@@ -908,7 +908,7 @@ public partial class Form1 : Form
                 bool flag3 = true;
                 for (int i2 = 0; i2 < rankings.Count; i2++)
                 {
-                    string str = rankings[i2].string_0.ToString();
+                    string str = rankings[i2].goods_id.ToString();
                     bool flag4 = text2.Contains("\"goods_id\":" + str);
                     if (flag4)
                     {
@@ -943,15 +943,15 @@ public partial class Form1 : Form
                         n++;
                         for (int j2 = 0; j2 < rankings.Count; j2++)
                         {
-                            bool flag8 = rankings[j2].string_0.Equals(b);
+                            bool flag8 = rankings[j2].goods_id.Equals(b);
                             if (flag8)
                             {
                                 int num = n;
-                                rankings[j2].string_3 = num.ToString();
+                                rankings[j2].lv2_ranking = num.ToString();
                                 bool flag9 = this.IsDirectTrain(jToken2.ToString());
                                 if (flag9)
                                 {
-                                    rankings[j2].int_1 = m;
+                                    rankings[j2].lv2_directTrainRanking = m;
                                 }
                                 break;
                             }
@@ -960,8 +960,8 @@ public partial class Form1 : Form
                     int num2 = rankings.Count;
                     for (int i4 = 0; i4 < rankings.Count; i4++)
                     {
-                        // The completion test looks at string_3, the second-level rank.
-                        bool flag10 = rankings[i4].string_3.Equals(PluginConst.strMaxSort);
+                        // The completion test looks at lv2_ranking, the second-level rank.
+                        bool flag10 = rankings[i4].lv2_ranking.Equals(PluginConst.strMaxSort);
                         if (flag10)
                         {
                             num2 = i4;

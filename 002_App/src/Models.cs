@@ -4,51 +4,48 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// One product's category ranking snapshot: string_0 goods id, string_1 name, string_2..4 the
-/// level-1..3 ranks, string_6 server time, string_7 thumbnail, string_8 sales, string_9 normal
-/// price, string_10 market price, string_11 group size, string_12 group price, string_13 category
-/// name; int_0..2 the paid-placement rank at each level and bid the formatted paid bid.
+/// One product's category ranking snapshot: its rank at each of the three category levels, the
+/// paid-placement rank at each level, the formatted paid bid, and the category name (opt_name).
 /// </summary>
-public class GClass12
+public class GoodsNotFoundParma
 {
-    public string string_0;
-    public string string_1;
-    public string string_2;
-    public string string_3;
-    public string string_4;
-    public string string_5;
-    public string string_6;
-    public string string_7;
-    public string string_8;
-    public string string_9;
-    public string string_10;
-    public string string_11;
-    public string string_12;
-    public string string_13;
-    public int int_0;
-    public int int_1;
-    public int int_2;
+    public string goods_id;
+    public string goods_name;
+    public string lv1_ranking;
+    public string lv2_ranking;
+    public string lv3_ranking;
+    public string time;
+    public string thumb_url;
+    public string cnt;
+    public string normal_price;
+    public string market_price;
+    public string customer_num;
+    public string group_price;
+    public string opt_name;
+    public int lv1_directTrainRanking;
+    public int lv2_directTrainRanking;
+    public int lv3_directTrainRanking;
     public string bid;
 
-    public GClass12()
+    public GoodsNotFoundParma()
     {
     }
 
-    public GClass12(string goods_id, string goods_name, string ranking1, string ranking2, string ranking3, string time,
+    public GoodsNotFoundParma(string goods_id, string goods_name, string ranking1, string ranking2, string ranking3, string time,
         string thumb_url, string cnt, string normal_price, string market_price, string customer_num, string group_price)
     {
-        string_0 = goods_id;
-        string_1 = goods_name;
-        string_2 = ranking1;
-        string_3 = ranking2;
-        string_4 = ranking3;
-        string_6 = time;
-        string_7 = thumb_url;
-        string_8 = cnt;
-        string_9 = normal_price;
-        string_10 = market_price;
-        string_11 = customer_num;
-        string_12 = group_price;
+        this.goods_id = goods_id;
+        this.goods_name = goods_name;
+        lv1_ranking = ranking1;
+        lv2_ranking = ranking2;
+        lv3_ranking = ranking3;
+        this.time = time;
+        this.thumb_url = thumb_url;
+        this.cnt = cnt;
+        this.normal_price = normal_price;
+        this.market_price = market_price;
+        this.customer_num = customer_num;
+        this.group_price = group_price;
     }
 }
 

@@ -4,7 +4,7 @@
  * connection. Each save creates a command and hands it to a private builder, which binds every
  * value as text through AddParameter and returns the matching SQL; the save then executes it.
  * Lookups count rows, read the newest row by highest id, or read up to 1001 rows newest first, and
- * rebuild GoodsType, GClass12, GoodsKeywordData or Eye_GoodsInfo objects from the columns. Deletes
+ * rebuild GoodsType, GoodsNotFoundParma, GoodsKeywordData or Eye_GoodsInfo objects from the columns. Deletes
  * remove a goods row along with its ranking history, or a keyword pair along with its keyword
  * rankings.
  */
@@ -104,23 +104,22 @@ public class SqliteHelper
    /// <param name="command"></param>
    /// <param name="histroyRankingRecord"></param>
    /// <returns></returns>
-   string InsertIntoRankingRecord(SQLiteCommand command, GClass12 histroyRankingRecord)
+   string InsertIntoRankingRecord(SQLiteCommand command, GoodsNotFoundParma histroyRankingRecord)
     {
         var v= histroyRankingRecord; 
-        // Field string_5 is never written; string_6 goes into the time column, and the rest map in
-        // order to the following columns.
-        AddParameter(command, "@goods_id", v.string_0);
-        AddParameter(command, "@goods_name", v.string_1);
-        AddParameter(command, "@ranking1", v.string_2);
-        AddParameter(command, "@ranking2", v.string_3);
-        AddParameter(command, "@ranking3", v.string_4);
-        AddParameter(command, "@time", v.string_6);
-        AddParameter(command, "@goods_thumb_url", v.string_7);
-        AddParameter(command, "@cnt", v.string_8);
-        AddParameter(command, "@normal_price", v.string_9);
-        AddParameter(command, "@market_price", v.string_10);
-        AddParameter(command, "@group_customer_num", v.string_11);
-        AddParameter(command, "@group_price", v.string_12);
+        // Each field goes into the column of its name; customer_num into group_customer_num.
+        AddParameter(command, "@goods_id", v.goods_id);
+        AddParameter(command, "@goods_name", v.goods_name);
+        AddParameter(command, "@ranking1", v.lv1_ranking);
+        AddParameter(command, "@ranking2", v.lv2_ranking);
+        AddParameter(command, "@ranking3", v.lv3_ranking);
+        AddParameter(command, "@time", v.time);
+        AddParameter(command, "@goods_thumb_url", v.thumb_url);
+        AddParameter(command, "@cnt", v.cnt);
+        AddParameter(command, "@normal_price", v.normal_price);
+        AddParameter(command, "@market_price", v.market_price);
+        AddParameter(command, "@group_customer_num", v.customer_num);
+        AddParameter(command, "@group_price", v.group_price);
       // Thirteen values in pdd_ranking column order, with null first so the id is assigned by
       // SQLite.
       string insertIntoSql= "insert into pdd_ranking values(null,@goods_id,@goods_name,@ranking1,@ranking2,@ranking3,@time"
@@ -250,7 +249,7 @@ public class SqliteHelper
      /// Appends a row on every call without any duplicate check; IsExistsRecord can test for an
      /// identical snapshot beforehand.
      /// </summary>
-     public void SaveSinglePriceAndRanking(GClass12 histroyRankingRecord)
+     public void SaveSinglePriceAndRanking(GoodsNotFoundParma histroyRankingRecord)
     {
         SQLiteCommand command = new SQLiteCommand(mSqliteDbConnection);
         command.CommandText = InsertIntoRankingRecord(command, histroyRankingRecord);
@@ -276,7 +275,7 @@ public class SqliteHelper
     /// 开启事务 保存多条排名信息到电脑
     /// </summary>
     /// <param name="HRRlist">历史排名列表</param>
-    public void SaveHRRListData(List<GClass12> HRRlist)
+    public void SaveHRRListData(List<GoodsNotFoundParma> HRRlist)
     {
         // One transaction around every insert makes the batch a single write. If any insert
         // throws, Commit is skipped and disposing the transaction rolls back every row of the
@@ -456,11 +455,11 @@ public class SqliteHelper
     /// </summary>
     /// <param name="goods_id"></param>
     /// <returns></returns>
-    public GClass12 GetTheLastSingleRankingRecord(string goods_id)
+    public GoodsNotFoundParma GetTheLastSingleRankingRecord(string goods_id)
     {
         // At most one row comes back, the one with the highest id for this goods, which is the
         // most recently inserted. The method returns null when the goods has no ranking history.
-        GClass12 goodsSingle = null;
+        GoodsNotFoundParma goodsSingle = null;
         var cmd = this.mSqliteDbConnection.CreateCommand();
         cmd.CommandText = QueryTheLastSingleHistoryInformationSql(cmd, goods_id);
         using (var reader = cmd.ExecuteReader())
@@ -478,7 +477,7 @@ public class SqliteHelper
                 string group_price = reader["group_price"].ToString();
                 // Empty strings fill the market price and group customer number slots; the stored
                 // values of those columns are not read.
-                goodsSingle = new GClass12(goods_id, goodsname, ranking1, ranking2, ranking3, time,
+                goodsSingle = new GoodsNotFoundParma(goods_id, goodsname, ranking1, ranking2, ranking3, time,
                     goodsThumbUrl, cnt, normal_price, "", "",group_price);
             }
         }
@@ -553,9 +552,9 @@ public class SqliteHelper
     }
 
     //--------------------查询历史排名数据With计算昨天 and 获取最大的一条数据->20/7/18
-    public List<GClass12> QueryHistoryInformationOfTimeDomain(string goods_id)
+    public List<GoodsNotFoundParma> QueryHistoryInformationOfTimeDomain(string goods_id)
     {
-        List<GClass12> goodsSingle_s = new List<GClass12>();
+        List<GoodsNotFoundParma> goodsSingle_s = new List<GoodsNotFoundParma>();
         var cmd = this.mSqliteDbConnection.CreateCommand();
         // QueryHistoryInformationSql returns at most the newest 1001 rows for the goods, newest
         // first.
@@ -575,7 +574,7 @@ public class SqliteHelper
                 string goodsThumbUrl = reader["goods_thumb_url"].ToString();
                 // The goods name, market price and group customer number are passed empty, as the
                 // query does not select those columns.
-                GClass12 goodsSingle = new GClass12(goods_id, "", ranking1, ranking2, ranking3, time,
+                GoodsNotFoundParma goodsSingle = new GoodsNotFoundParma(goods_id, "", ranking1, ranking2, ranking3, time,
                     goodsThumbUrl, cnt, normal_price,"","",group_price);
                 goodsSingle_s.Add(goodsSingle);
             }
