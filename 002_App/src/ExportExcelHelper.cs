@@ -27,21 +27,21 @@ class ExportExcelHelper
 	/// Code 2 maps to the prefix numbered 1 and code 1 to the prefix numbered 2; no code 8 is
 	/// defined.
 	/// </summary>
-	public static int int_0 = 1;
+	public static int TypeKeywordRanking = 1;
 
-	public static int int_1 = 2;
+	public static int TypeCategoryRanking = 2;
 
-	public static int int_2 = 3;
+	public static int TypeOpenGroup = 3;
 
-	public static int int_3 = 4;
+	public static int TypeHotGoods = 4;
 
-	public static int int_4 = 5;
+	public static int TypeLongTailWords = 5;
 
-	public static int int_5 = 6;
+	public static int TypeSearchPromotion = 6;
 
-	public static int int_6 = 7;
+	public static int TypeAbnormalLogistics = 7;
 
-	public static int int_9 = 9;
+	public static int TypeEyeKeywordBid = 9;
 
 	/// <summary>
 	/// Fixed at construction and read only by GetExportExcelFileName, so every file from one
@@ -50,18 +50,18 @@ class ExportExcelHelper
 	private int exportType;
 
 	/// <summary>
-	/// Set by method_2 and ExportExcel before the path is built. It is read only for types int_3
-	/// and int_5, where it becomes part of the file name.
+	/// Set by ExportExcelForHotSearch and ExportExcel before the path is built. It is read only for types TypeHotGoods
+	/// and TypeSearchPromotion, where it becomes part of the file name.
 	/// </summary>
 	private string fileNameTag;
 
 	/// <summary>
-	/// int_8 should be one of the static codes. Any other value leaves the prefix empty, so the
+	/// type should be one of the static codes. Any other value leaves the prefix empty, so the
 	/// file name starts with the underscore before the timestamp.
 	/// </summary>
-	public ExportExcelHelper(int int_8)
+	public ExportExcelHelper(int type)
 	{
-		exportType = int_8;
+		exportType = type;
 	}
 
 	/// <summary>
@@ -69,16 +69,16 @@ class ExportExcelHelper
 	/// returns null for a row never created. CreateCell on that null would throw. FillEyeGoodsSheet
 	/// leaves the bid column without data.
 	/// </summary>
-	public void method_0(List<Eye_GoodsInfo> list_0)
+	public void ExportExcelForKeywordRanking(List<Eye_GoodsInfo> list)
 	{
 		HSSFWorkbook hSSFWorkbook = new HSSFWorkbook();
 		hSSFWorkbook.CreateSheet("Sheet1");
 		HSSFSheet hSSFSheet = (HSSFSheet)hSSFWorkbook.GetSheet("Sheet1");
-		for (int i = 0; i < list_0.Count + 1; i++)
+		for (int i = 0; i < list.Count + 1; i++)
 		{
 			hSSFSheet.CreateRow(i);
 		}
-		hSSFSheet = FillEyeGoodsSheet(hSSFSheet, list_0);
+		hSSFSheet = FillEyeGoodsSheet(hSSFSheet, list);
 		// FileMode.Create overwrites an existing file, so two exports of the same type within the
 		// same second replace one another.
 		FileStream fileStream = new FileStream(GetExportExcelFileName(), FileMode.Create);
@@ -88,18 +88,18 @@ class ExportExcelHelper
 	}
 
 	/// <summary>
-	/// Same flow as method_0, but ExportEYEKeyword also fills the bid and quality columns.
+	/// Same flow as ExportExcelForKeywordRanking, but ExportEYEKeyword also fills the bid and quality columns.
 	/// </summary>
-	public void ExportExcelForEye(List<Eye_GoodsInfo> list_0)
+	public void ExportExcelForEye(List<Eye_GoodsInfo> list)
 	{
 		HSSFWorkbook hSSFWorkbook = new HSSFWorkbook();
 		hSSFWorkbook.CreateSheet("Sheet1");
 		HSSFSheet hSSFSheet = (HSSFSheet)hSSFWorkbook.GetSheet("Sheet1");
-		for (int i = 0; i < list_0.Count + 1; i++)
+		for (int i = 0; i < list.Count + 1; i++)
 		{
 			hSSFSheet.CreateRow(i);
 		}
-		hSSFSheet = ExportEYEKeyword(hSSFSheet, list_0);
+		hSSFSheet = ExportEYEKeyword(hSSFSheet, list);
 		FileStream fileStream = new FileStream(GetExportExcelFileName(), FileMode.Create);
 		hSSFWorkbook.Write(fileStream);
 		fileStream.Close();
@@ -107,35 +107,35 @@ class ExportExcelHelper
 	}
 
 	/// <summary>
-	/// Flattens every open group order of every goods item of every shop into one Class2 row, sorts
+	/// Flattens every open group order of every goods item of every shop into one GroupOrderRow, sorts
 	/// the rows, and writes them with FillGroupOrderSheet.
 	/// </summary>
-	public void method_1(List<Mall> list_0)
+	public void ExportExcelForGroupOrder(List<Mall> malls)
 	{
 		HSSFWorkbook hSSFWorkbook = new HSSFWorkbook();
 		hSSFWorkbook.CreateSheet("Sheet1");
 		HSSFSheet hSSFSheet = (HSSFSheet)hSSFWorkbook.GetSheet("Sheet1");
 		// Works on a copy, so removing duplicates, which uses the default equality comparer for
 		// Mall, leaves the caller's list untouched.
-		List<Mall> list = new List<Mall>(list_0.ToArray());
+		List<Mall> list = new List<Mall>(malls.ToArray());
 		list = list.Distinct().ToList();
 		// num counts orders across all shops and goods and ends equal to list2.Count. For two
 		// shops with one goods item of three orders each, num is 6 and rows 0 to 6 are created.
 		int num = 0;
-		List<Class2> list2 = new List<Class2>();
+		List<GroupOrderRow> list2 = new List<GroupOrderRow>();
 		for (int i = 0; i < list.Count; i++)
 		{
 			Mall mall = list[i];
 			for (int j = 0; j < mall.GoodsList.Count; j++)
 			{
 				MallGoodsInfo mallGoodsInfo = mall.GoodsList[j];
-				for (int k = 0; k < mallGoodsInfo.list_0.Count; k++)
+				for (int k = 0; k < mallGoodsInfo.GroupOrderList.Count; k++)
 				{
 					num++;
-					WatchOthersMallGoodsInfo watchOthersMallGoodsInfo = mallGoodsInfo.list_0[k];
+					WatchOthersMallGoodsInfo watchOthersMallGoodsInfo = mallGoodsInfo.GroupOrderList[k];
 					// The remaining time comes back empty once the order has expired. The expiry
 					// is also formatted on its own for the deadline column.
-					string animation = GetRemainingTime(watchOthersMallGoodsInfo.Expire_Time);
+					string remainingTime = GetRemainingTime(watchOthersMallGoodsInfo.Expire_Time);
 					string dateTimeByInt = AppCommonUtils.GetDateTimeByInt(watchOthersMallGoodsInfo.Expire_Time);
 					// Orders without the cheat flag keep an empty string, so that column stays
 					// blank for them.
@@ -145,14 +145,14 @@ class ExportExcelHelper
 						isCheat = "刷单订单";
 					}
 					string openGroupGoodsOrderUrl = SysUrl.GetOpenGroupGoodsOrderUrl(watchOthersMallGoodsInfo.Group_Order_ID);
-					Class2 item = new Class2(mall.Mall_Name, mall.Mall_ID, mallGoodsInfo.Goods_ID, watchOthersMallGoodsInfo.Nick_Name, watchOthersMallGoodsInfo.City_Name, animation, dateTimeByInt, isCheat, openGroupGoodsOrderUrl);
+					GroupOrderRow item = new GroupOrderRow(mall.Mall_Name, mall.Mall_ID, mallGoodsInfo.Goods_ID, watchOthersMallGoodsInfo.Nick_Name, watchOthersMallGoodsInfo.City_Name, remainingTime, dateTimeByInt, isCheat, openGroupGoodsOrderUrl);
 					list2.Add(item);
 				}
 			}
 		}
-		// Sorts by string_5, which FillGroupOrderSheet writes under the remaining-time header. The
+		// Sorts by RemainingTime, which FillGroupOrderSheet writes under the remaining-time header. The
 		// comparison is on text, so rows with an empty remaining time come first.
-		list2 = list2.OrderBy((Class2 order) => order.string_5).ToList();
+		list2 = list2.OrderBy((GroupOrderRow order) => order.RemainingTime).ToList();
 		for (int l = 0; l < num + 1; l++)
 		{
 			hSSFSheet.CreateRow(l);
@@ -518,19 +518,19 @@ class ExportExcelHelper
 		}
 		string text2 = DateTime.Now.ToString("yyyyMMdd_HHmmss");
 		string text3 = "";
-		if (exportType == int_1)
+		if (exportType == TypeCategoryRanking)
 		{
 			text3 = "1类目排名";
 		}
-		else if (exportType == int_0)
+		else if (exportType == TypeKeywordRanking)
 		{
 			text3 = "2关键字排名";
 		}
-		else if (exportType == int_2)
+		else if (exportType == TypeOpenGroup)
 		{
 			text3 = "3开团信息";
 		}
-		else if (exportType == int_3)
+		else if (exportType == TypeHotGoods)
 		{
 			// Strips / \ : * ? < > from the tag before it goes into the file name.
 			fileNameTag = fileNameTag.Replace("/", "").Replace("\\", "").Replace(":", "")
@@ -541,20 +541,20 @@ class ExportExcelHelper
 				.ToString();
 			text3 = "4人气商品_" + fileNameTag;
 		}
-		else if (exportType == int_4)
+		else if (exportType == TypeLongTailWords)
 		{
 			text3 = "5淘词大师";
 		}
-		else if (exportType == int_5)
+		else if (exportType == TypeSearchPromotion)
 		{
 			// The goods ID follows the prefix text directly, with no separator.
 			text3 = "6搜索推广_商品ID" + fileNameTag;
 		}
-		else if (exportType == int_6)
+		else if (exportType == TypeAbnormalLogistics)
 		{
 			text3 = "7防虚假发货_异常物流";
 		}
-		else if (exportType == int_9)
+		else if (exportType == TypeEyeKeywordBid)
 		{
 			text3 = "9千里眼_关键词出价";
 		}
@@ -562,21 +562,21 @@ class ExportExcelHelper
 	}
 
 	/// <summary>
-	/// Stores string_1 as the tag before the path is built, then exports popular search terms
+	/// Stores tag before the path is built, then exports popular search terms
 	/// through FillHotSearchSheet. The tag appears in the name only when the helper was constructed
-	/// with int_3.
+	/// with TypeHotGoods.
 	/// </summary>
-	public void method_2(List<GClass24> list_0, string string_1)
+	public void ExportExcelForHotSearch(List<HotSearchWord> list, string tag)
 	{
-		fileNameTag = string_1;
+		fileNameTag = tag;
 		HSSFWorkbook hSSFWorkbook = new HSSFWorkbook();
 		hSSFWorkbook.CreateSheet("Sheet1");
 		HSSFSheet hSSFSheet = (HSSFSheet)hSSFWorkbook.GetSheet("Sheet1");
-		for (int i = 0; i < list_0.Count + 1; i++)
+		for (int i = 0; i < list.Count + 1; i++)
 		{
 			hSSFSheet.CreateRow(i);
 		}
-		hSSFSheet = FillHotSearchSheet(hSSFSheet, list_0);
+		hSSFSheet = FillHotSearchSheet(hSSFSheet, list);
 		FileStream fileStream = new FileStream(GetExportExcelFileName(), FileMode.Create);
 		hSSFWorkbook.Write(fileStream);
 		fileStream.Close();
@@ -589,7 +589,7 @@ class ExportExcelHelper
 	/// shows term, rank and popularity and blocks until it is dismissed, and then the export
 	/// continues.
 	/// </summary>
-	private HSSFSheet FillHotSearchSheet(HSSFSheet sheet, List<GClass24> list)
+	private HSSFSheet FillHotSearchSheet(HSSFSheet sheet, List<HotSearchWord> list)
 	{
 		HSSFRow hSSFRow = (HSSFRow)sheet.GetRow(0);
 		HSSFCell[] array = new HSSFCell[7];
@@ -612,20 +612,20 @@ class ExportExcelHelper
 			{
 				array[k] = (HSSFCell)hSSFRow.CreateCell(k);
 			}
-			GClass24 gClass = list[j];
+			HotSearchWord word = list[j];
 			try
 			{
-				array[0].SetCellValue(int.Parse(gClass.string_0));
-				array[1].SetCellValue(gClass.string_1);
-				array[2].SetCellValue(int.Parse(gClass.string_2));
+				array[0].SetCellValue(int.Parse(word.Rank));
+				array[1].SetCellValue(word.Word);
+				array[2].SetCellValue(int.Parse(word.Popularity));
 			}
 			catch
 			{
-				MessageBox.Show(string.Format("{0},{1},{2}", gClass.string_1, gClass.string_0, gClass.string_2));
+				MessageBox.Show(string.Format("{0},{1},{2}", word.Word, word.Rank, word.Popularity));
 			}
 			try
 			{
-				int value = int.Parse(gClass.string_3);
+				int value = int.Parse(word.GoodsRichness);
 				array[3].SetCellValue(value);
 			}
 			catch
@@ -634,7 +634,7 @@ class ExportExcelHelper
 			try
 			{
 				// Potential index is parsed as a double, so fractional values are kept.
-				double value2 = double.Parse(gClass.string_4);
+				double value2 = double.Parse(word.PotentialIndex);
 				array[4].SetCellValue(value2);
 			}
 			catch
@@ -643,13 +643,13 @@ class ExportExcelHelper
 			// Actual goods count and competition are filled only when the count text is non-empty.
 			// If the count parses but competition does not, the count is kept and competition
 			// stays blank.
-			if (!gClass.string_5.Equals(""))
+			if (!word.GoodsTotal.Equals(""))
 			{
 				try
 				{
-					int value3 = int.Parse(gClass.string_5);
+					int value3 = int.Parse(word.GoodsTotal);
 					array[5].SetCellValue(value3);
-					double value4 = double.Parse(gClass.string_6);
+					double value4 = double.Parse(word.Competition);
 					array[6].SetCellValue(value4);
 				}
 				catch
@@ -664,16 +664,16 @@ class ExportExcelHelper
 	/// Category ranking export: header row plus one row per record, filled by
 	/// FillCategoryRankingSheet.
 	/// </summary>
-	public void method_4(List<GoodsNotFoundParma> list_0)
+	public void ExportExcelForCategoryRanking(List<GoodsNotFoundParma> list)
 	{
 		HSSFWorkbook hSSFWorkbook = new HSSFWorkbook();
 		hSSFWorkbook.CreateSheet("Sheet1");
 		HSSFSheet hSSFSheet = (HSSFSheet)hSSFWorkbook.GetSheet("Sheet1");
-		for (int i = 0; i < list_0.Count + 1; i++)
+		for (int i = 0; i < list.Count + 1; i++)
 		{
 			hSSFSheet.CreateRow(i);
 		}
-		hSSFSheet = FillCategoryRankingSheet(hSSFSheet, list_0);
+		hSSFSheet = FillCategoryRankingSheet(hSSFSheet, list);
 		FileStream fileStream = new FileStream(GetExportExcelFileName(), FileMode.Create);
 		hSSFWorkbook.Write(fileStream);
 		fileStream.Close();
@@ -683,16 +683,16 @@ class ExportExcelHelper
 	/// <summary>
 	/// Exports flagged shipment records through FillExpressSheet.
 	/// </summary>
-	public void method_5(List<ExpressData> list_0)
+	public void ExportExcelForExpress(List<ExpressData> list)
 	{
 		HSSFWorkbook hSSFWorkbook = new HSSFWorkbook();
 		hSSFWorkbook.CreateSheet("Sheet1");
 		HSSFSheet hSSFSheet = (HSSFSheet)hSSFWorkbook.GetSheet("Sheet1");
-		for (int i = 0; i < list_0.Count + 1; i++)
+		for (int i = 0; i < list.Count + 1; i++)
 		{
 			hSSFSheet.CreateRow(i);
 		}
-		hSSFSheet = FillExpressSheet(hSSFSheet, list_0);
+		hSSFSheet = FillExpressSheet(hSSFSheet, list);
 		FileStream fileStream = new FileStream(GetExportExcelFileName(), FileMode.Create);
 		hSSFWorkbook.Write(fileStream);
 		fileStream.Close();
@@ -700,19 +700,19 @@ class ExportExcelHelper
 	}
 
 	/// <summary>
-	/// Rows are sized from list_0 alone. list_1 and list_2 must hold at least as many items, or
+	/// Rows are sized from firstLevel alone. secondLevel and thirdLevel must hold at least as many items, or
 	/// FillLongTailWordsSheet throws ArgumentOutOfRangeException when it indexes them.
 	/// </summary>
-	public void method_6(List<string> list_0, List<string> list_1, List<string> list_2)
+	public void ExportExcelForLongTailWords(List<string> firstLevel, List<string> secondLevel, List<string> thirdLevel)
 	{
 		HSSFWorkbook hSSFWorkbook = new HSSFWorkbook();
 		hSSFWorkbook.CreateSheet("Sheet1");
 		HSSFSheet hSSFSheet = (HSSFSheet)hSSFWorkbook.GetSheet("Sheet1");
-		for (int i = 0; i < list_0.Count + 1; i++)
+		for (int i = 0; i < firstLevel.Count + 1; i++)
 		{
 			hSSFSheet.CreateRow(i);
 		}
-		hSSFSheet = FillLongTailWordsSheet(hSSFSheet, list_0, list_1, list_2);
+		hSSFSheet = FillLongTailWordsSheet(hSSFSheet, firstLevel, secondLevel, thirdLevel);
 		FileStream fileStream = new FileStream(GetExportExcelFileName(), FileMode.Create);
 		hSSFWorkbook.Write(fileStream);
 		fileStream.Close();
@@ -720,20 +720,20 @@ class ExportExcelHelper
 	}
 
 	/// <summary>
-	/// Stores goodsId as the tag, which GetExportExcelFileName appends when exportType is int_5.
+	/// Stores goodsId as the tag, which GetExportExcelFileName appends when exportType is TypeSearchPromotion.
 	/// goodsId is also written into column 0 of every row.
 	/// </summary>
-	public void ExportExcel(List<DirectTrainDataView> list_0, string goodsId)
+	public void ExportExcel(List<DirectTrainDataView> list, string goodsId)
 	{
 		fileNameTag = goodsId;
 		HSSFWorkbook hSSFWorkbook = new HSSFWorkbook();
 		hSSFWorkbook.CreateSheet("Sheet1");
 		HSSFSheet hSSFSheet = (HSSFSheet)hSSFWorkbook.GetSheet("Sheet1");
-		for (int i = 0; i < list_0.Count + 1; i++)
+		for (int i = 0; i < list.Count + 1; i++)
 		{
 			hSSFSheet.CreateRow(i);
 		}
-		hSSFSheet = ExportAdKeywordInfoToExcel(hSSFSheet, list_0, goodsId);
+		hSSFSheet = ExportAdKeywordInfoToExcel(hSSFSheet, list, goodsId);
 		FileStream fileStream = new FileStream(GetExportExcelFileName(), FileMode.Create);
 		hSSFWorkbook.Write(fileStream);
 		fileStream.Close();
@@ -771,10 +771,10 @@ class ExportExcelHelper
 	}
 
 	/// <summary>
-	/// Writes nine text columns per group order, in the order already sorted by method_1, starting
+	/// Writes nine text columns per group order, in the order already sorted by ExportExcelForGroupOrder, starting
 	/// at row 1 below the headers.
 	/// </summary>
-	private HSSFSheet FillGroupOrderSheet(HSSFSheet sheet, List<Class2> list)
+	private HSSFSheet FillGroupOrderSheet(HSSFSheet sheet, List<GroupOrderRow> list)
 	{
 		HSSFRow hSSFRow = (HSSFRow)sheet.GetRow(0);
 		HSSFCell[] array = new HSSFCell[9];
@@ -799,16 +799,16 @@ class ExportExcelHelper
 			{
 				array[k] = (HSSFCell)hSSFRow.CreateCell(k);
 			}
-			Class2 class2 = list[j];
-			array[0].SetCellValue(class2.string_0);
-			array[1].SetCellValue(class2.string_1);
-			array[2].SetCellValue(class2.string_2);
-			array[3].SetCellValue(class2.string_3);
-			array[4].SetCellValue(class2.string_4);
-			array[5].SetCellValue(class2.string_5);
-			array[6].SetCellValue(class2.string_6);
-			array[7].SetCellValue(class2.string_7);
-			array[8].SetCellValue(class2.string_8);
+			GroupOrderRow order = list[j];
+			array[0].SetCellValue(order.MallName);
+			array[1].SetCellValue(order.MallID);
+			array[2].SetCellValue(order.GoodsID);
+			array[3].SetCellValue(order.NickName);
+			array[4].SetCellValue(order.CityName);
+			array[5].SetCellValue(order.RemainingTime);
+			array[6].SetCellValue(order.ExpireTime);
+			array[7].SetCellValue(order.IsCheat);
+			array[8].SetCellValue(order.GroupUrl);
 		}
 		return sheet;
 	}

@@ -142,7 +142,7 @@ public partial class Form1
         dgvLogistics = AddTable(tabPageQueryPost, "快递单号", "快递公司", "状态", "最新物流");
         tabVip_PageSupper = AddPage("超级助手");
         tabVip_CheatPost = AddPage("防虚假发货");
-        cbxExpressQueryTimeType = AddCombo(tabVip_CheatPost, 10, 10, new Class1("最近1天", 1), new Class1("最近3天", 3), new Class1("最近7天", 7));
+        cbxExpressQueryTimeType = AddCombo(tabVip_CheatPost, 10, 10, new ComboBoxItem("最近1天", 1), new ComboBoxItem("最近3天", 3), new ComboBoxItem("最近7天", 7));
         chkExpressQueryMethod2 = new SkinCheckBox { Text = "按输入的订单号查询", Location = new Point(150, 12), AutoSize = true };
         tabVip_CheatPost.Controls.Add(chkExpressQueryMethod2);
         cbxExpressMall = AddCombo(tabVip_CheatPost, 330, 10);

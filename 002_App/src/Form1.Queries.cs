@@ -116,7 +116,7 @@ public partial class Form1
             AppCommonUtils.ShowTipsMessage("请先在店铺管理中添加并选择店铺账号");
             return;
         }
-        List<string> orders = chkExpressQueryMethod2.Checked ? Lines(txtExpressOrders) : GetShopOrderList(account, ((Class1)cbxExpressQueryTimeType.SelectedItem).Value);
+        List<string> orders = chkExpressQueryMethod2.Checked ? Lines(txtExpressOrders) : GetShopOrderList(account, ((ComboBoxItem)cbxExpressQueryTimeType.SelectedItem).Value);
         if (orders.Count == 0)
         {
             AppCommonUtils.ShowTipsMessage("没有要检查的订单");
@@ -136,7 +136,7 @@ public partial class Form1
 
     private void btnExportExpress_Click(object sender, EventArgs e)
     {
-        new ExportExcelHelper(ExportExcelHelper.int_6).method_5(list_express);
+        new ExportExcelHelper(ExportExcelHelper.TypeAbnormalLogistics).ExportExcelForExpress(list_express);
     }
 
     /// <summary>The shop's order numbers of the last days.</summary>
@@ -217,7 +217,7 @@ public partial class Form1
 
     private void btnExportEye_Click(object sender, EventArgs e)
     {
-        new ExportExcelHelper(ExportExcelHelper.int_1).method_4(list_eye);
+        new ExportExcelHelper(ExportExcelHelper.TypeCategoryRanking).ExportExcelForCategoryRanking(list_eye);
     }
 
     /// <summary>

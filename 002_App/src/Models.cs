@@ -150,15 +150,15 @@ public class ExpressData
 }
 
 /// <summary>One popular search term row.</summary>
-public class GClass24
+public class HotSearchWord
 {
-    public string string_0;
-    public string string_1;
-    public string string_2;
-    public string string_3;
-    public string string_4;
-    public string string_5;
-    public string string_6;
+    public string Rank;
+    public string Word;
+    public string Popularity;
+    public string GoodsRichness;
+    public string PotentialIndex;
+    public string GoodsTotal;
+    public string Competition;
 }
 
 /// <summary>One paid-search keyword's report figures.</summary>
@@ -190,7 +190,7 @@ public class Mall
 public class MallGoodsInfo
 {
     public string Goods_ID;
-    public List<WatchOthersMallGoodsInfo> list_0 = new List<WatchOthersMallGoodsInfo>();
+    public List<WatchOthersMallGoodsInfo> GroupOrderList = new List<WatchOthersMallGoodsInfo>();
 }
 
 /// <summary>One open group order of another shop's product.</summary>
@@ -204,30 +204,30 @@ public class WatchOthersMallGoodsInfo
 }
 
 /// <summary>One row of the group order export.</summary>
-public class Class2
+public class GroupOrderRow
 {
-    public string string_0;
-    public string string_1;
-    public string string_2;
-    public string string_3;
-    public string string_4;
-    public string string_5;
-    public string string_6;
-    public string string_7;
-    public string string_8;
+    public string MallName;
+    public string MallID;
+    public string GoodsID;
+    public string NickName;
+    public string CityName;
+    public string RemainingTime;
+    public string ExpireTime;
+    public string IsCheat;
+    public string GroupUrl;
 
-    public Class2(string mallName, string mallId, string goodsId, string nickName, string cityName,
+    public GroupOrderRow(string mallName, string mallId, string goodsId, string nickName, string cityName,
         string remainingTime, string expireTime, string isCheat, string groupUrl)
     {
-        string_0 = mallName;
-        string_1 = mallId;
-        string_2 = goodsId;
-        string_3 = nickName;
-        string_4 = cityName;
-        string_5 = remainingTime;
-        string_6 = expireTime;
-        string_7 = isCheat;
-        string_8 = groupUrl;
+        MallName = mallName;
+        MallID = mallId;
+        GoodsID = goodsId;
+        NickName = nickName;
+        CityName = cityName;
+        RemainingTime = remainingTime;
+        ExpireTime = expireTime;
+        IsCheat = isCheat;
+        GroupUrl = groupUrl;
     }
 }
 

@@ -2,10 +2,10 @@
 /// Pairs a display text with an integer value, and ToString returns only the text, so a Windows
 /// Forms list showing the item displays Text.
 /// </summary>
-internal class Class1
+internal class ComboBoxItem
 {
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public Class1(string text, int value)
+    public ComboBoxItem(string text, int value)
     {
         this.Text = text;
         this.Value = value;
