@@ -20,7 +20,7 @@ public class QueryTests
         Assert.Contains("签收", rows[0][3]);
         Assert.Equal(new[] { "ZT2026000002", "zhongtong", LogisticsInfo.InfoConstString.SingleTrace }, rows[1].Take(3));
         Assert.Equal(new[] { "NO2026000009", "", LogisticsInfo.InfoConstString.SearchFail }, rows[2].Take(3));
-        Assert.Equal(3, T.Get<List<LogisticsInfo>>(form, "list_4").Count);
+        Assert.Equal(3, T.Get<List<LogisticsInfo>>(form, "list_logistics").Count);
 
         T.Get<TextBox>(form, "txtPostNumbers").Text = " ";
         Assert.Single(T.DismissingDialogs(() => T.Call(form, "btnStartQueryPost_Click", form, EventArgs.Empty)));

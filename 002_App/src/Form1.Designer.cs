@@ -10,7 +10,7 @@ using CCWin.SkinControl;
 public partial class Form1
 {
     private System.ComponentModel.IContainer components;
-    private NotifyIcon notifyIcon_0;
+    private NotifyIcon notifyIcon;
     private SkinTabControl tabMain;
     private SkinTabControl tabGroupDetail;
     private SkinTabPage skillTabFirst, tabVip_TypeSort, tabVip_KeywordSort, tabVip_OpenAlert, skinTabPage11, tabVip_PageEyE,
@@ -38,8 +38,8 @@ public partial class Form1
     private void InitializeComponent()
     {
         components = new System.ComponentModel.Container();
-        image_0 = new Bitmap(60, 60);
-        notifyIcon_0 = new NotifyIcon(components) { Icon = SystemIcons.Application };
+        emptyThumbImage = new Bitmap(60, 60);
+        notifyIcon = new NotifyIcon(components) { Icon = SystemIcons.Application };
         tabMain = new SkinTabControl { Dock = DockStyle.Fill };
         tabGroupDetail = new SkinTabControl { Dock = DockStyle.Fill };
 

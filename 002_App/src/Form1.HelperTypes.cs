@@ -129,13 +129,13 @@ DelaySeconds = 300;
 }
 private sealed class ClassPostTest
 {
-public Form1 form1_0;
-public List<string> list_0;
-public string string_0;
+public Form1 formMain;
+public List<string> PostIdList;
+public string CompanyCode;
 [MethodImpl(MethodImplOptions.NoInlining)]
-public void method_0()
+public void StartQueryPost()
 {
-form1_0.method_Post(list_0, string_0);
+formMain.QueryLogisticsPosts(PostIdList, CompanyCode);
 }
 [MethodImpl(MethodImplOptions.NoInlining)]
 public ClassPostTest()
@@ -144,12 +144,12 @@ public ClassPostTest()
 }
 private sealed class EyeQueryGoodsTypeRank
 {
-public Form1 form1_0;
+public Form1 formMain;
 public GoodsType ChooseGoodsTypeObj;
 [MethodImpl(MethodImplOptions.NoInlining)]
 public void StartQuery()
 {
-form1_0.EyeQueryGoodsTypeRankByGoodsTypeObj(ChooseGoodsTypeObj);
+formMain.EyeQueryGoodsTypeRankByGoodsTypeObj(ChooseGoodsTypeObj);
 }
 [MethodImpl(MethodImplOptions.NoInlining)]
 public EyeQueryGoodsTypeRank()

@@ -1,6 +1,6 @@
 /*
  * Main marketplace helper window. The constructor fills the shared collections and default
- * timings, and creates the controls only when method_15 returns false. Form1_Load runs the startup
+ * timings, and creates the controls only when IsAnotherInstanceRunning returns false. Form1_Load runs the startup
  * sequence: it loads agent data, checks for updates, reads settings and checks the machine code,
  * and stops early if any of these fail. It then fills in the title and labels and opens or closes
  * the feature tabs based on the SoftLicenseCfg flags. A finally block always closes the loading
@@ -48,7 +48,7 @@ using System.Security.Principal;
         public Form1()
         {
             gIsExitQueryKeywordRank = true;//是否退出查询类目进来排名
-            dictionary_0 = new Dictionary<string, Image>();
+            dicThumbImages = new Dictionary<string, Image>();
             dicQueryHotKeywordCatRoot = new Dictionary<string, string>();
             dicGoodsTypeLv2 = new Dictionary<string, string>();
             dicGoodsTypeLv3 = new Dictionary<string, string>();
@@ -70,12 +70,12 @@ using System.Security.Principal;
             selectOtherMallList = new List<Mall>();
             waitForSearchGoodBoxList = new List<GoodsType>();// 商品类型
             list_keywordRankingGoodsList = new List<GoodsKeywordData>();
-            list_4 = new List<LogisticsInfo>();
+            list_logistics = new List<LogisticsInfo>();
             string_0 = "";
            
-            // When method_15 returns true, InitializeComponent is never called, so none of the
+            // When IsAnotherInstanceRunning returns true, InitializeComponent is never called, so none of the
             // designer controls exist. Only TerminateApp runs.
-            if (method_15())
+            if (IsAnotherInstanceRunning())
             {
                 TerminateApp();
             }
@@ -91,7 +91,7 @@ using System.Security.Principal;
         {
             // The tray icon is disposed first because Environment.Exit ends the process without
             // the normal form teardown. It exits with code 1 even on a normal close.
-            this.notifyIcon_0.Dispose();
+            this.notifyIcon.Dispose();
             Environment.Exit(1);
         }
 
@@ -176,8 +176,8 @@ using System.Security.Principal;
                 this.lblCheatMessage.Text =  PluginConst.appCheatTitleText;
                 this.lblCheatValue.Text = PluginConst.appCheatTitleValue;
 
-                this.notifyIcon_0.BalloonTipText = Plugin.PDD.PluginConst.APP_NAME;
-                this.notifyIcon_0.Text = Plugin.PDD.PluginConst.APP_NAME;
+                this.notifyIcon.BalloonTipText = Plugin.PDD.PluginConst.APP_NAME;
+                this.notifyIcon.Text = Plugin.PDD.PluginConst.APP_NAME;
                 // The label's existing text is wrapped in 【】 each time Load runs.
                 this.skinLabel73.Text = string.Format("【{0}】  ", this.skinLabel73.Text);
                
@@ -258,10 +258,10 @@ using System.Security.Principal;
                     if (this.schkAutoQuerySort.Checked)
                     {
                         this.skinLabel1.Text = "状态：打开软件等待10秒自动开始查类目排名";
-                        method_106();
+                        AutoStartQueryGoodsRanking();
 
                         this.lblQueryKeywordRank_StatusMessage.Text = "状态：打开软件等待60秒自动开始查关键字排名";
-                        method_107();
+                        AutoStartQueryKeywordRank();
                     }
 
                   
@@ -332,8 +332,8 @@ using System.Security.Principal;
             {
                 // The balloon is requested with a 10-second timeout, and the icon is made visible
                 // so that minimising leaves a tray entry.
-                this.notifyIcon_0.ShowBalloonTip(10000);
-                this.notifyIcon_0.Visible = true;                
+                this.notifyIcon.ShowBalloonTip(10000);
+                this.notifyIcon.Visible = true;                
             }
         }
         #endregion

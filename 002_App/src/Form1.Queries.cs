@@ -49,15 +49,15 @@ public partial class Form1
             return;
         }
         gIsExitLogisticsDownload = false;
-        list_4.Clear();
+        list_logistics.Clear();
         dgvLogistics.Rows.Clear();
         ClassPostTest post = new ClassPostTest
         {
-            form1_0 = this,
-            list_0 = numbers,
-            string_0 = ((KeyValuePair<string, string>)cbxPostInc.SelectedItem).Value
+            formMain = this,
+            PostIdList = numbers,
+            CompanyCode = ((KeyValuePair<string, string>)cbxPostInc.SelectedItem).Value
         };
-        new Thread(post.method_0).Start();
+        new Thread(post.StartQueryPost).Start();
     }
 
     private void btnStopQueryPost_Click(object sender, EventArgs e)
@@ -66,15 +66,15 @@ public partial class Form1
     }
 
     /// <summary>Tracks each parcel number, detecting its carrier when none is given.</summary>
-    private void method_Post(List<string> list_0, string string_0)
+    private void QueryLogisticsPosts(List<string> PostIdList, string CompanyCode)
     {
-        foreach (string postId in list_0)
+        foreach (string postId in PostIdList)
         {
             if (gIsExitLogisticsDownload)
             {
                 return;
             }
-            string company = string_0;
+            string company = CompanyCode;
             if (string.IsNullOrEmpty(company))
             {
                 string detected = AppCommonUtils.GetJsonData(SysUrl.GetLogisticsAutoComNumUrl(postId));
@@ -89,7 +89,7 @@ public partial class Form1
             }
             LogisticsInfo info = new LogisticsInfo(postId, company, traces);
             info.Status = ResolveLogisticsStatus(info);
-            list_4.Add(info);
+            list_logistics.Add(info);
             Invoke(new DelegateShowLogisticsInfo(ShowLogisticsInfo), info);
         }
     }
@@ -207,7 +207,7 @@ public partial class Form1
             return;
         }
         gIsExitEyeSearchKeywordRanking = false;
-        new Thread(new EyeQueryGoodsTypeRank { form1_0 = this, ChooseGoodsTypeObj = goodsType }.StartQuery).Start();
+        new Thread(new EyeQueryGoodsTypeRank { formMain = this, ChooseGoodsTypeObj = goodsType }.StartQuery).Start();
     }
 
     private void btnStopEye_Click(object sender, EventArgs e)

@@ -1065,7 +1065,7 @@ using System.Windows.Forms.DataVisualization.Charting;
             {
                 var _row = skinDataGridView1.Rows[rowIndex];
                 skinDataGridView1.CurrentCell = _row.Cells[0];
-                _row.Cells["ctl_goods_thumb_url"].Value = image_0;
+                _row.Cells["ctl_goods_thumb_url"].Value = emptyThumbImage;
 
                 _row.Cells["ctl_opt_name"].Value = opt_name;
                 _row.Cells["ctl_goods_id"].Value = id;
@@ -1106,7 +1106,7 @@ using System.Windows.Forms.DataVisualization.Charting;
             {
                 var _row = dgvKeywordRankingGoodsList.Rows[rowIndex];
                 dgvKeywordRankingGoodsList.CurrentCell = _row.Cells[0];
-                _row.Cells["ctl_q_thumb_url"].Value = image_0;
+                _row.Cells["ctl_q_thumb_url"].Value = emptyThumbImage;
 
                 _row.Cells["ctl_q_key"].Value = query_key;
                 _row.Cells["ctl_q_goods_id"].Value = goods_id;

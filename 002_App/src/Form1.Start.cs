@@ -18,8 +18,8 @@ using ZedGraph;
 
 public partial class Form1
 {
-    private Dictionary<string, Image> dictionary_0;
-    private Image image_0;
+    private Dictionary<string, Image> dicThumbImages;
+    private Image emptyThumbImage;
     private Dictionary<string, string> dicQueryHotKeywordCatRoot, dicGoodsTypeLv2, dicGoodsTypeLv3, dictionary_4;
     private UserAccountCookieManager mUserCookies;
     private PlanData gPddGoodsObject;
@@ -30,7 +30,7 @@ public partial class Form1
     private List<Mall> selectOtherMallList;
     private List<GoodsType> waitForSearchGoodBoxList;
     private List<GoodsKeywordData> list_keywordRankingGoodsList;
-    private List<LogisticsInfo> list_4;
+    private List<LogisticsInfo> list_logistics;
     private string string_0;
     private bool gIsContinueSearchRanking, gIsExitQueryKeywordRank, gIsContinueQueryKeywordRank, gIsFoundMoreKeywordRankingGoodsId,
         gIsStartQueryKeyword, gIsEnableManualRefreshRanking, IsEnableRefreshConfigBox, IsEnableBatchOperation, IsEnableFmSearch,
@@ -38,7 +38,7 @@ public partial class Form1
         gIsExitEyeSearchKeywordRanking, gIsExitLogisticsDownload;
 
     /// <summary>True when another instance of this program is already running.</summary>
-    private bool method_15()
+    private bool IsAnotherInstanceRunning()
     {
         Process current = Process.GetCurrentProcess();
         return Process.GetProcessesByName(current.ProcessName).Any(o => o.Id != current.Id);
@@ -80,13 +80,13 @@ public partial class Form1
     }
 
     /// <summary>Automatic start of the category ranking; the loop itself waits its start seconds.</summary>
-    private void method_106()
+    private void AutoStartQueryGoodsRanking()
     {
         btnSortAutoQuery_Click(btnSortAutoQuery, EventArgs.Empty);
     }
 
     /// <summary>Automatic start of the keyword ranking; the loop itself waits its start seconds.</summary>
-    private void method_107()
+    private void AutoStartQueryKeywordRank()
     {
         btnStartQueryKeywordRank_Click(btnStartQueryKeywordRank, EventArgs.Empty);
     }

@@ -116,9 +116,9 @@ public partial class Form1
         BeginInvoke(new DelegateShowMessage(message =>
         {
             lblWatchAlert.Text = message;
-            notifyIcon_0.BalloonTipText = message;
-            notifyIcon_0.Visible = true;
-            notifyIcon_0.ShowBalloonTip(10000);
+            notifyIcon.BalloonTipText = message;
+            notifyIcon.Visible = true;
+            notifyIcon.ShowBalloonTip(10000);
         }), line);
     }
 

@@ -4,8 +4,8 @@
  * fetched on worker threads. Category ranking runs as a chain: Search_FreshSaleAndRankingData seeds a
  * placeholder record for each product ID, QueryLevel1Ranking and QueryLevel2Ranking page through
  * the first- and second-level category listings to fill in positions and paid-placement positions,
- * and Search_QueryGroupGoodsRankingList_ProThread receives the result. Both grids share dictionary_0, a thumbnail cache keyed by
- * URL, with image_0 as the fallback picture. Rank cells keep their text so that the next refresh
+ * and Search_QueryGroupGoodsRankingList_ProThread receives the result. Both grids share dicThumbImages, a thumbnail cache keyed by
+ * URL, with emptyThumbImage as the fallback picture. Rank cells keep their text so that the next refresh
  * can parse the old number and add an up or down arrow. Worker threads reach the status labels
  * only through the BeginInvoke wrappers, and gIsContinueSearchRanking is polled between requests so a run can stop
  * early.
@@ -78,17 +78,17 @@ public partial class Form1 : Form
             if (flag2)
             {
                 dataGridViewRow.Cells["ctl_goods_name"].Value = rankInfo.goods_name;
-                // dictionary_0 holds one image per thumbnail URL for both grids and every refresh,
+                // dicThumbImages holds one image per thumbnail URL for both grids and every refresh,
                 // so each URL is downloaded at most once per form instance.
-                bool flag3 = this.dictionary_0.ContainsKey(rankInfo.thumb_url);
+                bool flag3 = this.dicThumbImages.ContainsKey(rankInfo.thumb_url);
                 if (flag3)
                 {
-                    dataGridViewRow.Cells["ctl_goods_thumb_url"].Value = this.dictionary_0[rankInfo.thumb_url];
+                    dataGridViewRow.Cells["ctl_goods_thumb_url"].Value = this.dicThumbImages[rankInfo.thumb_url];
                 }
                 else
                 {
-                    Image value = this.image_0;
-                    // An empty URL or a failed download falls back to image_0. That fallback is
+                    Image value = this.emptyThumbImage;
+                    // An empty URL or a failed download falls back to emptyThumbImage. That fallback is
                     // cached under the URL as well, so a failing address is not tried again later.
                     bool flag4 = rankInfo.thumb_url != null && !rankInfo.thumb_url.Equals("");
                     if (flag4)
@@ -97,10 +97,10 @@ public partial class Form1 : Form
                         bool flag5 = value == null;
                         if (flag5)
                         {
-                            value = this.image_0;
+                            value = this.emptyThumbImage;
                         }
                     }
-                    this.dictionary_0.Add(rankInfo.thumb_url, value);
+                    this.dicThumbImages.Add(rankInfo.thumb_url, value);
                     dataGridViewRow.Cells["ctl_goods_thumb_url"].Value = value;
                 }
                 string dateTimeByInt = AppCommonUtils.GetDateTimeByInt(rankInfo.time);
@@ -125,7 +125,7 @@ public partial class Form1 : Form
                 dataGridViewRow.Cells["ctl_ranking1"].Value = "";
                 dataGridViewRow.Cells["ctl_ranking2"].Value = "";
                 dataGridViewRow.Cells["ctl_ranking3"].Value = "";
-                dataGridViewRow.Cells["ctl_goods_thumb_url"].Value = this.image_0;
+                dataGridViewRow.Cells["ctl_goods_thumb_url"].Value = this.emptyThumbImage;
             }
         }
         sqliteHelper.Close();
@@ -165,14 +165,14 @@ public partial class Form1 : Form
             if (flag2)
             {
                 dataGridViewRow.Cells["ctl_q_goods_name"].Value = goodsInfo.GoodsName;
-                bool flag3 = this.dictionary_0.ContainsKey(goodsInfo.ThumbUrl);
+                bool flag3 = this.dicThumbImages.ContainsKey(goodsInfo.ThumbUrl);
                 if (flag3)
                 {
-                    dataGridViewRow.Cells["ctl_q_thumb_url"].Value = this.dictionary_0[goodsInfo.ThumbUrl];
+                    dataGridViewRow.Cells["ctl_q_thumb_url"].Value = this.dicThumbImages[goodsInfo.ThumbUrl];
                 }
                 else
                 {
-                    Image value = this.image_0;
+                    Image value = this.emptyThumbImage;
                     bool flag4 = goodsInfo.ThumbUrl != null && !goodsInfo.ThumbUrl.Equals("");
                     if (flag4)
                     {
@@ -180,10 +180,10 @@ public partial class Form1 : Form
                         bool flag5 = value == null;
                         if (flag5)
                         {
-                            value = this.image_0;
+                            value = this.emptyThumbImage;
                         }
                     }
-                    this.dictionary_0.Add(goodsInfo.ThumbUrl, value);
+                    this.dicThumbImages.Add(goodsInfo.ThumbUrl, value);
                     dataGridViewRow.Cells["ctl_q_thumb_url"].Value = value;
                 }
                 string dateTimeByInt = AppCommonUtils.GetDateTimeByInt(goodsInfo.TrainRankingTomorrow);
@@ -198,7 +198,7 @@ public partial class Form1 : Form
             }
             else
             {
-                dataGridViewRow.Cells["ctl_q_thumb_url"].Value = this.image_0;
+                dataGridViewRow.Cells["ctl_q_thumb_url"].Value = this.emptyThumbImage;
                 dataGridViewRow.Cells["ctl_q_goods_name"].Value = PluginConst.gStrNoSearch;
                 dataGridViewRow.Cells["ctl_q_time"].Value = "";
                 dataGridViewRow.Cells["ctl_q_normal_price"].Value = "";
@@ -270,7 +270,7 @@ public partial class Form1 : Form
     }
     /// <summary>
     /// Downloads an image synchronously on the calling thread and returns null on any exception,
-    /// including an unreadable image format; callers replace null with image_0. The download itself
+    /// including an unreadable image format; callers replace null with emptyThumbImage. The download itself
     /// is AppCommonUtils.GetImageFromUrl.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -406,14 +406,14 @@ public partial class Form1 : Form
                 dataGridViewRow.Cells["ctl_goods_name"].Value = rankInfo.goods_name;
                 string dateTimeByInt = AppCommonUtils.GetDateTimeByInt(rankInfo.time);
                 dataGridViewRow.Cells["ctl_time"].Value = dateTimeByInt;
-                bool flag2 = this.dictionary_0.ContainsKey(rankInfo.thumb_url);
+                bool flag2 = this.dicThumbImages.ContainsKey(rankInfo.thumb_url);
                 if (flag2)
                 {
-                    dataGridViewRow.Cells["ctl_goods_thumb_url"].Value = this.dictionary_0[rankInfo.thumb_url];
+                    dataGridViewRow.Cells["ctl_goods_thumb_url"].Value = this.dicThumbImages[rankInfo.thumb_url];
                 }
                 else
                 {
-                    Image value = this.image_0;
+                    Image value = this.emptyThumbImage;
                     bool flag3 = rankInfo.thumb_url != null && !rankInfo.thumb_url.Equals("");
                     if (flag3)
                     {
@@ -421,10 +421,10 @@ public partial class Form1 : Form
                         bool flag4 = value == null;
                         if (flag4)
                         {
-                            value = this.image_0;
+                            value = this.emptyThumbImage;
                         }
                     }
-                    this.dictionary_0.Add(rankInfo.thumb_url, value);
+                    this.dicThumbImages.Add(rankInfo.thumb_url, value);
                     dataGridViewRow.Cells["ctl_goods_thumb_url"].Value = value;
                 }
                 dataGridViewRow.Cells["ctl_normal_price"].Value = AppCommonUtils.FormatMoney(rankInfo.normal_price);
@@ -559,14 +559,14 @@ public partial class Form1 : Form
                 dataGridViewRow.Cells["ctl_q_goods_name"].Value = goodsInfo.GoodsName;
                 string dateTimeByInt = AppCommonUtils.GetDateTimeByInt(goodsInfo.TrainRankingTomorrow);
                 dataGridViewRow.Cells["ctl_q_time"].Value = dateTimeByInt;
-                bool flag2 = this.dictionary_0.ContainsKey(goodsInfo.ThumbUrl);
+                bool flag2 = this.dicThumbImages.ContainsKey(goodsInfo.ThumbUrl);
                 if (flag2)
                 {
-                    dataGridViewRow.Cells["ctl_q_thumb_url"].Value = this.dictionary_0[goodsInfo.ThumbUrl];
+                    dataGridViewRow.Cells["ctl_q_thumb_url"].Value = this.dicThumbImages[goodsInfo.ThumbUrl];
                 }
                 else
                 {
-                    Image value = this.image_0;
+                    Image value = this.emptyThumbImage;
                     bool flag3 = goodsInfo.ThumbUrl != null && !goodsInfo.ThumbUrl.Equals("");
                     if (flag3)
                     {
@@ -574,10 +574,10 @@ public partial class Form1 : Form
                         bool flag4 = value == null;
                         if (flag4)
                         {
-                            value = this.image_0;
+                            value = this.emptyThumbImage;
                         }
                     }
-                    this.dictionary_0.Add(goodsInfo.ThumbUrl, value);
+                    this.dicThumbImages.Add(goodsInfo.ThumbUrl, value);
                     dataGridViewRow.Cells["ctl_q_thumb_url"].Value = value;
                 }
                 dataGridViewRow.Cells["ctl_q_normal_price"].Value = AppCommonUtils.FormatMoney(goodsInfo.NormalPrice);
