@@ -385,7 +385,7 @@ using System.Windows.Forms.DataVisualization.Charting;
                             if (searchLimitCount > gSearchLimitTimesNeedDelay)
                             {
                                 searchLimitCount = 0;
-                                Delay((int)gQueryKeywordRankingDelayTime);
+                                Delay(gQueryKeywordRankingDelayTime);
                             }
 
                             var currentGoodsId = Search_GetPCTableViewGoodsIDCell(i);
@@ -632,7 +632,7 @@ using System.Windows.Forms.DataVisualization.Charting;
                         if (searchLimitCount > gSearchLimitTimesNeedDelay)
                         {
                             searchLimitCount = 0;
-                            Delay((int)gQueryKeywordRankingDelayTime);
+                            Delay(gQueryKeywordRankingDelayTime);
                         }
 
                         if (gIsFoundMoreKeywordRankingGoodsId)
@@ -715,7 +715,7 @@ using System.Windows.Forms.DataVisualization.Charting;
                                 if (searchLimitCount > gSearchLimitTimesNeedDelay)
                                 {
                                     searchLimitCount = 0;
-                                    Delay((int)gQueryKeywordRankingDelayTime);
+                                    Delay(gQueryKeywordRankingDelayTime);
                                 }
 
                                 GoodsKeywordData currentGoodsInfo = Search_GetKeyword_ID_Info(j);

@@ -326,7 +326,7 @@ public class SqliteHelper
     {
      
         string sqlCount = "select count(*) from pdd_goods where goods_id=@goods_id;";
-        SQLiteCommand command = (SQLiteCommand)mSqliteDbConnection.CreateCommand();
+        SQLiteCommand command = mSqliteDbConnection.CreateCommand();
         command.CommandText = sqlCount;
         AddParameter(command, "@goods_id", keyword);
         if (Convert.ToInt32(command.ExecuteScalar()) > 0)
@@ -339,7 +339,7 @@ public class SqliteHelper
     /// </summary>
     public bool IsExistsGoods_id(GoodsKeywordData keywordData)
     {
-        SQLiteCommand command = (SQLiteCommand)mSqliteDbConnection.CreateCommand();
+        SQLiteCommand command = mSqliteDbConnection.CreateCommand();
         command.CommandText = "select count(*) from pdd_key_goods where q_goods_id=@q_goods_id and q_key=@q_key;";
         AddParameter(command, "@q_goods_id", keywordData.goods_id);
         AddParameter(command, "@q_key", keywordData.keywordText);
@@ -353,7 +353,7 @@ public class SqliteHelper
     /// </summary>
     public int GetGoodsTotal()
     {
-        SQLiteCommand command = (SQLiteCommand)mSqliteDbConnection.CreateCommand();
+        SQLiteCommand command = mSqliteDbConnection.CreateCommand();
         command.CommandText = "select count(*) from pdd_goods;";
         return Convert.ToInt32(command.ExecuteScalar());
     }
@@ -362,7 +362,7 @@ public class SqliteHelper
     /// </summary>
     public int GetGoodsCount()
     {
-        SQLiteCommand command = (SQLiteCommand)mSqliteDbConnection.CreateCommand();
+        SQLiteCommand command = mSqliteDbConnection.CreateCommand();
         command.CommandText = QueryGoodsCountSql();
         return Convert.ToInt32(command.ExecuteScalar());
     }
@@ -372,7 +372,7 @@ public class SqliteHelper
      /// </summary>
      public int GetKeywordGoodsTotal()
     {
-        SQLiteCommand command = (SQLiteCommand)mSqliteDbConnection.CreateCommand();
+        SQLiteCommand command = mSqliteDbConnection.CreateCommand();
         command.CommandText = QueryKeywordGoods();
         return Convert.ToInt32(command.ExecuteScalar());
 
@@ -626,7 +626,7 @@ public class SqliteHelper
         // A row counts only when all five text values match exactly, so "10" and "010" differ.
         // Time and prices are not compared, so a snapshot taken later with the same rankings and
         // count still reports true.
-        SQLiteCommand command = (SQLiteCommand)mSqliteDbConnection.CreateCommand();
+        SQLiteCommand command = mSqliteDbConnection.CreateCommand();
         command.CommandText = RecordIsExistsOrNotSql(command, goodsId, ranking1, ranking2, ranking3, cnt);
         if (Convert.ToInt32(command.ExecuteScalar()) > 0)
             return true;
@@ -639,7 +639,7 @@ public class SqliteHelper
     /// <returns></returns>
     public bool IsExistsGoodsInfo(Eye_GoodsInfo goodsInfo)
     {
-        SQLiteCommand command = (SQLiteCommand)mSqliteDbConnection.CreateCommand();
+        SQLiteCommand command = mSqliteDbConnection.CreateCommand();
         command.CommandText = GetQueryKeyRankingSQL(command, goodsInfo);
         if (Convert.ToInt32(command.ExecuteScalar()) > 0)
             return true;
