@@ -336,11 +336,11 @@ public class FormLoginPddNew : FormBase
 			text = AppCommonUtils.PostTo(SysUrl.GetLoginCheckImageCodeUrl());
 			if (!string.IsNullOrEmpty(text))
 			{
-				JToken val = JToken.Parse(text);
-				if (val.Value<bool>((object)"result"))
+				JToken json = JToken.Parse(text);
+				if (json.Value<bool>("result"))
 				{
-					this.tokenText = ((object)val["data"]["token"]).ToString();
-					string imageText = ((object)val["data"]["image"]).ToString();
+					this.tokenText = json["data"]["token"].ToString();
+					string imageText = json["data"]["image"].ToString();
 					Image image = this.imageCode;
 					this.imageCode = this.ConvertStringToImage(imageText);
 					this.skinPictureBox1.Image = this.imageCode;
@@ -365,7 +365,7 @@ public class FormLoginPddNew : FormBase
 		imageText = imageText.Replace("data:image/png;base64,", "");
 		// The picture is copied, as an image read from a stream needs that stream for its lifetime.
 		using (MemoryStream input = new MemoryStream(Convert.FromBase64String(imageText)))
-		using (Image image = Image.FromStream((Stream)input))
+		using (Image image = Image.FromStream(input))
 		{
 			return new Bitmap(image);
 		}
@@ -462,24 +462,24 @@ public class FormLoginPddNew : FormBase
 		this.btnLogin.Text = "登录中...";
 		// Lets the disabled button and its new text repaint before the blocking request.
 		Application.DoEvents();
-		string text2 = this.txtMallAccount.Text.Trim();
-		string text3 = this.txtMallPassword.Text.Trim();
-		string text4 = this.txtMallCode.Text.Trim();
-		if (!text2.Equals("") && !text3.Equals("") && !text4.Equals(""))
+		string account = this.txtMallAccount.Text.Trim();
+		string password = this.txtMallPassword.Text.Trim();
+		string code = this.txtMallCode.Text.Trim();
+		if (!account.Equals("") && !password.Equals("") && !code.Equals(""))
 		{
-			text = text.Replace("\"[username]\"", JsonConvert.ToString(text2));
-			text = text.Replace("\"[password]\"", JsonConvert.ToString(text3));
-			text = text.Replace("\"[code]\"", JsonConvert.ToString(text4));
+			text = text.Replace("\"[username]\"", JsonConvert.ToString(account));
+			text = text.Replace("\"[password]\"", JsonConvert.ToString(password));
+			text = text.Replace("\"[code]\"", JsonConvert.ToString(code));
 			text = text.Replace("\"[token]\"", JsonConvert.ToString(this.tokenText));
 			string url = "https://mms.pinduoduo.com/latitude/auth/login";
 			CookieContainer cookieContainer = new CookieContainer();
-			string text5 = this.LoginHttpPostEx(url, text, isJsonPost: true, cookieContainer);
+			string reply = this.LoginHttpPostEx(url, text, isJsonPost: true, cookieContainer);
 			// Success is judged by the text mall_id appearing anywhere in the reply, and the id is
 			// then read from result.mall_id.
-			if (text5.Contains("mall_id"))
+			if (reply.Contains("mall_id"))
 			{
-				string mallId = ((object)JToken.Parse(text5)["result"]["mall_id"]).ToString();
-				this.mMallAccount = new MallAccountData(mallId, text2, text3, cookieContainer);
+				string mallId = JToken.Parse(reply)["result"]["mall_id"].ToString();
+				this.mMallAccount = new MallAccountData(mallId, account, password, cookieContainer);
 				// Setting DialogResult closes the modal dialog.
 				base.DialogResult = DialogResult.OK;
 			}
