@@ -314,24 +314,21 @@ class ExportExcelHelper
 			array[4].SetCellValue(eye_GoodsInfo.Price);
 			try
 			{
-				int value = int.Parse(eye_GoodsInfo.Sales);
-				array[5].SetCellValue(value);
+				array[5].SetCellValue(int.Parse(eye_GoodsInfo.Sales));
 			}
 			catch
 			{
 			}
 			try
 			{
-				int value2 = int.Parse(eye_GoodsInfo.ItemTotal);
-				array[6].SetCellValue(value2);
+				array[6].SetCellValue(int.Parse(eye_GoodsInfo.ItemTotal));
 			}
 			catch
 			{
 			}
 			try
 			{
-				int value3 = int.Parse(eye_GoodsInfo.DirectTrainTotal);
-				array[7].SetCellValue(value3);
+				array[7].SetCellValue(int.Parse(eye_GoodsInfo.DirectTrainTotal));
 			}
 			catch
 			{
@@ -385,24 +382,21 @@ class ExportExcelHelper
 			array[10].SetCellValue(eye_GoodsInfo.Quanlity);
 			try
 			{
-				int value = int.Parse(eye_GoodsInfo.Sales);
-				array[5].SetCellValue(value);
+				array[5].SetCellValue(int.Parse(eye_GoodsInfo.Sales));
 			}
 			catch
 			{
 			}
 			try
 			{
-				int value2 = int.Parse(eye_GoodsInfo.ItemTotal);
-				array[6].SetCellValue(value2);
+				array[6].SetCellValue(int.Parse(eye_GoodsInfo.ItemTotal));
 			}
 			catch
 			{
 			}
 			try
 			{
-				int value3 = int.Parse(eye_GoodsInfo.DirectTrainTotal);
-				array[7].SetCellValue(value3);
+				array[7].SetCellValue(int.Parse(eye_GoodsInfo.DirectTrainTotal));
 			}
 			catch
 			{
@@ -458,16 +452,14 @@ class ExportExcelHelper
 			array[5].SetCellValue(goodsInfo.opt_name);
 			try
 			{
-				int value = int.Parse(goodsInfo.cnt);
-				array[4].SetCellValue(value);
+				array[4].SetCellValue(int.Parse(goodsInfo.cnt));
 			}
 			catch
 			{
 			}
 			try
 			{
-				int value2 = int.Parse(goodsInfo.lv1_ranking);
-				array[6].SetCellValue(value2);
+				array[6].SetCellValue(int.Parse(goodsInfo.lv1_ranking));
 			}
 			catch
 			{
@@ -478,8 +470,7 @@ class ExportExcelHelper
 			}
 			try
 			{
-				int value3 = int.Parse(goodsInfo.lv2_ranking);
-				array[8].SetCellValue(value3);
+				array[8].SetCellValue(int.Parse(goodsInfo.lv2_ranking));
 			}
 			catch
 			{
@@ -490,8 +481,7 @@ class ExportExcelHelper
 			}
 			try
 			{
-				int value4 = int.Parse(goodsInfo.lv3_ranking);
-				array[10].SetCellValue(value4);
+				array[10].SetCellValue(int.Parse(goodsInfo.lv3_ranking));
 			}
 			catch
 			{
@@ -511,24 +501,24 @@ class ExportExcelHelper
 	/// </summary>
 	private string GetExportExcelFileName()
 	{
-		string text = Application.StartupPath + "\\Excel导出";
-		if (!Directory.Exists(text))
+		string folder = Application.StartupPath + "\\Excel导出";
+		if (!Directory.Exists(folder))
 		{
-			Directory.CreateDirectory(text);
+			Directory.CreateDirectory(folder);
 		}
-		string text2 = DateTime.Now.ToString("yyyyMMdd_HHmmss");
-		string text3 = "";
+		string timestamp = DateTime.Now.ToString("yyyyMMdd_HHmmss");
+		string prefix = "";
 		if (exportType == TypeCategoryRanking)
 		{
-			text3 = "1类目排名";
+			prefix = "1类目排名";
 		}
 		else if (exportType == TypeKeywordRanking)
 		{
-			text3 = "2关键字排名";
+			prefix = "2关键字排名";
 		}
 		else if (exportType == TypeOpenGroup)
 		{
-			text3 = "3开团信息";
+			prefix = "3开团信息";
 		}
 		else if (exportType == TypeHotGoods)
 		{
@@ -539,26 +529,26 @@ class ExportExcelHelper
 				.Replace("<", "")
 				.Replace(">", "")
 				.ToString();
-			text3 = "4人气商品_" + fileNameTag;
+			prefix = "4人气商品_" + fileNameTag;
 		}
 		else if (exportType == TypeLongTailWords)
 		{
-			text3 = "5淘词大师";
+			prefix = "5淘词大师";
 		}
 		else if (exportType == TypeSearchPromotion)
 		{
 			// The goods ID follows the prefix text directly, with no separator.
-			text3 = "6搜索推广_商品ID" + fileNameTag;
+			prefix = "6搜索推广_商品ID" + fileNameTag;
 		}
 		else if (exportType == TypeAbnormalLogistics)
 		{
-			text3 = "7防虚假发货_异常物流";
+			prefix = "7防虚假发货_异常物流";
 		}
 		else if (exportType == TypeEyeKeywordBid)
 		{
-			text3 = "9千里眼_关键词出价";
+			prefix = "9千里眼_关键词出价";
 		}
-		return string.Format("{0}\\{1}_{2}.xls", text, text3, text2);
+		return string.Format("{0}\\{1}_{2}.xls", folder, prefix, timestamp);
 	}
 
 	/// <summary>
@@ -625,8 +615,7 @@ class ExportExcelHelper
 			}
 			try
 			{
-				int value = int.Parse(word.GoodsRichness);
-				array[3].SetCellValue(value);
+				array[3].SetCellValue(int.Parse(word.GoodsRichness));
 			}
 			catch
 			{
@@ -634,8 +623,7 @@ class ExportExcelHelper
 			try
 			{
 				// Potential index is parsed as a double, so fractional values are kept.
-				double value2 = double.Parse(word.PotentialIndex);
-				array[4].SetCellValue(value2);
+				array[4].SetCellValue(double.Parse(word.PotentialIndex));
 			}
 			catch
 			{
@@ -647,10 +635,8 @@ class ExportExcelHelper
 			{
 				try
 				{
-					int value3 = int.Parse(word.GoodsTotal);
-					array[5].SetCellValue(value3);
-					double value4 = double.Parse(word.Competition);
-					array[6].SetCellValue(value4);
+					array[5].SetCellValue(int.Parse(word.GoodsTotal));
+					array[6].SetCellValue(double.Parse(word.Competition));
 				}
 				catch
 				{
