@@ -74,14 +74,12 @@ public partial class Form1 : Form
             dataGridViewRow.Cells["ctl_history"].Value = PluginConst.gTrendOfRank;
             dataGridViewRow.Cells["ctl_goods_web"].Value = PluginConst.gBrowserView;
             dataGridViewRow.Cells["ctl_goods_refresh"].Value = PluginConst.gRefreshRankingText;
-            bool flag2 = rankInfo != null;
-            if (flag2)
+            if (rankInfo != null)
             {
                 dataGridViewRow.Cells["ctl_goods_name"].Value = rankInfo.goods_name;
                 // dicThumbImages holds one image per thumbnail URL for both grids and every refresh,
                 // so each URL is downloaded at most once per form instance.
-                bool flag3 = this.dicThumbImages.ContainsKey(rankInfo.thumb_url);
-                if (flag3)
+                if (this.dicThumbImages.ContainsKey(rankInfo.thumb_url))
                 {
                     dataGridViewRow.Cells["ctl_goods_thumb_url"].Value = this.dicThumbImages[rankInfo.thumb_url];
                 }
@@ -90,12 +88,10 @@ public partial class Form1 : Form
                     Image value = this.emptyThumbImage;
                     // An empty URL or a failed download falls back to emptyThumbImage. That fallback is
                     // cached under the URL as well, so a failing address is not tried again later.
-                    bool flag4 = rankInfo.thumb_url != null && !rankInfo.thumb_url.Equals("");
-                    if (flag4)
+                    if (rankInfo.thumb_url != null && !rankInfo.thumb_url.Equals(""))
                     {
                         value = this.GetImageFromUrl(rankInfo.thumb_url);
-                        bool flag5 = value == null;
-                        if (flag5)
+                        if (value == null)
                         {
                             value = this.emptyThumbImage;
                         }
@@ -103,8 +99,7 @@ public partial class Form1 : Form
                     this.dicThumbImages.Add(rankInfo.thumb_url, value);
                     dataGridViewRow.Cells["ctl_goods_thumb_url"].Value = value;
                 }
-                string dateTimeByInt = AppCommonUtils.GetDateTimeByInt(rankInfo.time);
-                dataGridViewRow.Cells["ctl_time"].Value = dateTimeByInt;
+                dataGridViewRow.Cells["ctl_time"].Value = AppCommonUtils.GetDateTimeByInt(rankInfo.time);
                 dataGridViewRow.Cells["ctl_normal_price"].Value = AppCommonUtils.FormatMoney(rankInfo.normal_price);
                 dataGridViewRow.Cells["ctl_group_price"].Value = AppCommonUtils.FormatMoney(rankInfo.group_price);
                 dataGridViewRow.Cells["ctl_cnt"].Value = AppCommonUtils.FormatStrToInt(rankInfo.cnt);
@@ -161,24 +156,20 @@ public partial class Form1 : Form
             dataGridViewRow.Cells["ctl_q_goods_web"].Value = PluginConst.gBrowserView;
             dataGridViewRow.Cells["ctl_q_history"].Value = PluginConst.gTrendOfRank;
             dataGridViewRow.Cells["ctl_q_refresh"].Value = PluginConst.gRefreshRankingText;
-            bool flag2 = goodsInfo != null;
-            if (flag2)
+            if (goodsInfo != null)
             {
                 dataGridViewRow.Cells["ctl_q_goods_name"].Value = goodsInfo.GoodsName;
-                bool flag3 = this.dicThumbImages.ContainsKey(goodsInfo.ThumbUrl);
-                if (flag3)
+                if (this.dicThumbImages.ContainsKey(goodsInfo.ThumbUrl))
                 {
                     dataGridViewRow.Cells["ctl_q_thumb_url"].Value = this.dicThumbImages[goodsInfo.ThumbUrl];
                 }
                 else
                 {
                     Image value = this.emptyThumbImage;
-                    bool flag4 = goodsInfo.ThumbUrl != null && !goodsInfo.ThumbUrl.Equals("");
-                    if (flag4)
+                    if (goodsInfo.ThumbUrl != null && !goodsInfo.ThumbUrl.Equals(""))
                     {
                         value = this.GetImageFromUrl(goodsInfo.ThumbUrl);
-                        bool flag5 = value == null;
-                        if (flag5)
+                        if (value == null)
                         {
                             value = this.emptyThumbImage;
                         }
@@ -186,8 +177,7 @@ public partial class Form1 : Form
                     this.dicThumbImages.Add(goodsInfo.ThumbUrl, value);
                     dataGridViewRow.Cells["ctl_q_thumb_url"].Value = value;
                 }
-                string dateTimeByInt = AppCommonUtils.GetDateTimeByInt(goodsInfo.TrainRankingTomorrow);
-                dataGridViewRow.Cells["ctl_q_time"].Value = dateTimeByInt;
+                dataGridViewRow.Cells["ctl_q_time"].Value = AppCommonUtils.GetDateTimeByInt(goodsInfo.TrainRankingTomorrow);
                 dataGridViewRow.Cells["ctl_q_normal_price"].Value = AppCommonUtils.FormatMoney(goodsInfo.NormalPrice);
                 dataGridViewRow.Cells["ctl_q_group_price"].Value = AppCommonUtils.FormatMoney(goodsInfo.Price);
                 dataGridViewRow.Cells["ctl_q_cnt"].Value = AppCommonUtils.FormatStrToInt(goodsInfo.Sales);
@@ -219,9 +209,8 @@ public partial class Form1 : Form
     [MethodImpl(MethodImplOptions.NoInlining)]
 		private string FormatDirectTrainRankingBlock(int ranking)
     {
-        bool flag = ranking == 0;
         string result;
-        if (flag)
+        if (ranking == 0)
         {
             result = "";
         }
@@ -237,9 +226,8 @@ public partial class Form1 : Form
     [MethodImpl(MethodImplOptions.NoInlining)]
 		private string FormatDirectTrainRanking(int ranking)
     {
-        bool flag = ranking == 0;
         string result;
-        if (flag)
+        if (ranking == 0)
         {
             result = "";
         }
@@ -256,9 +244,8 @@ public partial class Form1 : Form
     [MethodImpl(MethodImplOptions.NoInlining)]
 		private string FormatDirectTrainRankingEx(int ranking)
     {
-        bool flag = ranking == 0;
         string result;
-        if (flag)
+        if (ranking == 0)
         {
             result = "-";
         }
@@ -357,13 +344,12 @@ public partial class Form1 : Form
     {
         AppUpdateManager result = new AppUpdateManager();
         HttpRequestHelper httpRequestHelper = new HttpRequestHelper();
-        string s = httpRequestHelper.CheckUpdate(PluginConst.CurrentVer);
-        JToken jToken = JToken.Parse(s);
-        string text = jToken.Value<string>("msg");
-        bool flag = text.Equals("1");
-        if (flag)
+        string jsonData = httpRequestHelper.CheckUpdate(PluginConst.CurrentVer);
+        JToken jToken = JToken.Parse(jsonData);
+        string msg = jToken.Value<string>("msg");
+        if (msg.Equals("1"))
         {
-            string text2 = jToken.Value<string>("log");
+            string updateLog = jToken.Value<string>("log");
             jToken = jToken["files"];
             List<AppFileInfo> list = new List<AppFileInfo>();
             foreach (JToken current in jToken)
@@ -374,12 +360,11 @@ public partial class Form1 : Form
                 AppFileInfo item = new AppFileInfo(fileurl, dir, filename);
                 list.Add(item);
             }
-            result = new AppUpdateManager(list, text2);
+            result = new AppUpdateManager(list, updateLog);
         }
         else
         {
-            bool flag2 = text.Equals("0");
-            if (flag2)
+            if (msg.Equals("0"))
             {
                 AppCommonUtils.ShowErrorMessage(jToken["error"].ToString() + "\r\n\r\n如果还不行，请联系QQ: " + SoftLicenseCfg.AppAgent + " 解决");
                 this.TerminateApp();
@@ -400,26 +385,21 @@ public partial class Form1 : Form
             DataGridViewRow dataGridViewRow = this.skinDataGridView1.Rows[i];
             // The match uses object Equals on the cell value, so the ID cell has to hold a string
             // equal to goods_id.
-            bool flag = dataGridViewRow.Cells["ctl_goods_id"].Value.Equals(rankInfo.goods_id);
-            if (flag)
+            if (dataGridViewRow.Cells["ctl_goods_id"].Value.Equals(rankInfo.goods_id))
             {
                 dataGridViewRow.Cells["ctl_goods_name"].Value = rankInfo.goods_name;
-                string dateTimeByInt = AppCommonUtils.GetDateTimeByInt(rankInfo.time);
-                dataGridViewRow.Cells["ctl_time"].Value = dateTimeByInt;
-                bool flag2 = this.dicThumbImages.ContainsKey(rankInfo.thumb_url);
-                if (flag2)
+                dataGridViewRow.Cells["ctl_time"].Value = AppCommonUtils.GetDateTimeByInt(rankInfo.time);
+                if (this.dicThumbImages.ContainsKey(rankInfo.thumb_url))
                 {
                     dataGridViewRow.Cells["ctl_goods_thumb_url"].Value = this.dicThumbImages[rankInfo.thumb_url];
                 }
                 else
                 {
                     Image value = this.emptyThumbImage;
-                    bool flag3 = rankInfo.thumb_url != null && !rankInfo.thumb_url.Equals("");
-                    if (flag3)
+                    if (rankInfo.thumb_url != null && !rankInfo.thumb_url.Equals(""))
                     {
                         value = this.GetImageFromUrl(rankInfo.thumb_url);
-                        bool flag4 = value == null;
-                        if (flag4)
+                        if (value == null)
                         {
                             value = this.emptyThumbImage;
                         }
@@ -433,8 +413,7 @@ public partial class Form1 : Form
                 // An empty cell, as on the first refresh, gets the new rank plus suffix with no
                 // arrow.
                 object value2 = dataGridViewRow.Cells["ctl_ranking1"].Value;
-                bool flag5 = value2 == null;
-                if (flag5)
+                if (value2 == null)
                 {
                     dataGridViewRow.Cells["ctl_ranking1"].Value = rankInfo.lv1_ranking + this.FormatDirectTrainRankingBlock(rankInfo.lv1_directTrainRanking);
                 }
@@ -446,21 +425,18 @@ public partial class Form1 : Form
                     // decimal match such as "12.5" fails int.TryParse and leaves 0, which skips
                     // the arrow.
                     int.TryParse(Regex.Match(value2.ToString(), "\\d+(\\.\\d+){0,1}").Groups[0].ToString(), out oldRanking1);
-                    bool flag6 = oldRanking1 > 0;
-                    if (flag6)
+                    if (oldRanking1 > 0)
                     {
                         string str = "";
                         int newRanking1 = AppCommonUtils.ToInt(Regex.Match(rankInfo.lv1_ranking, "\\d+(\\.\\d+){0,1}").Groups[0].ToString());
                         // A larger number is a lower position, so the arrow points down. With an
                         // old rank of 12, a new rank of 15 gives "15 ↘" and 9 gives "9 ↗"; equal
                         // ranks keep the trailing space but get no arrow.
-                        bool flag7 = newRanking1 > oldRanking1;
-                        if (flag7)
+                        if (newRanking1 > oldRanking1)
                         {
                             str = "↘";
                         }
-                        bool flag8 = newRanking1 < oldRanking1;
-                        if (flag8)
+                        if (newRanking1 < oldRanking1)
                         {
                             str = "↗";
                         }
@@ -473,8 +449,7 @@ public partial class Form1 : Form
                 }
                 // The second rank column repeats the same steps with lv2_ranking and lv2_directTrainRanking.
                 value2 = dataGridViewRow.Cells["ctl_ranking2"].Value;
-                bool flag9 = value2 == null;
-                if (flag9)
+                if (value2 == null)
                 {
                     dataGridViewRow.Cells["ctl_ranking2"].Value = rankInfo.lv2_ranking + this.FormatDirectTrainRankingBlock(rankInfo.lv2_directTrainRanking);
                 }
@@ -482,18 +457,15 @@ public partial class Form1 : Form
                 {
                     int oldRanking2 = 0;
                     int.TryParse(Regex.Match(value2.ToString(), "\\d+(\\.\\d+){0,1}").Groups[0].ToString(), out oldRanking2);
-                    bool flag10 = oldRanking2 > 0;
-                    if (flag10)
+                    if (oldRanking2 > 0)
                     {
                         string str2 = "";
                         int newRanking2 = AppCommonUtils.ToInt(Regex.Match(rankInfo.lv2_ranking, "\\d+(\\.\\d+){0,1}").Groups[0].ToString());
-                        bool flag11 = newRanking2 > oldRanking2;
-                        if (flag11)
+                        if (newRanking2 > oldRanking2)
                         {
                             str2 = "↘";
                         }
-                        bool flag12 = newRanking2 < oldRanking2;
-                        if (flag12)
+                        if (newRanking2 < oldRanking2)
                         {
                             str2 = "↗";
                         }
@@ -506,8 +478,7 @@ public partial class Form1 : Form
                 }
                 // The third rank column repeats them with lv3_ranking and lv3_directTrainRanking.
                 value2 = dataGridViewRow.Cells["ctl_ranking3"].Value;
-                bool flag13 = value2 == null;
-                if (flag13)
+                if (value2 == null)
                 {
                     dataGridViewRow.Cells["ctl_ranking3"].Value = rankInfo.lv3_ranking + this.FormatDirectTrainRankingBlock(rankInfo.lv3_directTrainRanking);
                 }
@@ -515,18 +486,15 @@ public partial class Form1 : Form
                 {
                     int oldRanking3 = 0;
                     int.TryParse(Regex.Match(value2.ToString(), "\\d+(\\.\\d+){0,1}").Groups[0].ToString(), out oldRanking3);
-                    bool flag14 = oldRanking3 > 0;
-                    if (flag14)
+                    if (oldRanking3 > 0)
                     {
                         string str3 = "";
                         int newRanking3 = AppCommonUtils.ToInt(Regex.Match(rankInfo.lv3_ranking, "\\d+(\\.\\d+){0,1}").Groups[0].ToString());
-                        bool flag15 = newRanking3 > oldRanking3;
-                        if (flag15)
+                        if (newRanking3 > oldRanking3)
                         {
                             str3 = "↘";
                         }
-                        bool flag16 = newRanking3 < oldRanking3;
-                        if (flag16)
+                        if (newRanking3 < oldRanking3)
                         {
                             str3 = "↗";
                         }
@@ -553,26 +521,21 @@ public partial class Form1 : Form
         for (int i = 0; i < this.dgvKeywordRankingGoodsList.Rows.Count; i++)
         {
             DataGridViewRow dataGridViewRow = this.dgvKeywordRankingGoodsList.Rows[i];
-            bool flag = dataGridViewRow.Cells["ctl_q_goods_id"].Value.Equals(goodsInfo.GoodsID) && dataGridViewRow.Cells["ctl_q_key"].Value.Equals(goodsInfo.Keyword);
-            if (flag)
+            if (dataGridViewRow.Cells["ctl_q_goods_id"].Value.Equals(goodsInfo.GoodsID) && dataGridViewRow.Cells["ctl_q_key"].Value.Equals(goodsInfo.Keyword))
             {
                 dataGridViewRow.Cells["ctl_q_goods_name"].Value = goodsInfo.GoodsName;
-                string dateTimeByInt = AppCommonUtils.GetDateTimeByInt(goodsInfo.TrainRankingTomorrow);
-                dataGridViewRow.Cells["ctl_q_time"].Value = dateTimeByInt;
-                bool flag2 = this.dicThumbImages.ContainsKey(goodsInfo.ThumbUrl);
-                if (flag2)
+                dataGridViewRow.Cells["ctl_q_time"].Value = AppCommonUtils.GetDateTimeByInt(goodsInfo.TrainRankingTomorrow);
+                if (this.dicThumbImages.ContainsKey(goodsInfo.ThumbUrl))
                 {
                     dataGridViewRow.Cells["ctl_q_thumb_url"].Value = this.dicThumbImages[goodsInfo.ThumbUrl];
                 }
                 else
                 {
                     Image value = this.emptyThumbImage;
-                    bool flag3 = goodsInfo.ThumbUrl != null && !goodsInfo.ThumbUrl.Equals("");
-                    if (flag3)
+                    if (goodsInfo.ThumbUrl != null && !goodsInfo.ThumbUrl.Equals(""))
                     {
                         value = this.GetImageFromUrl(goodsInfo.ThumbUrl);
-                        bool flag4 = value == null;
-                        if (flag4)
+                        if (value == null)
                         {
                             value = this.emptyThumbImage;
                         }
@@ -585,8 +548,7 @@ public partial class Form1 : Form
                 dataGridViewRow.Cells["ctl_q_total"].Value = AppCommonUtils.FormatStrToInt(goodsInfo.ItemTotal);
                 dataGridViewRow.Cells["ctl_q_cnt"].Value = AppCommonUtils.FormatStrToInt(goodsInfo.Sales);
                 object value2 = dataGridViewRow.Cells["ctl_q_ranking"].Value;
-                bool flag5 = value2 == null;
-                if (flag5)
+                if (value2 == null)
                 {
                     dataGridViewRow.Cells["ctl_q_ranking"].Value = goodsInfo.DirectTrainTotal + this.FormatDirectTrainRankingBlock(goodsInfo.DirectTrankRanking);
                 }
@@ -594,20 +556,17 @@ public partial class Form1 : Form
                 {
                     int oldRanking = 0;
                     int.TryParse(Regex.Match(value2.ToString(), "\\d+(\\.\\d+){0,1}").Groups[0].ToString(), out oldRanking);
-                    bool flag6 = oldRanking > 0;
-                    if (flag6)
+                    if (oldRanking > 0)
                     {
                         string str = "";
                         // Same arrow rule as the category grid: the first number in
                         // DirectTrainTotal is compared with the first number in the old cell.
                         int newRanking = AppCommonUtils.ToInt(Regex.Match(goodsInfo.DirectTrainTotal, "\\d+(\\.\\d+){0,1}").Groups[0].ToString());
-                        bool flag7 = newRanking > oldRanking;
-                        if (flag7)
+                        if (newRanking > oldRanking)
                         {
                             str = "↘";
                         }
-                        bool flag8 = newRanking < oldRanking;
-                        if (flag8)
+                        if (newRanking < oldRanking)
                         {
                             str = "↗";
                         }
@@ -644,8 +603,7 @@ public partial class Form1 : Form
     [MethodImpl(MethodImplOptions.NoInlining)]
 		private void UpdateStatusControlText(string text)
     {
-        bool invokeRequired = this.skinLabel1.InvokeRequired;
-        if (invokeRequired)
+        if (this.skinLabel1.InvokeRequired)
         {
             this.BeginInvoke(new Form1.DelegateShowText(this.SetStatusText), new object[]
             {
@@ -659,8 +617,7 @@ public partial class Form1 : Form
     [MethodImpl(MethodImplOptions.NoInlining)]
 		private void UpdateQueryKeywordStatusControlText(string text)
     {
-        bool invokeRequired = this.lblQueryKeywordRank_StatusMessage.InvokeRequired;
-        if (invokeRequired)
+        if (this.lblQueryKeywordRank_StatusMessage.InvokeRequired)
         {
             this.BeginInvoke(new Form1.DelegateShowText(this.UpdateQueryKeywordStatusText), new object[]
             {
@@ -677,9 +634,8 @@ public partial class Form1 : Form
     [MethodImpl(MethodImplOptions.NoInlining)]
 		private void Search_FreshSaleAndRankingData(GoodsType goodsType, List<string> goodsIds)
     {
-        string obj = "状态：正在更新分类为【" + goodsType.OptName + "】的所有商品ID排名...";
         // Called from the worker thread, so the status text goes through the BeginInvoke wrapper.
-        this.UpdateStatusControlText(obj);
+        this.UpdateStatusControlText("状态：正在更新分类为【" + goodsType.OptName + "】的所有商品ID排名...");
         List<GoodsNotFoundParma> list = new List<GoodsNotFoundParma>();
         for (int i = 0; i < goodsIds.Count; i++)
         {
@@ -695,12 +651,10 @@ public partial class Form1 : Form
         }
         // QueryLevel1Ranking changes the records in place and returns the same list.
         list = this.QueryLevel1Ranking(goodsType, list);
-        bool flag = this.gIsContinueSearchRanking;
-        if (flag)
+        if (this.gIsContinueSearchRanking)
         {
             list = this.QueryLevel2Ranking(goodsType, list);
-            bool flag2 = this.gIsContinueSearchRanking;
-            if (flag2)
+            if (this.gIsContinueSearchRanking)
             {
                 this.Search_QueryGroupGoodsRankingList_ProThread(goodsType, list);
             }
@@ -708,111 +662,96 @@ public partial class Form1 : Form
     }
     /// <summary>
     /// Pages through the first-level category listing for goodsType.OptID at 500 items per request,
-    /// for at most two requests, so only the first 1000 positions can be found. n counts every
-    /// listed item and m counts paid placements seen so far. A tracked product gets n as its rank
-    /// and, if it is itself a paid placement, m as lv1_directTrainRanking. The method returns early when gIsContinueSearchRanking is
+    /// for at most two requests, so only the first 1000 positions can be found. allGoodsCount counts every
+    /// listed item and goodsTotal counts paid placements seen so far. A tracked product gets allGoodsCount as its rank
+    /// and, if it is itself a paid placement, goodsTotal as lv1_directTrainRanking. The method returns early when gIsContinueSearchRanking is
     /// cleared, when a page is empty, or when every product has a rank.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
 		private List<GoodsNotFoundParma> QueryLevel1Ranking(GoodsType goodsType, List<GoodsNotFoundParma> rankings)
     {
-        string obj = "状态：正在更新分类为【" + goodsType.OptName + "】的所有商品ID的【一级排名】。。。";
-        this.UpdateStatusControlText(obj);
-        List<GoodsNotFoundParma> result;
-        int i = 0;
-        int j = 500;
-        int k = 0;
-        int l = 2;
-        int m = 0;
-        int n = 0;
-        // text holds the "flip" token from the previous page and is sent with the next request; it
+        this.UpdateStatusControlText("状态：正在更新分类为【" + goodsType.OptName + "】的所有商品ID的【一级排名】。。。");
+        int currentPageCount = 0;
+        int allPageCount = 500;
+        int index = 0;
+        int checkMaxCountRenshu = 2;
+        int goodsTotal = 0;
+        int allGoodsCount = 0;
+        // flip holds the "flip" token from the previous page and is sent with the next request; it
         // is empty for the first page.
-        string text = "";
-        k = 0;
-        while (k < l)
+        string flip = "";
+        index = 0;
+        while (index < checkMaxCountRenshu)
         {
             try
             {
                 // gSearchDelayTime is waited before every request, the first one included, to
                 // space out calls.
                 this.Delay(this.gSearchDelayTime);
-                bool flag = !this.gIsContinueSearchRanking;
-                if (flag)
+                if (!this.gIsContinueSearchRanking)
                 {
-                    result = rankings;
-                    return result;
+                    return rankings;
                 }
-                string queryGoodsTypeRankByOptID_Url = SysUrl.GetQueryGoodsTypeRankByOptID_Url(goodsType.OptID, i, j, text);
-                string text2 = AppCommonUtils.PostTo(queryGoodsTypeRankByOptID_Url);
-                JToken jToken = JToken.Parse(text2);
-                text = jToken["flip"].ToString();
+                string jdata = AppCommonUtils.PostTo(SysUrl.GetQueryGoodsTypeRankByOptID_Url(goodsType.OptID, currentPageCount, allPageCount, flip));
+                JToken jToken = JToken.Parse(jdata);
+                flip = jToken["flip"].ToString();
                 jToken = jToken["goods_list"];
-                int count = jToken.Count<JToken>();
+                int itemCount = jToken.Count<JToken>();
                 // An empty page ends the pass with whatever ranks have been found; products not
                 // reached keep strMaxSort.
-                bool flag2 = count <= 0;
-                if (flag2)
+                if (itemCount <= 0)
                 {
-                    result = rankings;
-                    return result;
+                    return rankings;
                 }
-                bool flag3 = true;
+                bool isNotFoundAnyGoodsID = true;
                 for (int i2 = 0; i2 < rankings.Count; i2++)
                 {
-                    string str = rankings[i2].goods_id.ToString();
+                    string search_goods_id = rankings[i2].goods_id.ToString();
                     // A quick check on the raw JSON: if no tracked ID appears as a "goods_id"
                     // value, the whole page is skipped in one step. This is a text prefix match,
                     // so ID 123 also matches a listed 1234; the item walk below then finds no
                     // exact match for it.
-                    bool flag4 = text2.Contains("\"goods_id\":" + str);
-                    if (flag4)
+                    if (jdata.Contains("\"goods_id\":" + search_goods_id))
                     {
-                        flag3 = false;
+                        isNotFoundAnyGoodsID = false;
                         break;
                     }
                 }
-                bool flag5 = flag3;
-                if (flag5)
+                if (isNotFoundAnyGoodsID)
                 {
                     // A skipped page still advances the offset and adds its item and
                     // paid-placement counts, so numbering continues correctly. For example, a
-                    // skipped first page of 500 items with 20 ads leaves n=500 and m=20, and the
+                    // skipped first page of 500 items with 20 ads leaves allGoodsCount=500 and goodsTotal=20, and the
                     // first item on page two gets position 501.
-                    i += j;
-                    n += count;
-                    m += this.GetCurrentPageDirectTrainGoodsTotal(text2);
+                    currentPageCount += allPageCount;
+                    allGoodsCount += itemCount;
+                    goodsTotal += this.GetCurrentPageDirectTrainGoodsTotal(jdata);
                 }
                 else
                 {
-                    for (int i3 = 0; i3 < count; i3++)
+                    for (int i3 = 0; i3 < itemCount; i3++)
                     {
-                        bool flag6 = !this.gIsContinueSearchRanking;
-                        if (flag6)
+                        if (!this.gIsContinueSearchRanking)
                         {
-                            result = rankings;
-                            return result;
+                            return rankings;
                         }
-                        JToken jToken2 = jToken[i3];
-                        string b = jToken2.Value<string>("goods_id");
-                        bool flag7 = this.IsDirectTrain(jToken2.ToString());
-                        if (flag7)
+                        JToken itemJson = jToken[i3];
+                        string goods_id = itemJson.Value<string>("goods_id");
+                        if (this.IsDirectTrain(itemJson.ToString()))
                         {
-                            m++;
+                            goodsTotal++;
                         }
                         // Counters are incremented before matching, so positions are 1-based: the
                         // first item on the first page gets rank 1.
-                        n++;
+                        allGoodsCount++;
                         for (int j2 = 0; j2 < rankings.Count; j2++)
                         {
-                            bool flag8 = rankings[j2].goods_id.Equals(b);
-                            if (flag8)
+                            if (rankings[j2].goods_id.Equals(goods_id))
                             {
-                                int num = n;
-                                rankings[j2].lv1_ranking = num.ToString();
-                                bool flag9 = this.IsDirectTrain(jToken2.ToString());
-                                if (flag9)
+                                rankings[j2].lv1_ranking = allGoodsCount.ToString();
+                                if (this.IsDirectTrain(itemJson.ToString()))
                                 {
-                                    rankings[j2].lv1_directTrainRanking = m;
+                                    rankings[j2].lv1_directTrainRanking = goodsTotal;
                                 }
                                 // The break means only the first record with this ID is updated,
                                 // so duplicate IDs in goodsIds leave the later copies at
@@ -821,39 +760,35 @@ public partial class Form1 : Form
                             }
                         }
                     }
-                    // num2 ends as the index of the first record still at strMaxSort, or as
+                    // indexCheck ends as the index of the first record still at strMaxSort, or as
                     // rankings.Count if every product has been ranked, in which case no further
                     // page is requested.
-                    int num2 = rankings.Count;
+                    int indexCheck = rankings.Count;
                     for (int i4 = 0; i4 < rankings.Count; i4++)
                     {
-                        bool flag10 = rankings[i4].lv1_ranking.Equals(PluginConst.strMaxSort);
-                        if (flag10)
+                        if (rankings[i4].lv1_ranking.Equals(PluginConst.strMaxSort))
                         {
-                            num2 = i4;
+                            indexCheck = i4;
                             break;
                         }
                     }
-                    bool flag11 = num2 >= rankings.Count;
-                    if (flag11)
+                    if (indexCheck >= rankings.Count)
                     {
-                        result = rankings;
-                        return result;
+                        return rankings;
                     }
-                    i += j;
+                    currentPageCount += allPageCount;
                 }
             }
             catch (Exception ex)
             {
                 // Exceptions, including a reply with no "flip" or "goods_list", are discarded but
-                // still use up one of the two attempts. Because i was not advanced, the next
+                // still use up one of the two attempts. Because currentPageCount was not advanced, the next
                 // attempt asks for the same offset.
                 ex.ToString();
             }
-            k++;
+            index++;
         }
-        result = rankings;
-        return result;
+        return rankings;
     }
     /// <summary>
     /// Treats a listing item as a paid placement whenever its JSON text contains an "ad" key,
@@ -871,120 +806,101 @@ public partial class Form1 : Form
     [MethodImpl(MethodImplOptions.NoInlining)]
 		private List<GoodsNotFoundParma> QueryLevel2Ranking(GoodsType goodsType, List<GoodsNotFoundParma> rankings)
     {
-        string obj = "状态：正在更新分类为【" + goodsType.OptName + "】的所有商品ID的【二级排名】。。。。";
-        this.UpdateStatusControlText(obj);
-        List<GoodsNotFoundParma> result;
-        string text = "";
-        int i = 0;
-        int j = 500;
-        int k = 0;
-        int l = 2;
-        int m = 0;
-        int n = 0;
-        k = 0;
-        while (k < l)
+        this.UpdateStatusControlText("状态：正在更新分类为【" + goodsType.OptName + "】的所有商品ID的【二级排名】。。。。");
+        string flip = "";
+        int currentPageCount = 0;
+        int allPageCount = 500;
+        int index = 0;
+        int checkMaxCountRenshu = 2;
+        int goodsTotal = 0;
+        int allGoodsCount = 0;
+        index = 0;
+        while (index < checkMaxCountRenshu)
         {
             try
             {
-                bool flag = !this.gIsContinueSearchRanking;
-                if (flag)
+                if (!this.gIsContinueSearchRanking)
                 {
-                    result = rankings;
-                    return result;
+                    return rankings;
                 }
                 this.Delay(this.gSearchDelayTime);
-                string queryGoodsTypeRankByOptID_Url = SysUrl.GetQueryGoodsTypeRankByOptID_Url(goodsType.Lv2_OptID, i, j, text);
-                string text2 = AppCommonUtils.PostTo(queryGoodsTypeRankByOptID_Url);
-                JToken jToken = JToken.Parse(text2);
-                text = jToken["flip"].ToString();
+                string jdata = AppCommonUtils.PostTo(SysUrl.GetQueryGoodsTypeRankByOptID_Url(goodsType.Lv2_OptID, currentPageCount, allPageCount, flip));
+                JToken jToken = JToken.Parse(jdata);
+                flip = jToken["flip"].ToString();
                 jToken = jToken["goods_list"];
-                int count = jToken.Count<JToken>();
-                bool flag2 = count <= 0;
-                if (flag2)
+                int itemCount = jToken.Count<JToken>();
+                if (itemCount <= 0)
                 {
-                    result = rankings;
-                    return result;
+                    return rankings;
                 }
-                bool flag3 = true;
+                bool isNotFoundAnyGoodsID = true;
                 for (int i2 = 0; i2 < rankings.Count; i2++)
                 {
-                    string str = rankings[i2].goods_id.ToString();
-                    bool flag4 = text2.Contains("\"goods_id\":" + str);
-                    if (flag4)
+                    string search_goods_id = rankings[i2].goods_id.ToString();
+                    if (jdata.Contains("\"goods_id\":" + search_goods_id))
                     {
-                        flag3 = false;
+                        isNotFoundAnyGoodsID = false;
                         break;
                     }
                 }
-                bool flag5 = flag3;
-                if (flag5)
+                if (isNotFoundAnyGoodsID)
                 {
-                    i += j;
-                    n += count;
-                    m += this.GetCurrentPageDirectTrainGoodsTotal(text2);
+                    currentPageCount += allPageCount;
+                    allGoodsCount += itemCount;
+                    goodsTotal += this.GetCurrentPageDirectTrainGoodsTotal(jdata);
                 }
                 else
                 {
-                    for (int i3 = 0; i3 < count; i3++)
+                    for (int i3 = 0; i3 < itemCount; i3++)
                     {
-                        bool flag6 = !this.gIsContinueSearchRanking;
-                        if (flag6)
+                        if (!this.gIsContinueSearchRanking)
                         {
-                            result = rankings;
-                            return result;
+                            return rankings;
                         }
-                        JToken jToken2 = jToken[i3];
-                        string b = jToken2.Value<string>("goods_id");
-                        bool flag7 = this.IsDirectTrain(jToken2.ToString());
-                        if (flag7)
+                        JToken itemJson = jToken[i3];
+                        string goods_id = itemJson.Value<string>("goods_id");
+                        if (this.IsDirectTrain(itemJson.ToString()))
                         {
-                            m++;
+                            goodsTotal++;
                         }
-                        n++;
+                        allGoodsCount++;
                         for (int j2 = 0; j2 < rankings.Count; j2++)
                         {
-                            bool flag8 = rankings[j2].goods_id.Equals(b);
-                            if (flag8)
+                            if (rankings[j2].goods_id.Equals(goods_id))
                             {
-                                int num = n;
-                                rankings[j2].lv2_ranking = num.ToString();
-                                bool flag9 = this.IsDirectTrain(jToken2.ToString());
-                                if (flag9)
+                                rankings[j2].lv2_ranking = allGoodsCount.ToString();
+                                if (this.IsDirectTrain(itemJson.ToString()))
                                 {
-                                    rankings[j2].lv2_directTrainRanking = m;
+                                    rankings[j2].lv2_directTrainRanking = goodsTotal;
                                 }
                                 break;
                             }
                         }
                     }
-                    int num2 = rankings.Count;
+                    int indexCheck = rankings.Count;
                     for (int i4 = 0; i4 < rankings.Count; i4++)
                     {
                         // The completion test looks at lv2_ranking, the second-level rank.
-                        bool flag10 = rankings[i4].lv2_ranking.Equals(PluginConst.strMaxSort);
-                        if (flag10)
+                        if (rankings[i4].lv2_ranking.Equals(PluginConst.strMaxSort))
                         {
-                            num2 = i4;
+                            indexCheck = i4;
                             break;
                         }
                     }
-                    bool flag11 = num2 >= rankings.Count;
-                    if (flag11)
+                    if (indexCheck >= rankings.Count)
                     {
-                        result = rankings;
-                        return result;
+                        return rankings;
                     }
-                    i += j;
+                    currentPageCount += allPageCount;
                 }
             }
             catch
             {
             }
             // Failures in this pass are swallowed silently and count as one of the two attempts.
-            k++;
+            index++;
         }
-        result = rankings;
-        return result;
+        return rankings;
     }
     /// <summary>
     /// Fetches the notice list for SoftLicenseCfg.AppAgent and rewrites txtNoticeContent as a
@@ -996,15 +912,15 @@ public partial class Form1 : Form
 		private void InitNoticeMessage()
     {
         HttpRequestHelper httpRequestHelper = new HttpRequestHelper();
-        string s = httpRequestHelper.GetNoticeMessage(SoftLicenseCfg.AppAgent);
-        JToken jToken = JToken.Parse(s);
+        string jsonData = httpRequestHelper.GetNoticeMessage(SoftLicenseCfg.AppAgent);
+        JToken jToken = JToken.Parse(jsonData);
         this.txtNoticeContent.Text = "重要公告 ：\r\n";
         int num = 0;
         foreach (JToken current in jToken)
         {
-            string text = current.ToString();
+            string notice = current.ToString();
             // The pre-increment makes the numbering start at 1.
-            this.txtNoticeContent.Text = this.txtNoticeContent.Text + (++num).ToString() + "：" + text + "\r\n";
+            this.txtNoticeContent.Text = this.txtNoticeContent.Text + (++num).ToString() + "：" + notice + "\r\n";
         }
     }
 }
