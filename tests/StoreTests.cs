@@ -61,8 +61,8 @@ public class StoreTests
         Assert.False(store.IsExistsGoods_id(new GoodsKeywordData("水杯", "2008")));
         store.SaveEye_GoodsInfo(new Eye_GoodsInfo("保温杯", "2008", "杯", "3", "100", "", "9100", "3900", "2990", ""));
         store.SaveEye_GoodsInfo(new Eye_GoodsInfo("保温杯", "2008", "杯", "1", "200", "", "9100", "3900", "2990", ""));
-        Assert.Equal("1", store.GetTheLastSingleHistoryInformationAsRankingInfo("保温杯", "2008").DirectTrainTotal);
-        Assert.Equal(new[] { "200", "100" }, store.QueryKeywordRankingByKeywordAndGoodsId("保温杯", "2008").Select(o => o.TrainRankingTomorrow));
+        Assert.Equal("1", store.GetTheLastSingleHistoryInformationAsRankingInfo("保温杯", "2008").Ranking);
+        Assert.Equal(new[] { "200", "100" }, store.QueryKeywordRankingByKeywordAndGoodsId("保温杯", "2008").Select(o => o.Time));
 
         store.DeleteKeywordRankingItem("保温杯", "2008");
         Assert.Empty(store.GetQ_GoodsData());

@@ -328,7 +328,7 @@ class ExportExcelHelper
 			}
 			try
 			{
-				array[7].SetCellValue(int.Parse(eye_GoodsInfo.DirectTrainTotal));
+				array[7].SetCellValue(int.Parse(eye_GoodsInfo.Ranking));
 			}
 			catch
 			{
@@ -396,7 +396,7 @@ class ExportExcelHelper
 			}
 			try
 			{
-				array[7].SetCellValue(int.Parse(eye_GoodsInfo.DirectTrainTotal));
+				array[7].SetCellValue(int.Parse(eye_GoodsInfo.Ranking));
 			}
 			catch
 			{

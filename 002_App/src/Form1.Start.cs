@@ -264,8 +264,8 @@ public partial class Form1
             List<Eye_GoodsInfo> history = sqliteHelper.QueryKeywordRankingByKeywordAndGoodsId(data.keywordText, data.goods_id);
             sqliteHelper.Close();
             history.Reverse();
-            ShowRankingChart(data.keywordText + " / " + data.goods_id, history.Select(o => o.TrainRankingTomorrow),
-                new[] { "排名" }, history.Select(o => new[] { o.DirectTrainTotal }));
+            ShowRankingChart(data.keywordText + " / " + data.goods_id, history.Select(o => o.Time),
+                new[] { "排名" }, history.Select(o => new[] { o.Ranking }));
         }
         else if (column == "ctl_q_goods_web")
         {

@@ -177,13 +177,13 @@ public partial class Form1 : Form
                     this.dicThumbImages.Add(goodsInfo.ThumbUrl, value);
                     dataGridViewRow.Cells["ctl_q_thumb_url"].Value = value;
                 }
-                dataGridViewRow.Cells["ctl_q_time"].Value = AppCommonUtils.GetDateTimeByInt(goodsInfo.TrainRankingTomorrow);
+                dataGridViewRow.Cells["ctl_q_time"].Value = AppCommonUtils.GetDateTimeByInt(goodsInfo.Time);
                 dataGridViewRow.Cells["ctl_q_normal_price"].Value = AppCommonUtils.FormatMoney(goodsInfo.NormalPrice);
                 dataGridViewRow.Cells["ctl_q_group_price"].Value = AppCommonUtils.FormatMoney(goodsInfo.Price);
                 dataGridViewRow.Cells["ctl_q_cnt"].Value = AppCommonUtils.FormatStrToInt(goodsInfo.Sales);
-                // DirectTrainTotal becomes the rank cell text; UpdateQueryKeywordGrid later reads
+                // Ranking becomes the rank cell text; UpdateQueryKeywordGrid later reads
                 // the first number in it as the previous rank.
-                dataGridViewRow.Cells["ctl_q_ranking"].Value = goodsInfo.DirectTrainTotal;
+                dataGridViewRow.Cells["ctl_q_ranking"].Value = goodsInfo.Ranking;
                 dataGridViewRow.Cells["ctl_q_checked"].Value = false;
             }
             else
@@ -512,7 +512,7 @@ public partial class Form1 : Form
     /// <summary>
     /// Matches a row on both product ID and keyword, because grid rows are keyword/product pairs.
     /// It then updates that row the same way as the category grid, using a single rank cell built
-    /// from DirectTrainTotal and DirectTrankRanking. Unlike the category update, it also fills
+    /// from Ranking and DirectTrankRanking. Unlike the category update, it also fills
     /// ctl_q_total from ItemTotal and resets the refresh link text.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -524,7 +524,7 @@ public partial class Form1 : Form
             if (dataGridViewRow.Cells["ctl_q_goods_id"].Value.Equals(goodsInfo.GoodsID) && dataGridViewRow.Cells["ctl_q_key"].Value.Equals(goodsInfo.Keyword))
             {
                 dataGridViewRow.Cells["ctl_q_goods_name"].Value = goodsInfo.GoodsName;
-                dataGridViewRow.Cells["ctl_q_time"].Value = AppCommonUtils.GetDateTimeByInt(goodsInfo.TrainRankingTomorrow);
+                dataGridViewRow.Cells["ctl_q_time"].Value = AppCommonUtils.GetDateTimeByInt(goodsInfo.Time);
                 if (this.dicThumbImages.ContainsKey(goodsInfo.ThumbUrl))
                 {
                     dataGridViewRow.Cells["ctl_q_thumb_url"].Value = this.dicThumbImages[goodsInfo.ThumbUrl];
@@ -550,7 +550,7 @@ public partial class Form1 : Form
                 object value2 = dataGridViewRow.Cells["ctl_q_ranking"].Value;
                 if (value2 == null)
                 {
-                    dataGridViewRow.Cells["ctl_q_ranking"].Value = goodsInfo.DirectTrainTotal + this.FormatDirectTrainRankingBlock(goodsInfo.DirectTrankRanking);
+                    dataGridViewRow.Cells["ctl_q_ranking"].Value = goodsInfo.Ranking + this.FormatDirectTrainRankingBlock(goodsInfo.DirectTrankRanking);
                 }
                 else
                 {
@@ -560,8 +560,8 @@ public partial class Form1 : Form
                     {
                         string str = "";
                         // Same arrow rule as the category grid: the first number in
-                        // DirectTrainTotal is compared with the first number in the old cell.
-                        int newRanking = AppCommonUtils.ToInt(Regex.Match(goodsInfo.DirectTrainTotal, "\\d+(\\.\\d+){0,1}").Groups[0].ToString());
+                        // Ranking is compared with the first number in the old cell.
+                        int newRanking = AppCommonUtils.ToInt(Regex.Match(goodsInfo.Ranking, "\\d+(\\.\\d+){0,1}").Groups[0].ToString());
                         if (newRanking > oldRanking)
                         {
                             str = "↘";
@@ -570,11 +570,11 @@ public partial class Form1 : Form
                         {
                             str = "↗";
                         }
-                        dataGridViewRow.Cells["ctl_q_ranking"].Value = goodsInfo.DirectTrainTotal + " " + str + this.FormatDirectTrainRankingBlock(goodsInfo.DirectTrankRanking);
+                        dataGridViewRow.Cells["ctl_q_ranking"].Value = goodsInfo.Ranking + " " + str + this.FormatDirectTrainRankingBlock(goodsInfo.DirectTrankRanking);
                     }
                     else
                     {
-                        dataGridViewRow.Cells["ctl_q_ranking"].Value = goodsInfo.DirectTrainTotal + this.FormatDirectTrainRankingBlock(goodsInfo.DirectTrankRanking);
+                        dataGridViewRow.Cells["ctl_q_ranking"].Value = goodsInfo.Ranking + this.FormatDirectTrainRankingBlock(goodsInfo.DirectTrankRanking);
                     }
                 }
                 // Puts the refresh column back to gRefreshRankingText once the row holds new data.

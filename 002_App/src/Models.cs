@@ -81,14 +81,14 @@ public class GoodsKeywordData
     }
 }
 
-/// <summary>One keyword search result for a product; TrainRankingTomorrow holds the server time.</summary>
+/// <summary>One keyword search result for a product: its search rank, paid rank and the server time.</summary>
 public class Eye_GoodsInfo
 {
     public string Keyword;
     public string GoodsID;
     public string GoodsName;
-    public string DirectTrainTotal;
-    public string TrainRankingTomorrow;
+    public string Ranking;
+    public string Time;
     public string ThumbUrl;
     public string Sales;
     public string NormalPrice;
@@ -104,8 +104,8 @@ public class Eye_GoodsInfo
         Keyword = keyword;
         GoodsID = goodsId;
         GoodsName = goodsName;
-        DirectTrainTotal = rankText;
-        TrainRankingTomorrow = time;
+        Ranking = rankText;
+        Time = time;
         ThumbUrl = thumbUrl;
         Sales = sales;
         NormalPrice = normalPrice;

@@ -647,13 +647,13 @@ public class SqliteHelper
     }
     /// <summary>
     /// Binds the same properties that InsertIntoKey_Ranking writes to these columns
-    /// (DirectTrainTotal to q_ranking, Sales to q_cnt), so a saved Eye_GoodsInfo is found again.
+    /// (Ranking to q_ranking, Sales to q_cnt), so a saved Eye_GoodsInfo is found again.
     /// Time, name and prices are not compared.
     /// </summary>
     string GetQueryKeyRankingSQL(SQLiteCommand command, Eye_GoodsInfo goodsInfo)
     {
         AddParameter(command, "@q_goods_id", goodsInfo.GoodsID);
-        AddParameter(command, "@q_ranking", goodsInfo.DirectTrainTotal);
+        AddParameter(command, "@q_ranking", goodsInfo.Ranking);
         AddParameter(command, "@q_key", goodsInfo.Keyword);
         AddParameter(command, "@q_cnt", goodsInfo.Sales);
        return "select count(*) from pdd_key_ranking where q_goods_id=@q_goods_id" +
@@ -753,11 +753,11 @@ public class SqliteHelper
         AddParameter(command, "@q_key", goodsInfo.Keyword);
         AddParameter(command, "@q_goods_id", goodsInfo.GoodsID);
         AddParameter(command, "@q_goods_name", goodsInfo.GoodsName);
-        AddParameter(command, "@q_ranking", goodsInfo.DirectTrainTotal);
-        // TrainRankingTomorrow is stored in q_time and Price in q_group_price. The lookups read
+        AddParameter(command, "@q_ranking", goodsInfo.Ranking);
+        // Time is stored in q_time and Price in q_group_price. The lookups read
         // them back by those column names into the time and group price arguments of
         // Eye_GoodsInfo.
-        AddParameter(command, "@q_time", goodsInfo.TrainRankingTomorrow);
+        AddParameter(command, "@q_time", goodsInfo.Time);
         AddParameter(command, "@q_thumb_url", goodsInfo.ThumbUrl);
         AddParameter(command, "@q_cnt", goodsInfo.Sales);
         AddParameter(command, "@q_normal_price", goodsInfo.NormalPrice);
