@@ -74,11 +74,13 @@ public class CategoryRankingTests
         Assert.Equal(new[] { "4", "3", "2" }, new[] { store.GetTheLastSingleRankingRecord("2004") }.SelectMany(o => new[] { o.lv1_ranking, o.lv2_ranking, o.lv3_ranking }));
         store.Close();
 
+        // The products added before the start get one more pass from the waiting list; the listing changes after it.
+        Assert.True(T.WaitUntil(() => !T.Get<bool>(form, "IsEnableRefreshConfigBox")));
         // The listing now puts 2004 first, then 2001.
         string catalogue = File.ReadAllText(Path.Combine(T.Bin, "..", "stubs", "data", "catalogue.json"));
         T.UseCatalogue(catalogue.Replace("\"goods_id\": 2001", "\"goods_id\": 9999").Replace("\"goods_id\": 2004", "\"goods_id\": 2001").Replace("\"goods_id\": 9999", "\"goods_id\": 2004"));
         T.Call(form, "btnRefreshAllGoods_Click", form, EventArgs.Empty);
-        Assert.True(T.WaitUntil(() => Cell(form, "2008", "ctl_ranking3").StartsWith("1 ")));
+        Assert.True(T.WaitUntil(() => Cell(form, "2001", "ctl_ranking1").StartsWith("4 ")));
         Assert.Equal("1 ↗\r\n\r\n(直通车第1位)", Cell(form, "2004", "ctl_ranking1"));
         Assert.Equal("4 ↘", Cell(form, "2001", "ctl_ranking1"));
         Assert.Equal("1 \r\n\r\n(直通车第1位)", Cell(form, "2008", "ctl_ranking1"));
